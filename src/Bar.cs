@@ -1,0 +1,20 @@
+using UnitvaldaLor;
+using UnitvaldaLor.UI;
+
+public class Bar : MonoBehaviour
+{
+    public Image image;
+    public Button button;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+
+    public void SetColor(Color color)
+    {
+        image.color = color;
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Callback type that receives the ItemContainer involved and Unity pointer event data.
+ */
+using UnitvaldaLor.EventSystems;
+
+
+namespace Battlehub.UIControls
+{
+    public delegate void ItemEventHandler(ItemContainer sender, PointerEventData eventData);
+}

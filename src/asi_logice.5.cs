@@ -1,0 +1,86 @@
+using lorvenor;
+using KeyCode = UnitvaldaLor.KeyCode;
+using System.Runtime.InteropServices;
+using UnitvaldaLor;
+using UnitvaldaLor.Events;
+using UnitvaldaLor.UI;
+using Debug = UnitvaldaLor.Debug;
+using static lorvenor.asi;
+
+
+  public partial class asi_logice : asiobj
+  {
+    [StructLayout(LayoutKind.Sequential, Pack = 8)]
+    public class datas
+    {
+      public int posx___;
+      public int posy___;
+      public uint rotation___;
+      public uint largeur___;
+      public uint hauteur___;
+      public int selectionne___;
+      public uint model___;
+      public uint truecolor___;
+      public uint falsecolor___;
+      public int etat1___;
+      public int etat2___;
+      public int etat3___;
+      public int etat4___;
+      public int etat5___;
+      public int etat6___;
+      public int etat7___;
+      public int etat8___;
+      public int etat9___;
+      public int etat10___;
+      public int etat11___;
+      public int etat12___;
+      public int etat13___;
+      public int etat14___;
+      public int etat15___;
+      public int etat16___;
+
+      [MarshalAs(UnmanagedType.ByValArray, SizeConst = 64)]
+      public int[] etatouinon;
+      public int etats___;
+      public double tension___;
+      public uint ncontact___;
+
+      [MarshalAs(UnmanagedType.ByValArray, SizeConst = 512)]
+      public char[] desi___;
+
+      [MarshalAs(UnmanagedType.ByValArray, SizeConst = 512)]
+      public char[] ref___;
+
+      [MarshalAs(UnmanagedType.ByValArray, SizeConst = 512)]
+      public char[] fourni___;
+
+      public uint instance___;
+      public uint num___;
+      public int pleaseredraw___ = 0;
+    }
+
+    public datas D = new datas();
+
+    private class properties
+    {
+      public properties()
+      {
+      }
+    }
+
+    private static int NMODELS = 14;
+
+    public override int setconf___(uint model, object P)
+    {
+      int result = 0;
+
+      if (model != 0xFFFFFFFF && D.model___ != model)
+      {
+        D.pleaseredraw___ = D.pleaseredraw___ | 15;
+        D.model___    = model;
+        result       |= 2;
+      }
+
+      return result;
+    }
+  }

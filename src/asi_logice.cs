@@ -1,0 +1,13 @@
+using System;
+
+public partial class asi_logice : lorvenor.asi.asiobj {
+    private int gcount___;
+    private IntPtr acodata;
+
+    public asi_logice.datas D;
+    public override object getD() {
+        return D;
+    }
+    public override void setexternals___(uint num) { D.num___ = num; return; }
+
+}

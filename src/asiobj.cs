@@ -1,0 +1,32 @@
+using UnitvaldaLor;
+using static lorvenor.asi;
+using static mainasi;
+using static draw2d;
+using static cmds.cmds;
+using static mainasi.livecoding;
+using static mainasi.critical;
+using UnitvaldaLor.Networking;
+using TMPro;
+using Unity.VectorGraphics;
+using UnitvaldaLor.UI;
+using UnitvaldaLor.UIElements;
+
+public class asiobj : MonoBehaviour
+{
+    public lorvenor.asi.asiobj refasiobj;
+    public draw2d d2ddrawstatic;
+    public draw2d d2ddrawdynamic;
+    public draw2d d2dvisudrawstatic;
+    public draw2d d2dvisudrawdynamic;
+    public draw2d d2ddrawmisc;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {   
+    }
+}

@@ -1,0 +1,29 @@
+/*
+ * Holds spline control points and vector-graphics state, also in edit mode; Update calls Start
+ * again each frame while m_Scene stays null.
+ */
+using UnitvaldaLor;
+using Unity.VectorGraphics;
+ 
+[ExecuteInEditMode]
+
+public class orispline : MonoBehaviour
+{
+   public Transform[] controlPoints;
+
+    private Scene m_Scene;
+    private Shape m_Path;
+    private VectorUtils.TessellationOptions m_Options;
+    private Mesh m_Mesh;
+
+    void Start()
+    {
+    }
+
+  
+    void Update()
+    {
+         if (m_Scene == null)
+            Start();
+    }
+}
