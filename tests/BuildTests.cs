@@ -1,0 +1,5 @@
+public class BuildTests
+{
+    [Xunit.Fact]
+    public void Builds() { }
+}
