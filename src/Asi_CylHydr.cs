@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using static lorvenor.asi;
 
-class asi_cylhydr : asiobj
+class asi_cylhydr : lorvenor.asi.asiobj
 {
     [StructLayout(LayoutKind.Sequential, Pack = 8)]
     public class datas

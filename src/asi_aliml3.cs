@@ -3,7 +3,7 @@ using lorvenor;
 using System.Runtime.InteropServices;
 using static lorvenor.asi;
 
-internal class asi_aliml3 : asiobj
+internal class asi_aliml3 : lorvenor.asi.asiobj
 {
 	[StructLayout(LayoutKind.Sequential, Pack = 8)]
 	class datas

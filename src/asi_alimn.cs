@@ -1,10 +1,9 @@
 using System;
 using lorvenor;
-using static Logger;
 using System.Runtime.InteropServices;
 using static lorvenor.asi;
 
-internal class asi_alimn : asiobj
+internal class asi_alimn : lorvenor.asi.asiobj
 {
 	[StructLayout(LayoutKind.Sequential, Pack = 8)]
 	class datas

@@ -3,7 +3,7 @@ using lorvenor;
 using System.Runtime.InteropServices;
 using static lorvenor.asi;
 
-internal class asi_alimobtur : asiobj
+internal class asi_alimobtur : lorvenor.asi.asiobj
 {
 	/* data's order NEED to match plugin order */
 	[StructLayout(LayoutKind.Sequential, Pack = 8)]

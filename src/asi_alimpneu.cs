@@ -1,10 +1,9 @@
 using System;
 using lorvenor;
-using static Logger;
 using System.Runtime.InteropServices;
 using static lorvenor.asi;
 
-internal class asi_alimpneu : asiobj
+internal class asi_alimpneu : lorvenor.asi.asiobj
 {
 	[StructLayout(LayoutKind.Sequential, Pack = 8)]
 	public class datas

@@ -35,7 +35,7 @@ class asi_contact : lorvenor.asi.asiobj
 			gasi.SetTextColor(staticpen.value);
 			SetBkMode(0);
 			r.left=0;r.right=0;r.top=0;r.bottom=0;
-			DrawText_(rotation,asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,1318u);
+			DrawText_(rotation,lorvenor.asi.asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,1318u);
 			int dx=r.right;
 			int dy=r.bottom;
 			switch(rotation&3)
@@ -45,7 +45,7 @@ class asi_contact : lorvenor.asi.asiobj
 			    	MoveToEx_(rotation,35,-dy-13,null);
 			    	LineTo_(rotation,35,-dy-23);
 					r.left=25;r.right=45;r.top=-dy-10;r.bottom=0;
-		    		DrawText_(rotation,asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,293u);
+		    		DrawText_(rotation,lorvenor.asi.asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,293u);
 		    		break;
 		    	}
 			case 1:
@@ -53,7 +53,7 @@ class asi_contact : lorvenor.asi.asiobj
 			    	MoveToEx_(rotation,35,-dx-3,null);
 			    	LineTo_(rotation,35,-dx-13);
 					r.left=25;r.right=45;r.top=0;r.bottom=-dx;
-		    		DrawText_(rotation,asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,294u);
+		    		DrawText_(rotation,lorvenor.asi.asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,294u);
 		    		break;
 		    	}
 			case 2:
@@ -61,7 +61,7 @@ class asi_contact : lorvenor.asi.asiobj
 			    	MoveToEx_(rotation,35,-dy-13,null);
 			    	LineTo_(rotation,35,-dy-23);
 					r.left=25;r.right=45;r.top=-dy-10;r.bottom=0;
-		    		DrawText_(rotation,asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,293u);
+		    		DrawText_(rotation,lorvenor.asi.asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,293u);
 		    		break;
 		    	}
 			case 3:
@@ -69,7 +69,7 @@ class asi_contact : lorvenor.asi.asiobj
 			    	MoveToEx_(rotation,35,-dx-3,null);
 			    	LineTo_(rotation,35,-dx-13);
 					r.left=25;r.right=45;r.top=-dx;r.bottom=0;
-		    		DrawText_(rotation,asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,294u);
+		    		DrawText_(rotation,lorvenor.asi.asiobj.tostr(D.symbol___),D.symbol___.Length,ref r,294u);
 		    		break;
 		    	}
 			}

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using lorvenor;
 using static lorvenor.asi;
 
-public class asi_cylpneu : asiobj
+public class asi_cylpneu : lorvenor.asi.asiobj
 {
     public enum model
     {

@@ -4,7 +4,7 @@ using System;
 using System.Runtime.InteropServices;
 
 public class asi_detpneu
-    : asiobj
+    : lorvenor.asi.asiobj
 {
     /***********************************
     DONNEES UTILISATEUR ET CONSTANTES

@@ -5,10 +5,9 @@ using UnitvaldaLor.UI;
 using RuntimeInspectorNamespace;
 using TMPro;
 using SimpleFileBrowser;
-using PanelManager;
 using static lorvenor.asi;
 
-public partial class asi_light:asiobj
+public partial class asi_light:lorvenor.asi.asiobj
 {
 	[StructLayout(LayoutKind.Sequential,Pack=8)] public class datas
 	{

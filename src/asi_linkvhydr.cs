@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Diagnostics.CodeAnalysis;
-using assembly;
 using lorvenor;
 using UnitvaldaLor;
 

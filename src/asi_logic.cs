@@ -4,7 +4,7 @@ using lorvenor;
 using static lorvenor.asi;
 
 
-public class asi_logic : asiobj
+public class asi_logic : lorvenor.asi.asiobj
 {
 
     private static int NMODELS = 0x9;

@@ -12,7 +12,7 @@
 using static lorvenor.asi;
 using System;
 
-public partial class asi_logice : asiobj
+public partial class asi_logice : lorvenor.asi.asiobj
 {
 	/// <summary>
 	/// Draws the symbol for the current D.model___ and D.ncontact___ and returns nothing. Its

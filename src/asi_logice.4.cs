@@ -5,13 +5,9 @@ using System.Security.Cryptography;
 using UnitvaldaLor;
 using UnitvaldaLor.Rendering;
 
-using Swift;
 using lorvenor;
-using ascl;
-using automatU;
-using asiobj = lorvenor.asi.asiobj;
 
-public partial class asi_logice : asiobj
+public partial class asi_logice : lorvenor.asi.asiobj
 {
 	int gcount = 0;
 	IntPtr acodata;
@@ -887,53 +883,53 @@ public partial class asi_logice : asiobj
 	{
 		switch (propertie)
 		{
-			case asiobj.PROPERTIE_REPAINT:
+			case asi.asiobj.PROPERTIE_REPAINT:
 				value = D.pleaseredraw___;
 				return 1;
-			case asiobj.PROPERTIE_SELECTED_CONTACT:
+			case asi.asiobj.PROPERTIE_SELECTED_CONTACT:
 				value = (uint)(0x80000000 | 
 				                      (1 << 0) |
 				                      (1 << 1) |
 				                      (1 << 3) |
 				                      (1 << 4));
 				return 1;
-			case asiobj.PROPERTIE_DLL_MODEL:
+			case asi.asiobj.PROPERTIE_DLL_MODEL:
 				value = this.D.model___;
 				return 1;
-			case asiobj.PROPERTIE_MODEL_NCONTACT:
+			case asi.asiobj.PROPERTIE_MODEL_NCONTACT:
 				value = this.D.ncontact___;
 				return 1;
-			case asiobj.PROPERTIE_WIDTH:
+			case asi.asiobj.PROPERTIE_WIDTH:
 				value = this.D.largeur___;  
 				return 1;
-			case asiobj.PROPERTIE_HEIGHT:
+			case asi.asiobj.PROPERTIE_HEIGHT:
 				if (this.D.model___ <= 13)
 				{
 					value = this.D.hauteur___ * 2;
 				}
 				return 1;
-			case asiobj.PROPERTIE_SELECTED:
+			case asi.asiobj.PROPERTIE_SELECTED:
 				value = (int)this.D.selectionne___; 
 				return 1;
-			case asiobj.PROPERTIE_STATUS:
+			case asi.asiobj.PROPERTIE_STATUS:
 				value = (int)0; 
 				return 1;
-			case asiobj.PROPERTIE_ROTATION:
+			case asi.asiobj.PROPERTIE_ROTATION:
 				value = this.D.rotation___; 
 				return 1;
-			case asiobj.PROPERTIE_POSX:
+			case asi.asiobj.PROPERTIE_POSX:
 				value = (int)this.D.posx___; 
 				return 1;
-			case asiobj.PROPERTIE_POSY:
+			case asi.asiobj.PROPERTIE_POSY:
 				value = (int)this.D.posy___; 
 				return 1;
-			case asiobj.PROPERTIE_DLL_REF:
+			case asi.asiobj.PROPERTIE_DLL_REF:
 				value = (char[])this.D.ref___;
 				return 1;
-			case asiobj.PROPERTIE_DLL_DESI:
+			case asi.asiobj.PROPERTIE_DLL_DESI:
 				value = (char[])this.D.desi___;
 				return 1;
-			case asiobj.PROPERTIE_DLL_FOURNI:
+			case asi.asiobj.PROPERTIE_DLL_FOURNI:
 				value = (char[])this.D.fourni___;
 				return 1;
 		}
@@ -944,40 +940,40 @@ public partial class asi_logice : asiobj
 	{
 		switch (propertie)
 		{
-			case asiobj.PROPERTIE_REPAINT:
+			case asi.asiobj.PROPERTIE_REPAINT:
 				this.D.pleaseredraw___ = (int)value;
 				return 1;
-			case asiobj.PROPERTIE_SELECTED_CONTACT:
+			case asi.asiobj.PROPERTIE_SELECTED_CONTACT:
 				return 0;
-			case asiobj.PROPERTIE_DLL_MODEL:
+			case asi.asiobj.PROPERTIE_DLL_MODEL:
 				return 0;
-			case asiobj.PROPERTIE_MODEL_NCONTACT:
+			case asi.asiobj.PROPERTIE_MODEL_NCONTACT:
 				return 0;
-			case asiobj.PROPERTIE_WIDTH:
+			case asi.asiobj.PROPERTIE_WIDTH:
 				return 0;
-			case asiobj.PROPERTIE_HEIGHT:
+			case asi.asiobj.PROPERTIE_HEIGHT:
 				return 0;
-			case asiobj.PROPERTIE_SELECTED:
+			case asi.asiobj.PROPERTIE_SELECTED:
 				this.D.selectionne___ = (int)value;
 				return 1;
-			case asiobj.PROPERTIE_STATUS:
+			case asi.asiobj.PROPERTIE_STATUS:
 				return 1;
-			case asiobj.PROPERTIE_ROTATION:
+			case asi.asiobj.PROPERTIE_ROTATION:
 				this.D.rotation___ = (uint)(int)value;
 				return 1;
-			case asiobj.PROPERTIE_POSX:
+			case asi.asiobj.PROPERTIE_POSX:
 				this.D.posx___ = (int)value;
 				return 1;
-			case asiobj.PROPERTIE_POSY:
+			case asi.asiobj.PROPERTIE_POSY:
 				this.D.posy___ = (int)value;
 				return 1;
-			case asiobj.PROPERTIE_DLL_REF:
+			case asi.asiobj.PROPERTIE_DLL_REF:
 				this.D.ref___ = (char[])value;
 				return 1;
-			case asiobj.PROPERTIE_DLL_DESI:
+			case asi.asiobj.PROPERTIE_DLL_DESI:
 				this.D.desi___ = (char[])value;
 				return 1;
-			case asiobj.PROPERTIE_DLL_FOURNI:
+			case asi.asiobj.PROPERTIE_DLL_FOURNI:
 				this.D.fourni___ = (char[])value;
 				return 1;
 		}

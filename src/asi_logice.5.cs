@@ -8,7 +8,7 @@ using Debug = UnitvaldaLor.Debug;
 using static lorvenor.asi;
 
 
-  public partial class asi_logice : asiobj
+  public partial class asi_logice : lorvenor.asi.asiobj
   {
     [StructLayout(LayoutKind.Sequential, Pack = 8)]
     public class datas

@@ -2,9 +2,7 @@ using System;
 
 public partial class asi_logice : lorvenor.asi.asiobj {
     private int gcount___;
-    private IntPtr acodata;
 
-    public asi_logice.datas D;
     public override object getD() {
         return D;
     }

@@ -10,7 +10,7 @@ using Debug = UnitvaldaLor.Debug;
 using static lorvenor.asi;
 
 
-  public class asi_manod : asiobj
+  public class asi_manod : lorvenor.asi.asiobj
   {
     private int gcount___ = 0;
 

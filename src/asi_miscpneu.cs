@@ -5,7 +5,7 @@ using UnitvaldaLor;
 using System;
 using System.Collections.Generic;
 
-public class asi_miscpneu : asiobj         
+public class asi_miscpneu : lorvenor.asi.asiobj         
         {
                  [StructLayout(LayoutKind.Sequential, Pack = 8)]
                  public class datas

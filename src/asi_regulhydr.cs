@@ -1,7 +1,7 @@
 using static lorvenor.asi;
 using System.Runtime.InteropServices;
 
-public class asi_regulhydr : asiobj
+public class asi_regulhydr : lorvenor.asi.asiobj
 {
     private int gcount___;
     private nint acodata;

@@ -3,7 +3,7 @@ using static lorvenor.asi;
 using System;
 using System.Runtime.InteropServices;
 
-public class asi_regulpneu : asiobj
+public class asi_regulpneu : lorvenor.asi.asiobj
 {
 	private int gcount___; 	// simulation
 	private IntPtr acodata;

@@ -2,10 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 
 
-internal class asi_valvehydr : lorvenor.asi.asiobj
+internal partial class asi_valvehydr : lorvenor.asi.asiobj
 {
     public asi_valvehydr.datas D = new asi_valvehydr.datas();
-    private nint acodata;
     private decimal[,] group = new decimal[5, 5];
     private uint[] lgroup = new uint[5];
 

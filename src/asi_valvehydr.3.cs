@@ -1,6 +1,5 @@
 partial class asi_valvehydr : lorvenor.asi.asiobj
 {
-    public datas D;
 
     public override void visudraw___(lorvenor.asi.gdiobj truepen, lorvenor.asi.gdiobj falsepen, lorvenor.asi.gdiobj unknowpen, int rotation)
     {

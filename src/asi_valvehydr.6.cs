@@ -1,7 +1,8 @@
 using static lorvenor.asi;
 using UnitvaldaLor;
+using Rect = lorvenor.asi.Rect;
 
-internal class asi_valvehydr : asiobj
+internal partial class asi_valvehydr : lorvenor.asi.asiobj
 {
 	private void drawdrive1(int model, float prop, int proportionnal, int rotation, uint beginpos, int drive, int yoffset, gdiobj mobilpen, gdiobj staticpen, gdiobj connexionopen, int driveelecmecvalue, char[] driveelecmecsymbol, uint etat, ref int xmec, ref int ymec)
 	{

@@ -1,6 +1,6 @@
 using static lorvenor.asi;
 
-partial class asi_valvehydr : asiobj
+partial class asi_valvehydr : lorvenor.asi.asiobj
 {
     void drawdrive2(float prop, int proportionnal, int model, int rotation, uint beginpos, int drive, int yoffset, gdiobj mobilpen, gdiobj staticpen, gdiobj connexionopen, int driveelecmecvalue, char[] driveelecmecsymbol, uint etat, ref int xmec, ref int ymec, int valve1, int valve2, int valve3, int valve4)
     {

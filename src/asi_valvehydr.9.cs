@@ -1,7 +1,7 @@
 using System;
-using lorvenor.asi;
+using static lorvenor.asi;
 
-internal partial class asi_valvehydr : asiobj
+internal partial class asi_valvehydr : lorvenor.asi.asiobj
 {
     void runvalve6con___(int iEllapsed,             // in    - msec sim loop
         ref double[] matrixin,          // in    - matrix in

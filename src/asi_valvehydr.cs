@@ -1,8 +1,6 @@
 using System;
 using UnitvaldaLor;
-using lorvenor.registry;
-using lorvenor.asi;
-using graphics;
+using static lorvenor.asi;
 partial class asi_valvehydr: lorvenor.asi.asiobj
 {
     uint lastetat;

@@ -1,16 +1,15 @@
 using System;
 
-using Assets.VariablesModule;
 
 using UnitvaldaLor;
 using UnitvaldaLor.EventSystems;
 using UnitvaldaLor.UI;
 
-using lorvenor.asi;
+using static lorvenor.asi;
 
 #pragma warning disable 0642, 0168, 0219, 0219, 0618, 0612, 0114
 
-partial class asi_valvepneu : asiobj
+partial class asi_valvepneu : lorvenor.asi.asiobj
 {
 	private void run(int iEllapsed, ref double[] matrixin, ref double[] matrixout, ref int[] matrixwrite)
 	{

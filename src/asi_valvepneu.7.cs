@@ -1,8 +1,7 @@
 using System;
-using lorvenor.asi;
-using lorvenor.datatypes;
+using static lorvenor.asi;
 
-partial class asi_valvepneu : asiobj
+partial class asi_valvepneu : lorvenor.asi.asiobj
 {
 	public override void init___()
 	{

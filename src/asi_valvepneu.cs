@@ -1,11 +1,8 @@
 using SimpleFileBrowser;
 using lorvenor;
-using lorvenor.asi;
-using exploitation;
-using IhmEditor;
-using util;
+using static lorvenor.asi;
 
-partial class asi_valvepneu : asiobj
+partial class asi_valvepneu : lorvenor.asi.asiobj
     {
     private void visudrawdrive1(int proportionnal, int rotation, uint beginpos, int drive, int yoffset, gdiobj truepen, gdiobj falsepen, gdiobj unknowopen, int driveelecmecvalue, int drivepneuvalue, uint etat, uint visuelec1, uint visuelec2) { if (proportionnal!=0) return; switch (drive)
 				{

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 
 using lorvenor;
 
-using motorph2d;
 using UnitvaldaLor.EventSystems;
 
 public class asiproperties : MonoBehaviour
@@ -426,10 +425,10 @@ public class asiproperties : MonoBehaviour
         new _afield() { aclass = typeof(asi_flipflop), aclassD = typeof(asi_flipflop.datas), type = Fieldtype._str, enlabel = "Supplier", varname = "fourni___" },
 
 
-        new _afield() { aclass = typeof(asi_inpu), aclassD = typeof(asi_inpu.datas), type = Fieldtype._separator, enlabel = "Documentary properties" },
-        new _afield() { aclass = typeof(asi_inpu), aclassD = typeof(asi_inpu.datas), type = Fieldtype._str, enlabel = "Designation", varname = "desi___" },
-        new _afield() { aclass = typeof(asi_inpu), aclassD = typeof(asi_inpu.datas), type = Fieldtype._str, enlabel = "Reference", varname = "ref___" },
-        new _afield() { aclass = typeof(asi_inpu), aclassD = typeof(asi_inpu.datas), type = Fieldtype._str, enlabel = "Supplier", varname = "fourni___" },
+        new _afield() { aclass = typeof(asi.asi_inpu), aclassD = typeof(asi.asi_inpu.datas), type = Fieldtype._separator, enlabel = "Documentary properties" },
+        new _afield() { aclass = typeof(asi.asi_inpu), aclassD = typeof(asi.asi_inpu.datas), type = Fieldtype._str, enlabel = "Designation", varname = "desi___" },
+        new _afield() { aclass = typeof(asi.asi_inpu), aclassD = typeof(asi.asi_inpu.datas), type = Fieldtype._str, enlabel = "Reference", varname = "ref___" },
+        new _afield() { aclass = typeof(asi.asi_inpu), aclassD = typeof(asi.asi_inpu.datas), type = Fieldtype._str, enlabel = "Supplier", varname = "fourni___" },
 
 
         new _afield() { aclass = typeof(asi_logic), aclassD = typeof(asi_logic.datas), type = Fieldtype._separator, enlabel = "Documentary properties" },
@@ -785,7 +784,7 @@ public class asiproperties : MonoBehaviour
 
             else if (T.Name == "asi_inpu")
             {
-                updatedd(selectedimg, ((asi_inpu)asiobj).D.model___, modeldropdown, nmodel, modelbitmap, ref pleaseupdate);
+                updatedd(selectedimg, ((asi.asi_inpu)asiobj).D.model___, modeldropdown, nmodel, modelbitmap, ref pleaseupdate);
             }
             else if (T.Name == "asi_dethydr")
             {

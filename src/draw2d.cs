@@ -6,7 +6,6 @@ using TMPro;
 using UnitvaldaLor.UI;
 using static lorvenor.asi;
 using static mainasi;
-using static cmds.cmds;
 
 public class draw2d : MonoBehaviour
 {

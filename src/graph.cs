@@ -120,7 +120,7 @@ public class graph : MonoBehaviour
 		{
 			for (int sel=0; sel< mainasi2.monitoredobjects.Count; sel++)
 			{
-				List<asiobj.monotoringvariable> mvs= new List<asiobj.monotoringvariable>();
+				List<lorvenor.asi.asiobj.monotoringvariable> mvs= new List<lorvenor.asi.asiobj.monotoringvariable>();
 
 				int asiobj = mainasi2.monitoredobjects[sel];
 				if (mainasi2.myasi.asiobjs.Count > asiobj)

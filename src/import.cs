@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security;
 using UnitvaldaLor;
-using static NetworkValidation;
 using UnitvaldaLor.UI;
 using System.IO;
 

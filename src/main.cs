@@ -3,7 +3,6 @@ using UnitvaldaLor;
 using Unity.VectorGraphics;
 using static lorvenor.asi;
 using static mainasi;
-using static cmds.cmds;
 
 [ExecuteInEditMode]
 public class main : MonoBehaviour

@@ -3,7 +3,7 @@ using lorvenor;
 using static lorvenor.asi;
 using System.Runtime.InteropServices;
 
-public class asi_flipflop  : asiobj
+public class asi_flipflop  : lorvenor.asi.asiobj
 {
    public datas D = new datas();
    private static int NMODELS = 6;

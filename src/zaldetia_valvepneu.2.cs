@@ -1,8 +1,7 @@
 using System.Runtime.InteropServices;
-using lorvenor.sht;
 using lorvenor;
-using static lorvenor.zaldetia;
-class zaldetia_valvepneu: asiobj
+using static lorvenor.asi;
+partial class asi_valvepneu: lorvenor.asi.asiobj
     {
 
 		// *******************************************************************************************

@@ -1,5 +1,5 @@
 using System;
-partial class zaldetia_valvepneu : lorvenor.zaldetia.asiobj
+partial class asi_valvepneu : lorvenor.asi.asiobj
 {
     uint lastetat;
 
@@ -33,7 +33,7 @@ partial class zaldetia_valvepneu : lorvenor.zaldetia.asiobj
 
 	// draw(valve, 2 voies)
 	void visudrawvalve2con___(uint beginpos,int rotation,int valve,
-		lorvenor.zaldetia.gdiobj unknowpen,lorvenor.zaldetia.gdiobj truepen,lorvenor.zaldetia.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int etat
+		lorvenor.asi.gdiobj unknowpen,lorvenor.asi.gdiobj truepen,lorvenor.asi.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int etat
 		)
 	{
 		switch(valve)
@@ -111,7 +111,7 @@ partial class zaldetia_valvepneu : lorvenor.zaldetia.asiobj
 
 	// draw(valve, 3 voies)
 	void visudrawvalve3con___(uint beginpos,int rotation,int valve,
-		lorvenor.zaldetia.gdiobj unknowpen,lorvenor.zaldetia.gdiobj truepen,lorvenor.zaldetia.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3
+		lorvenor.asi.gdiobj unknowpen,lorvenor.asi.gdiobj truepen,lorvenor.asi.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3
 		)
 	{
 		switch(valve)
@@ -173,7 +173,7 @@ partial class zaldetia_valvepneu : lorvenor.zaldetia.asiobj
 
 	// draw(valve, 4 voies)
 	void visudrawvalve4con___(uint beginpos,int rotation,int valve,
-		lorvenor.zaldetia.gdiobj unknowpen,lorvenor.zaldetia.gdiobj truepen,lorvenor.zaldetia.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int visuetat4
+		lorvenor.asi.gdiobj unknowpen,lorvenor.asi.gdiobj truepen,lorvenor.asi.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int visuetat4
 		)
 	{switch(valve)
 		{
@@ -333,7 +333,7 @@ partial class zaldetia_valvepneu : lorvenor.zaldetia.asiobj
 
 	// draw(valve, 6 voies)
 	void visudrawvalve6con___(uint beginpos,int rotation,int valve,
-		lorvenor.zaldetia.gdiobj unknowpen,lorvenor.zaldetia.gdiobj truepen,lorvenor.zaldetia.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int visuetat4
+		lorvenor.asi.gdiobj unknowpen,lorvenor.asi.gdiobj truepen,lorvenor.asi.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int visuetat4
 		)
 	{switch(valve)
 		{
@@ -424,7 +424,7 @@ partial class zaldetia_valvepneu : lorvenor.zaldetia.asiobj
 
 	// draw(valve, 5 voies)
 	void visudrawvalve5con___(uint beginpos,int rotation,int valve,
-		lorvenor.zaldetia.gdiobj unknowpen,lorvenor.zaldetia.gdiobj truepen,lorvenor.zaldetia.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int visuetat4
+		lorvenor.asi.gdiobj unknowpen,lorvenor.asi.gdiobj truepen,lorvenor.asi.gdiobj falsepen,int visuetat1,int visuetat2,int visuetat3,int visuetat4
 		)
 	{switch(valve)
 		{

@@ -1,8 +1,6 @@
 using System;
 using TMPro;
 using UnitvaldaLor;
-using static lorvenor.ASI_Types;
-using static mp;
 
 namespace lorvenor {
     public partial class asi {

@@ -29,7 +29,7 @@ public partial class asi
         byte[] buff;
         try
         {
-            buff=(objectfile==null ? objectbuff : File.ReadAllBytes(objectfile));
+            buff=(objectfile==null ? objectbuff : System.IO.File.ReadAllBytes(objectfile));
 
         }
         catch(Exception e)
@@ -113,7 +113,7 @@ public partial class asi
                 if(where==-1) return false;
                 try
                 {
-                    File.WriteAllBytes(fname,ext); // write the .aso file joined to a temp file
+                    System.IO.File.WriteAllBytes(fname,ext); // write the .aso file joined to a temp file
                 }
                 catch(Exception e)
                 {
@@ -130,14 +130,14 @@ public partial class asi
             try
             {
               
-                string []sat=(objectfile==null ? Encoding.UTF8.GetString(objectbuff).Split(new string[]{"\r\n"},StringSplitOptions.None) : File.ReadAllLines(objectfile));
+                string []sat=(objectfile==null ? Encoding.UTF8.GetString(objectbuff).Split(new string[]{"\r\n"},StringSplitOptions.None) : System.IO.File.ReadAllLines(objectfile));
                 atxt = sat.ToList();
             }
             catch(Exception e)
             {
                  return false;
             }
-            if(fname.Length>0)File.Delete(fname);
+            if(fname.Length>0)System.IO.File.Delete(fname);
 
             for(uint t=0;t<atxt.Count;t++)
             {
@@ -544,7 +544,7 @@ unsafe bool loadasifile(string name)
     int groupnumber=0;
 
     try{
-        string[] sat=File.ReadAllLines(name);
+        string[] sat=System.IO.File.ReadAllLines(name);
         txt=sat.ToList();
     }
     catch(Exception e)
@@ -562,7 +562,7 @@ unsafe bool loadasifile(string name)
     try
     {
         uint fileversion=28673;
-        byte[] filedata = File.ReadAllBytes(binname);
+        byte[] filedata = System.IO.File.ReadAllBytes(binname);
         // validate that the .bin is an asi file
         
         string b = AUTOMSIMFILESIGN;

@@ -1,6 +1,5 @@
-namespace lorvenor.asi
-{
-	partial class asi_valvepneu : asiobj
+using static lorvenor.asi;
+	partial class asi_valvepneu : lorvenor.asi.asiobj
 	{
 	    void drawdrive2(float prop, int proportionnal, int model,int rotation, uint beginpos, int drive, int yoffset,
 		    gdiobj mobilpen, gdiobj staticpen,
@@ -812,4 +811,3 @@ namespace lorvenor.asi
             }
         }
     }
-}
