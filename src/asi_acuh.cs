@@ -48,34 +48,34 @@ D.pleaseredraw___ &= ~((Int32)1);
 
 lorvenor.asi.resetminmax();
 
-lorvenor.asi.SelectObject(staticpen);
+SelectObject(staticpen);
 switch (D.model___) {
 case 0:
-lorvenor.asi.SelectObject(lorvenor.asi.GetStockObject(lorvenor.asi.NULL_BRUSH));
-lorvenor.asi.SelectObject(staticpen);
+SelectObject(GetStockObject(lorvenor.asi.NULL_BRUSH));
+SelectObject(staticpen);
 
-lorvenor.asi.RoundRect_(rotation,0, 0, 20, 80,15,15);
-lorvenor.asi.MoveToEx_(rotation, 10, 80, null);lorvenor.asi.LineTo_(rotation, 10,  90);
-lorvenor.asi.MoveToEx_(rotation, 0, 40, null);lorvenor.asi.LineTo_(rotation, 20,  40);
-lorvenor.asi.MoveToEx_(rotation, 10, 40, null);lorvenor.asi.LineTo_(rotation, 18,  60);lorvenor.asi.LineTo_(rotation, 2,  60);lorvenor.asi.LineTo_(rotation, 10,  40);
+RoundRect_(rotation,0, 0, 20, 80,15,15);
+MoveToEx_(rotation, 10, 80, null);LineTo_(rotation, 10,  90);
+MoveToEx_(rotation, 0, 40, null);LineTo_(rotation, 20,  40);
+MoveToEx_(rotation, 10, 40, null);LineTo_(rotation, 18,  60);LineTo_(rotation, 2,  60);LineTo_(rotation, 10,  40);
 break;
 case 1:
-lorvenor.asi.SelectObject(lorvenor.asi.GetStockObject(lorvenor.asi.NULL_BRUSH));
-lorvenor.asi.SelectObject(staticpen);
+SelectObject(GetStockObject(lorvenor.asi.NULL_BRUSH));
+SelectObject(staticpen);
 
-lorvenor.asi.RoundRect_(rotation,0, 0, 20, 80,15,15);
-lorvenor.asi.MoveToEx_(rotation, 10, 80, null);lorvenor.asi.LineTo_(rotation, 10,  90);
-lorvenor.asi.MoveToEx_(rotation, 0, 40, null);lorvenor.asi.LineTo_(rotation, 20,  40);
-lorvenor.asi.MoveToEx_(rotation, 2, 40, null);lorvenor.asi.LineTo_(rotation, 2, 60);lorvenor.asi.LineTo_(rotation, 18, 60);lorvenor.asi.LineTo_(rotation, 18, 40);
+RoundRect_(rotation,0, 0, 20, 80,15,15);
+MoveToEx_(rotation, 10, 80, null);LineTo_(rotation, 10,  90);
+MoveToEx_(rotation, 0, 40, null);LineTo_(rotation, 20,  40);
+MoveToEx_(rotation, 2, 40, null);LineTo_(rotation, 2, 60);LineTo_(rotation, 18, 60);LineTo_(rotation, 18, 40);
 break;
 case 2:
-lorvenor.asi.SelectObject(lorvenor.asi.GetStockObject(lorvenor.asi.NULL_BRUSH));
-lorvenor.asi.SelectObject(staticpen);
+SelectObject(GetStockObject(lorvenor.asi.NULL_BRUSH));
+SelectObject(staticpen);
 
-lorvenor.asi.RoundRect_(rotation,0, 0, 20, 80,15,15);
-lorvenor.asi.MoveToEx_(rotation, 10, 80, null);lorvenor.asi.LineTo_(rotation, 10,  90);
-lorvenor.asi.MoveToEx_(rotation, 0, 40, null);lorvenor.asi.LineTo_(rotation, 20,  40);
-lorvenor.asi.MoveToEx_(rotation, 10, 40, null);lorvenor.asi.LineTo_(rotation, 15,  45);lorvenor.asi.LineTo_(rotation, 5,  50);lorvenor.asi.LineTo_(rotation, 15,  55);lorvenor.asi.LineTo_(rotation, 5,  60);lorvenor.asi.LineTo_(rotation, 15,  65);lorvenor.asi.LineTo_(rotation, 5,  70);
+RoundRect_(rotation,0, 0, 20, 80,15,15);
+MoveToEx_(rotation, 10, 80, null);LineTo_(rotation, 10,  90);
+MoveToEx_(rotation, 0, 40, null);LineTo_(rotation, 20,  40);
+MoveToEx_(rotation, 10, 40, null);LineTo_(rotation, 15,  45);LineTo_(rotation, 5,  50);LineTo_(rotation, 15,  55);LineTo_(rotation, 5,  60);LineTo_(rotation, 15,  65);LineTo_(rotation, 5,  70);
 break;
 }
 }
@@ -93,11 +93,11 @@ case 0:
 case 1:
 case 2:
 level = (UInt32)(80 - (D.remplissage___ * 80 / 100));
-lorvenor.asi.MoveToEx_(rotation, 10, 0, null);
-lorvenor.asi.SelectObject(falsepen);
-lorvenor.asi.LineTo_(rotation, 10, (decimal) level);
-lorvenor.asi.SelectObject(truepen);
-lorvenor.asi.LineTo_(rotation, 10, 80);
+MoveToEx_(rotation, 10, 0, null);
+SelectObject(falsepen);
+LineTo_(rotation, 10, (decimal) level);
+SelectObject(truepen);
+LineTo_(rotation, 10, 80);
 break;
 }
 

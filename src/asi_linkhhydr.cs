@@ -656,10 +656,10 @@ class asi_linkhhydr : asi.asiobj
     public override void getconnexion___(ref int[] nconnexion, ref int[] connexiontype, ref decimal[] connexionsx, ref decimal[] connexionsy)
     {
         nconnexion[0] = 2;
-        connexiontype[0] = (int)asi.connexiontype.top;
+        connexiontype[0] = 3;
         connexionsx[0] = 0;
         connexionsy[0] = 0;
-        connexiontype[1] = (int)asi.connexiontype.top;
+        connexiontype[1] = 3;
         connexionsx[1] = D.largeur___;
         connexionsy[1] = 0;
     }

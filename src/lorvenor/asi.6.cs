@@ -556,9 +556,9 @@ namespace lorvenor
                 gasi.SetTextColor(c);
             }
 
-            public void Polygon_(int modifier, decimal[,] point, int len)
+            public void Polygon_(int the_modifier, decimal[,] lppt, int cPoints)
             {
-                gasi.Polygon_(modifier, point, len);
+                gasi.Polygon_(the_modifier, lppt, cPoints);
             }
 
             public void Polylines_(int modifier, decimal[,] point, int len)
@@ -576,9 +576,9 @@ namespace lorvenor
                 return gasi.GetStockObject(o);
             }
 
-            public int DrawText_(int modifier, string lp, int nCount, ref Rect lpRect, uint format)
+            public int DrawText_(int the_modifier, string lpchText, int cchText, ref Rect lprc, uint format)
             {
-                return gasi.DrawText_(modifier, lp, nCount, ref lpRect, format);
+                return gasi.DrawText_(the_modifier, lpchText, cchText, ref lprc, format);
             }
 
             public int DrawRText_(int modifier, string lp, int nCount, ref Rect lpRect, uint format)
@@ -605,14 +605,14 @@ namespace lorvenor
                 gasi.Chord_(modifier, (int)x1, (int)y1, (int)x2, (int)y2, (int)x3, (int)y3, (int)x4, (int)y4);
             }
 
-            public void Ellipse_(int modifier, decimal x1, decimal y1, decimal x2, decimal y2)
+            public void Ellipse_(int the_modifier, decimal left, decimal top, decimal right, decimal bottom)
             {
-                gasi.Ellipse_(modifier, (int)x1, (int)y1, (int)x2, (int)y2);
+                gasi.Ellipse_(the_modifier, (int)left, (int)top, (int)right, (int)bottom);
             }
 
-            public void Rectangle_(int modifier, decimal x1, decimal y1, decimal x2, decimal y2)
+            public void Rectangle_(int the_modifier, decimal left, decimal top, decimal right, decimal bottom)
             {
-                gasi.Rectangle_(modifier, (int)x1, (int)y1, (int)x2, (int)y2);
+                gasi.Rectangle_(the_modifier, (int)left, (int)top, (int)right, (int)bottom);
             }
 
             public void RoundRect_(
@@ -642,22 +642,22 @@ namespace lorvenor
             }
 
             /// <summary>
-            /// notused is ignored; only x and y, truncated to int, reach gasi.
+            /// point is ignored; only x and y, truncated to int, reach gasi.
             /// </summary>
-            public void MoveToEx_(int modifier, decimal x, decimal y, object? notused)
+            public void MoveToEx_(int the_modifier, decimal x, decimal y, object? point = null)
             {
-                gasi.MoveToEx_(modifier, (int)x, (int)y);
+                gasi.MoveToEx_(the_modifier, (int)x, (int)y);
             }
 
             /// <summary>
             /// Any exception from the line call, including an overflowing coordinate cast inside
             /// the try, is caught and dropped, so the caller's drawing sequence carries on.
             /// </summary>
-            public void LineTo_(int modifier, decimal x, decimal y)
+            public void LineTo_(int the_modifier, decimal x, decimal y)
             {
                 try
                 {
-                    gasi.LineTo_(modifier, (int)x, (int)y);
+                    gasi.LineTo_(the_modifier, (int)x, (int)y);
                 }
                 catch (Exception)
                 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-using static lorvenor.asi.egtk.egtk;
+using static lorvenor.egtk.egtk;
 
 namespace lorvenor
 {
