@@ -7,7 +7,6 @@ using lorvenor;
 using static lorvenor.color;
 using static UnitvaldaLor.UI.Image;
 using static lorvenor.draw;
-using static lorvenor.selection;
 using static lorvenor.fonctions;
 using static lorvenor.list;
 using static lorvenor.asi;
