@@ -69,6 +69,9 @@ using static lorvenor.asi;
     }
 
     private static int NMODELS = 14;
+    // the 14 models, numbered as the literal cases of getconnexion___ and visudraw___ group them
+    enum gatemodel { and__ = 0, and__inv_inp = 1, buffer = 2, not = 3, and__inv = 4, and__inv_out = 5, or = 6, or_inv_inp = 7,
+      buffer_out = 8, not_out = 9, or_inv = 10, or_inv_out = 11, x_or = 12, xnor2 = 13 }
 
     public override int setconf___(uint model, object P)
     {

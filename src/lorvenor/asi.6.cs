@@ -178,6 +178,15 @@ namespace lorvenor
 
             public const int ASI_TECHNOLOGY_MEC = 4;
 
+            // property ids of getproperties___/setproperties___ (asi_logice), valued as the literal ids of the other components
+            public const int PROPERTIE_WIDTH = 0, PROPERTIE_HEIGHT = 1, PROPERTIE_SELECTED = 2, PROPERTIE_STATUS = 3, PROPERTIE_ROTATION = 4,
+                PROPERTIE_POSX = 5, PROPERTIE_POSY = 6, PROPERTIE_DLL_REF = 7, PROPERTIE_DLL_DESI = 8, PROPERTIE_DLL_FOURNI = 9,
+                PROPERTIE_REPAINT = 0x4FFFFFFF, PROPERTIE_DLL_MODEL = 0x50000000, PROPERTIE_MODEL_NCONTACT = 0x50000001,
+                PROPERTIE_SELECTED_CONTACT = 0x55667788;
+
+            // redraw flag and connection types of the supplies (asi_aliml3, asi_alimn, asi_alimpneu, asi_alimobtur)
+            public const int REDRAW_MOBIL = 1, CONNECTIONTYPE_FLUIDIN = ASI_TECHNOLOGY_PNEU, CONNECTIONTYPE_ELECTRICIN = ASI_TECHNOLOGY_ELEC;
+
             /// <summary>
             /// Stock pens and brushes built from raw packed values: 0 for the NULL pair, all bits
             /// set for white, and only the top byte set for black. They are instance fields, so
