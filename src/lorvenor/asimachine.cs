@@ -87,7 +87,7 @@ public partial class asi
                     uint id1 = BitConverter.ToUInt32(buff,datapos); datapos += 4;
                     if(id1==0x12345678)
                     {
-                        extracodesize = BitConverter.ToUInt32(buff,datapos); datapos+=1;
+                        extracodesize = BitConverter.ToUInt32(buff,datapos); datapos+=4;
                         extracode=new byte[extracodesize];
                         Array.Copy(buff,datapos,extracode,0,(int)extracodesize); datapos+=(int)extracodesize;
                         datapos2+= ((int)extracodesize + 8);
