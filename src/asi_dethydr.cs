@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using lorvenor;
 
 public class asi_dethydr : lorvenor.asi.asiobj {
+    const int mMOVE = 0, mUP = 1, mDOWN = 2; // mouseevent___ codes (asi.loop sends 1 for up, 2 for down)
 
     [ StructLayout ( LayoutKind.Sequential , Pack=8 ) ]
     public class datas {

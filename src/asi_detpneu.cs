@@ -3,7 +3,7 @@ using static lorvenor.asi;
 using System;
 using System.Runtime.InteropServices;
 
-public class asi_detpneu
+public partial class asi_detpneu
     : lorvenor.asi.asiobj
 {
     /***********************************

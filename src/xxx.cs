@@ -9,6 +9,7 @@ public class asi_flipflop  : lorvenor.asi.asiobj
    private static int NMODELS = 6;
 
    private const uint DT_TEXTFLAGS = 0x125;
+   private const int WIDTH = 0, HEIGHT = 1, SELECTED = 2, BOARD = 3, ROTATION = 4, POSX2 = 5, POSY2 = 6, REFERENCE = 7, DESIGNATION = 8, FOURNITURE = 9;
 
    private int gcount___;
    private IntPtr acodata;
