@@ -338,6 +338,8 @@ public static class Player
         lib.content = UI("libcontent", lib.srlib.gameObject);
         lib.treeview = UI("treeview", lib.content).AddComponent<TreeView>();
         lib.treeviewrt = (RectTransform)lib.treeview.transform;
+        var tv = lib.treeview;
+        tv.gameObject.AddComponent<Pointer>().drag.AddListener(() => { if (tv.SelectedItem != null) tv.BeginDrag(tv.SelectedItem); });
         var preview = UI("libpreview", panel);
         lib.previewpanelrt = (RectTransform)preview.transform;
         lib.previewimage = UI("previewimage", preview, false);
@@ -398,7 +400,13 @@ public static class Player
         f.colorimg = UI("color", f.gameObject, false).AddComponent<Image>();
         Btn(f.colorimg.gameObject, "colorbutton", f.oncolorclick);
         ap.fieldmodel = f.gameObject;
-        ap.cp = UI("colorpicker", main, false).AddComponent<RuntimeInspectorNamespace.ColorPicker>();
+        var cp = ap.cp = UI("colorpicker", main, false).AddComponent<RuntimeInspectorNamespace.ColorPicker>();
+        Field(cp.gameObject, "colorvalue", null).onEndEdit.AddListener(v =>
+        {
+            uint c = uint.Parse(v, NumberStyles.HexNumber);
+            cp.Pick(new Color32((byte)(c >> 16), (byte)(c >> 8), (byte)c, 255));
+        });
+        Btn(cp.gameObject, "colorok", cp.Confirm, "OK");
         Textures(ap);
     }
 
@@ -487,6 +495,13 @@ public static class Player
         imp.waitpanel = fb.waitpanel;
         imp.disablemask = UI("disablemask", fbc, false);
         imp.progress = UI("progress", imp.disablemask).AddComponent<Slider>();
+        var dialog = UI("importdialog", fbc, false);
+        Label(dialog, "Import Automsim files or folders");
+        Field(dialog, "importpaths", null).onEndEdit.AddListener(v => SimpleFileBrowser.FileBrowser.answers.Enqueue(v.Split(';', System.StringSplitOptions.RemoveEmptyEntries)));
+        Btn(dialog, "importcancel", () => SimpleFileBrowser.FileBrowser.answers.Enqueue(null), "Cancel");
+        var shown = fbc.AddComponent<ShowWhile>();
+        shown.target = dialog;
+        shown.condition = () => SimpleFileBrowser.FileBrowser.IsOpen;
     }
 
     // ---------------------------------------------------------------- scene-building helpers
@@ -639,23 +654,22 @@ public class Pointer : MonoBehaviour
     public UnityEvent down = new UnityEvent(), up = new UnityEvent(), enter = new UnityEvent(), exit = new UnityEvent(), drag = new UnityEvent();
 }
 
-// The event system's pointer part: sends the mouse to the topmost active Pointer under it.
+// The event system's pointer part: enter/exit to every active Pointer under the mouse, press, release and drag to the topmost.
 public class PointerInput : MonoBehaviour
 {
-    Pointer over, pressed;
+    List<Pointer> over = new List<Pointer>();
+    Pointer pressed;
     Vector3 pressedAt;
     bool dragging;
 
     void Update()
     {
         var p = Input.mousePosition;
-        var hit = FindObjectsOfType<Pointer>().LastOrDefault(t => Contains(t, p));
-        if (hit != over)
-        {
-            if (over) over.exit.Invoke();
-            over = hit;
-            if (hit) hit.enter.Invoke();
-        }
+        var under = FindObjectsOfType<Pointer>().Where(t => Contains(t, p)).ToList();
+        foreach (var t in over.Except(under).Where(t => t)) t.exit.Invoke();
+        foreach (var t in under.Except(over)) t.enter.Invoke();
+        over = under;
+        var hit = under.LastOrDefault();
         for (int b = 0; b < 3; b++)
         {
             if (Input.GetMouseButtonDown(b)) { pressed = hit; pressedAt = p; dragging = false; if (hit) hit.down.Invoke(); }
@@ -670,4 +684,12 @@ public class PointerInput : MonoBehaviour
         ((RectTransform)t.transform).GetWorldCorners(c);
         return p.x >= c[0].x && p.x <= c[2].x && p.y >= c[0].y && p.y <= c[2].y;
     }
+}
+
+// Shows an object while a condition holds (the file dialog while it is open).
+public class ShowWhile : MonoBehaviour
+{
+    public GameObject target;
+    public System.Func<bool> condition;
+    void Update() { target.SetActive(condition()); }
 }
