@@ -231,7 +231,7 @@ public static class Player
         var ma = new GameObject("mainasi").AddComponent<mainasi>();
         ma.maincanvas = main;
         ma.filebrowsercanvas = fbc;
-        var m = Drawing("mainasi2", textmodel, false).AddComponent<mainasi2>();
+        var m = Drawing("mainasi2", textmodel, false).gameObject.AddComponent<mainasi2>();
         m.cloud = cl;
         m.maincanvas = main;
         m.filebrowsercanvas = fbc;
@@ -245,8 +245,8 @@ public static class Player
         model.d2dvisudrawdynamic = Drawing("visudrawdynamic", textmodel, true, model.gameObject, m.regularmaterial);
         model.d2ddrawmisc = Drawing("drawmisc", textmodel, true, model.gameObject, m.regularmaterial);
         m.asiobjmodel = model.gameObject;
-        Drawing("displayhelper", textmodel, true).AddComponent<displayhelper>();
-        Drawing("displayhelper2", textmodel, true).AddComponent<displayhelper2>();
+        Drawing("displayhelper", textmodel, true).gameObject.AddComponent<displayhelper>();
+        Drawing("displayhelper2", textmodel, true).gameObject.AddComponent<displayhelper2>();
         Textures(m);
 
         // the editor canvas: drawing surface, toolbar, title, help bubbles
@@ -279,8 +279,6 @@ public static class Player
             int r = row;
             m.leftmask[r] = Tool(bar, "scrollleft" + r, () => m.scrollleft(r), null);
             m.rightmask[r] = Tool(bar, "scrollright" + r, () => m.scrollright(r), null);
-            m.leftmask[r].SetActive(false);
-            m.rightmask[r].SetActive(false);
         }
         m.libbutton = Btn(main, "libbutton", m.onlibrary, "<LIB").gameObject;
         m.libbuttonbubblehelp = Bubble(m.libbutton, "libbubble", "<LIB to open the components library", true);
@@ -289,9 +287,7 @@ public static class Player
         m.setupbutton = Btn(main, "setupbutton", m.onsetup).gameObject;
         m.fullcurrentopenfiletext = Label(main, "", "filetitle");
         m.openornewbubblehelp = Bubble(main, "openornewbubble", "Create a new project or open one", true);
-        m.runbuttonbubblehelp = Bubble(main, "runbubble", "Launch the simulation", false);
-        var once = m.runbuttonbubblehelp.AddComponent<onlyonetimebubble>();
-        m.runbuttonbubblehelp.GetComponentInChildren<Button>().onClick.AddListener(once.onclick);
+        m.runbuttonbubblehelp = Bubble(main, "runbubble", "Launch the simulation", false, true);
         var holder = UI("adjust", main);
         var slider = UI("sliderforasiobj", holder).AddComponent<Slider>();
         slider.gameObject.tag = "sliderforasiobj";
@@ -564,6 +560,7 @@ public static class Player
     {
         var g = Btn(bar, name, click, label).gameObject;
         Place(g, 0, 1, 0, 1, 0, 0, 36, 36);
+        g.SetActive(false);
         return g;
     }
 
@@ -590,11 +587,11 @@ public static class Player
         return d;
     }
 
-    static GameObject Bubble(GameObject parent, string name, string text, bool active)
+    static GameObject Bubble(GameObject parent, string name, string text, bool active, bool once = false)
     {
         var g = UI(name, parent);
         Label(g, text);
-        Btn(g, name + "ok", () => g.SetActive(false), "Got it");
+        Btn(g, name + "ok", once ? g.AddComponent<onlyonetimebubble>().onclick : () => g.SetActive(false), "Got it");
         g.SetActive(active);
         return g;
     }
