@@ -32,7 +32,7 @@ public static class Player
         }
         if (!string.IsNullOrEmpty(endpoint)) cloud.endpoint = endpoint;
         Start();
-        Run(rest.Count > 0 ? File.OpenText(rest[0]) : System.Console.In);
+        Run(rest.Count > 0 ? new StreamReader(rest[0]) : System.Console.In);
     }
 
     // Loads scene 0 as the engine does at start; later scenes come through SceneManager.LoadScene.
@@ -175,7 +175,7 @@ public static class Player
         else if (g.GetComponent<TMP_Dropdown>() is TMP_Dropdown td) line = $"dropdown {g.name} = {td.value}{(td.value < td.options.Count ? " " + td.options[td.value].text : "")}";
         else if (g.GetComponent<Slider>() is Slider s) line = $"slider {g.name} = {s.value:0.###}";
         else if (g.GetComponent<Graphic>() is Graphic gr && !string.IsNullOrEmpty(TextOf(gr))) line = $"text \"{TextOf(gr)}\"";
-        else if (g.GetComponent<Pointer>() || g.GetComponent<Canvas>() || g.GetComponents<MonoBehaviour>().Any(b => b.GetType().Assembly == typeof(mainasi2).Assembly))
+        else if (g.GetComponent<Pointer>() || g.GetComponent<Canvas>() || g.GetComponent<MonoBehaviour>()?.GetType().Assembly == typeof(mainasi2).Assembly)
             line = g.name + ":" + at;
         if (line != null) o.AppendLine(pad + line);
         if (g.GetComponent<Button>() && !g.GetComponentsInChildren<Button>().Skip(1).Any()) return;
@@ -452,7 +452,7 @@ public static class Player
         dr.treeicon.gameObject.AddComponent<Button>().onClick.AddListener(dr.oniconclick);
         dr.name = Tmp(dir, "name");
         dr.setname = Tmp<TMP_InputField>(dir, "setname", false);
-        dr.setname.onEndEdit.AddListener(dr.onendsetname);
+        Relay(dr.setname, dr.onendsetname);
         dir.GetComponent<Button>().onClick.AddListener(dr.onclick);
         fb.directoriesmodel = dir;
         fb.filescontent = UI("files", fbc);
@@ -464,7 +464,7 @@ public static class Player
         fr.dt = Tmp(file, "date");
         fr.size = Tmp(file, "size");
         fr.setname = Tmp<TMP_InputField>(file, "setname", false);
-        fr.setname.onEndEdit.AddListener(fr.onendsetname);
+        Relay(fr.setname, fr.onendsetname);
         file.GetComponent<Button>().onClick.AddListener(fr.onclick);
         file.AddComponent<Pointer>().drag.AddListener(fr.ondrag);
         fb.filesmodel = file;
@@ -624,6 +624,14 @@ public static class Player
         return model;
     }
 
+    // A handler without argument on an end-of-edit event, through a relay so that a copy of the row calls its own handler.
+    static void Relay(TMP_InputField field, UnityAction handler)
+    {
+        var relay = field.gameObject.AddComponent<Relay>();
+        relay.call.AddListener(handler);
+        field.onEndEdit.AddListener(relay.Pass);
+    }
+
     // A mesh drawing (draw2d) in the world, as the components and helpers draw into.
     static draw2d Drawing(string name, GameObject textmodel, bool renderer, GameObject parent = null, Material material = null)
     {
@@ -672,7 +680,7 @@ public class PointerInput : MonoBehaviour
             if (Input.GetMouseButtonDown(b)) { pressed = hit; pressedAt = p; dragging = false; if (hit) hit.down.Invoke(); }
             if (Input.GetMouseButtonUp(b) && pressed) { pressed.up.Invoke(); pressed = null; }
         }
-        if (pressed && !dragging && Input.GetMouseButton(0) && (p - pressedAt).magnitude > 5) { dragging = true; pressed.drag.Invoke(); }
+        if (pressed && !dragging && Input.GetMouseButton(0) && System.Math.Abs(p.x - pressedAt.x) + System.Math.Abs(p.y - pressedAt.y) > 5) { dragging = true; pressed.drag.Invoke(); }
     }
 
     static bool Contains(Pointer t, Vector3 p)
@@ -681,6 +689,13 @@ public class PointerInput : MonoBehaviour
         ((RectTransform)t.transform).GetWorldCorners(c);
         return p.x >= c[0].x && p.x <= c[2].x && p.y >= c[0].y && p.y <= c[2].y;
     }
+}
+
+// Calls its handlers, without the value, when the event it listens to passes one.
+public class Relay : MonoBehaviour
+{
+    public UnityEvent call = new UnityEvent();
+    public void Pass(string value) { call.Invoke(); }
 }
 
 // Shows an object while a condition holds (the file dialog while it is open).
