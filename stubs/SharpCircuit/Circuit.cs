@@ -65,30 +65,44 @@ namespace SharpCircuit
             }
         }
 
-        /// <summary>Solves n time steps of timeStep seconds and writes voltages and currents into the elements.</summary>
+        /// <summary>
+        /// Solves n time steps of timeStep seconds and writes voltages and currents into the elements.
+        /// A step is solved again while a switching element (diode) changes its state, at most 20 times.
+        /// </summary>
         public void doTicks(bool dc, int n)
         {
             for (int t = 0; t < n; t++)
             {
                 time += timeStep;
-                int size = nodeCount - 1;
-                foreach (CircuitElement e in elements)
+                double[] x = null;
+                for (int pass = 0; pass < 20; pass++)
                 {
-                    e.branch = e.branches() > 0 ? size : -1;
-                    size += e.branches();
+                    x = solveOnce();
+                    bool changed = false;
+                    foreach (CircuitElement e in elements) changed |= e.settle();
+                    if (!changed) break;
                 }
-                circuitMatrixSize = size;
-                A = new double[size, size];
-                b = new double[size];
-                foreach (CircuitElement e in elements) e.stamp(this);
-                tieFloatingNodes();
-                double[] x = solve(size);
-                foreach (CircuitElement e in elements)
-                {
-                    for (int i = 0; i < e.nodes.Length; i++) e.lead_volt[i] = e.nodes[i] == 0 ? 0 : x[e.nodes[i] - 1];
-                    e.update(x);
-                }
+                foreach (CircuitElement e in elements) e.update(x);
             }
+        }
+
+        double[] solveOnce()
+        {
+            int size = nodeCount - 1;
+            foreach (CircuitElement e in elements)
+            {
+                e.branch = e.branches() > 0 ? size : -1;
+                size += e.branches();
+            }
+            circuitMatrixSize = size;
+            A = new double[size, size];
+            b = new double[size];
+            foreach (CircuitElement e in elements) e.stamp(this);
+            tieFloatingNodes();
+            double[] x = solve(size);
+            foreach (CircuitElement e in elements)
+                for (int i = 0; i < e.nodes.Length; i++) e.lead_volt[i] = e.nodes[i] == 0 ? 0 : x[e.nodes[i] - 1];
+            return x;
         }
 
         // A node that no conducting path joins to ground gets 1e8 ohm to ground, so the matrix stays solvable.

@@ -33,7 +33,9 @@ namespace SharpCircuit
 
         internal virtual int branches() { return 0; }
         internal abstract void stamp(Circuit c);
-        /// <summary>Reads the element's current from the solution x once lead_volt is set.</summary>
+        /// <summary>Switching elements take their state from the solution; true when it changed.</summary>
+        internal virtual bool settle() { return false; }
+        /// <summary>Reads the element's current from the final solution x once lead_volt is set.</summary>
         internal virtual void update(double[] x) { }
         /// <summary>Reports which nodes the element joins by a conducting path.</summary>
         internal virtual void link(Action<int, int> join)
@@ -190,7 +192,7 @@ namespace SharpCircuit
         internal override void update(double[] x) { current += geq * (lead_volt[0] - lead_volt[1]); }
     }
 
-    /// <summary>Ideal switching diode: conducts (1e-7 ohm) from leadIn to leadOut while the last step had it forward biased.</summary>
+    /// <summary>Ideal switching diode: 1e-7 ohm from leadIn to leadOut while forward biased, 1e8 ohm otherwise.</summary>
     public class DiodeElm : CircuitElement
     {
         bool on;
@@ -198,11 +200,14 @@ namespace SharpCircuit
         public Circuit.Lead leadIn { get { return leads[0]; } }
         public Circuit.Lead leadOut { get { return leads[1]; } }
         internal override void stamp(Circuit c) { c.stampConductance(nodes[0], nodes[1], on ? 1e7 : 1e-8); }
-        internal override void update(double[] x)
+        internal override bool settle()
         {
-            current = (lead_volt[0] - lead_volt[1]) * (on ? 1e7 : 1e-8);
-            on = lead_volt[0] > lead_volt[1];
+            bool forward = lead_volt[0] > lead_volt[1];
+            if (forward == on) return false;
+            on = forward;
+            return true;
         }
+        internal override void update(double[] x) { current = (lead_volt[0] - lead_volt[1]) * (on ? 1e7 : 1e-8); }
     }
 
     /// <summary>Ideal transformer: primary lead0/lead2, secondary lead1/lead3, V(1)-V(3) = ratio * (V(0)-V(2)).</summary>

@@ -1,29 +1,24 @@
 /*
- * Represents a hydraulic pump: a current source delivering its flow from the inlet to the outlet,
- * and a relief path that returns the surplus to the reservoir ground once the outlet reaches the
- * set pressure. Process opens the relief when the outlet pressure exceeds the setting and closes
- * it when the circuit takes more than the pump delivers. The persistence methods store the relief
- * state.
+ * Represents a hydraulic pump: a current source delivering its flow (L/min) from the inlet to the
+ * outlet, and a relief path that returns the surplus to the reservoir ground once the outlet
+ * reaches the set pressure (bar). The relief is a one-way path to a pressure source, so the solver
+ * settles it within each step and the pump keeps no state of its own between steps.
  */
 using SharpCircuit;
-using SharpCircuit.src;
 
 namespace ValdaLor.src.hydraulic
 {
     class hsource
     {
-        double pressure;
-        int relief;
         public CurrentSource Q;
         public DCVoltageSource V;
-        public Resistor R;
+        public DiodeElm D;
 
         /// <summary>
-        /// flow in L/min, pressure in bar; gnd is the reservoir the relief path returns to.
+        /// gnd is the reservoir the relief path returns to.
         /// </summary>
-        public hsource(Circuit sim, double flow, double _pressure, Ground gnd, uint userparam)
+        public hsource(Circuit sim, double flow, double pressure, Ground gnd, uint userparam)
         {
-            pressure = _pressure;
             Q = sim.Create<CurrentSource>();
             Q.setname("pump flow (" + userparam + ")");
             Q.sourceCurrent = flow;
@@ -31,11 +26,10 @@ namespace ValdaLor.src.hydraulic
             V.setname("pump relief pressure (" + userparam + ")");
             V.maxVoltage = pressure;
             sim.Connect(V.leadPos, gnd.leadIn);
-            R = sim.Create<Resistor>();
-            R.setname("pump relief (" + userparam + ")");
-            sim.Connect(R.leadIn, Q.leadOut);
-            sim.Connect(R.leadOut, V.leadNeg);
-            R.resistance = hcste.RINF;
+            D = sim.Create<DiodeElm>();
+            D.setname("pump relief (" + userparam + ")");
+            sim.Connect(D.leadIn, Q.leadOut);
+            sim.Connect(D.leadOut, V.leadNeg);
         }
 
         public Circuit.Lead leadin()
@@ -58,22 +52,20 @@ namespace ValdaLor.src.hydraulic
             return Q.lead_volt[1];
         }
 
+        /// <summary>
+        /// Nothing is left to do after a step: the relief has settled inside the solve.
+        /// </summary>
         public void Process(double ges)
         {
-            if (relief == 0 && leadout_volt() > pressure) relief = 1;
-            else if (relief == 1 && R.getCurrent() < 0) relief = 0;
-            R.resistance = relief == 1 ? hcste.REPSILON : hcste.RINF;
         }
 
         public double[] getpersistentdata()
         {
-            return new double[] { relief };
+            return new double[0];
         }
 
         public void setpersistentdata(double[] P)
         {
-            relief = (int)P[0];
-            R.resistance = relief == 1 ? hcste.REPSILON : hcste.RINF;
         }
     }
 }
