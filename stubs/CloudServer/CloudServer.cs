@@ -1,0 +1,256 @@
+// Stand-in for the cloud sign-in and file storage service: answers the requests of src/cloud.cs on 127.0.0.1.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+// Users come from a text file (id;name;password;status;end date;full name). Each owner's files are kept as a folder
+// tree in dataDir/<owner>/, and the ids the program sees are kept in dataDir/<owner>.ids (id, tab, relative path).
+public sealed class CloudServer : IDisposable
+{
+    public static readonly string[] OwnerZeroFolders = { "LIBEN", "LIBFR", "EXAMPLESEN", "EXAMPLESFR" };
+
+    readonly HttpListener listener = new HttpListener();
+    readonly string dataDir, usersFile;
+    public int Port { get; }
+    public string Endpoint => "http://127.0.0.1:" + Port + "/";
+
+    public static CloudServer Start(int port, string dataDir, string usersFile = null)
+    {
+        if (port == 0)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+        }
+        return new CloudServer(port, dataDir, usersFile ?? Path.Combine(AppContext.BaseDirectory, "users.txt"));
+    }
+
+    CloudServer(int port, string dataDir, string usersFile)
+    {
+        Port = port;
+        this.dataDir = Path.GetFullPath(dataDir);
+        this.usersFile = usersFile;
+        foreach (string folder in OwnerZeroFolders)
+            Directory.CreateDirectory(Path.Combine(OwnerDir(0), folder));
+        listener.Prefixes.Add(Endpoint);
+        listener.Start();
+        new Thread(Serve) { IsBackground = true }.Start();
+    }
+
+    public void Dispose() => listener.Close();
+
+    void Serve()
+    {
+        while (true)
+        {
+            HttpListenerContext ctx;
+            try { ctx = listener.GetContext(); } catch (Exception) { return; }
+            byte[] reply;
+            try { reply = Answer(ctx.Request); }
+            catch (Exception e) { Console.Error.WriteLine(e.Message); reply = Encoding.UTF8.GetBytes("*ERR"); }
+            try
+            {
+                ctx.Response.ContentLength64 = reply.Length;
+                ctx.Response.OutputStream.Write(reply, 0, reply.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
+        }
+    }
+
+    // GET ?r=crypt(cmd) or a multipart POST (datas = crypt(cmd), bindata). GET answers are plain "*OKI..." (or the raw
+    // file for "l"); POST answers must be "!" + crypt + "?", the only form the program accepts there.
+    byte[] Answer(HttpListenerRequest req)
+    {
+        bool post = req.HttpMethod == "POST";
+        Dictionary<string, byte[]> form = post ? ReadMultipart(req) : new Dictionary<string, byte[]>();
+        string crypted = post ? (form.TryGetValue("datas", out byte[] d) ? Encoding.UTF8.GetString(d) : null) : req.QueryString["r"];
+        string cmd = "";
+        string answer = null;
+        byte[] file = null;
+        if (crypted != null && ProgramEncoding.Decrypt(crypted, ref cmd))
+            answer = Run(cmd.Split('*'), form.GetValueOrDefault("bindata"), out file);
+        Console.WriteLine(req.HttpMethod + " " + cmd + " -> " + (file != null ? file.Length + " bytes" : answer ?? "*ERR").Replace('\x01', '|'));
+        if (file != null)
+            return file;
+        if (answer == null)
+            return Encoding.UTF8.GetBytes("*ERR");
+        return Encoding.UTF8.GetBytes(post ? "!" + ProgramEncoding.Crypt(answer) + "?" : answer);
+    }
+
+    string Run(string[] a, byte[] bin, out byte[] file)
+    {
+        file = null;
+        if (a[0] == "L" && a.Length == 3)
+            return Login(a[1], a[2]);
+        int owner = int.Parse(a[1]);
+        Dictionary<int, string> ids = Scan(owner);
+        string root = OwnerDir(owner);
+        string path = a.Length > 2 && ids.TryGetValue(int.Parse(a[2]), out string p) ? Path.Combine(root, p) : null;
+        switch (a[0])
+        {
+            case "d":
+                return Listing(root, ids);
+            case "l":
+                if (path == null || !File.Exists(path)) return null;
+                file = File.ReadAllBytes(path);
+                return "";
+            case "s":
+                if (path == null || !File.Exists(path) || bin == null) return null;
+                File.WriteAllBytes(path, bin);
+                return "*OKI";
+            case "c":
+            {
+                string dir = a[2] == "-1" ? root : path;
+                string name = NameOf(bin);
+                if (dir == null || !Directory.Exists(dir) || name == null || Taken(dir, name, null)) return null;
+                string target = Path.Combine(dir, name);
+                if ((int.Parse(a[3]) & 1) != 0)
+                    Directory.CreateDirectory(target);
+                else
+                    File.WriteAllBytes(target, new byte[0]);
+                Scan(owner);
+                return "*OKI";
+            }
+            case "r":
+            {
+                string dir = a[3] == "-1" ? root : ids.TryGetValue(int.Parse(a[3]), out string pp) ? Path.Combine(root, pp) : null;
+                string name = NameOf(bin);
+                if (path == null || dir == null || !Directory.Exists(dir) || name == null || Taken(dir, name, path)) return null;
+                string target = Path.Combine(dir, name);
+                if (target != path)
+                {
+                    if (Directory.Exists(path)) Directory.Move(path, target); else File.Move(path, target);
+                }
+                Renamed(owner, ids, Relative(root, path), Relative(root, target));
+                return "*OKI";
+            }
+            case "D":
+                if (path == null) return null;
+                if (Directory.Exists(path)) Directory.Delete(path, true); else File.Delete(path);
+                Scan(owner);
+                return "*OKI";
+        }
+        return null;
+    }
+
+    string Login(string name, string password)
+    {
+        foreach (string line in File.ReadAllLines(usersFile))
+        {
+            string[] u = line.Split(';');
+            if (u.Length == 6 && !line.StartsWith("#") && u[1] == name && u[2] == password)
+                return "*OKI\x01" + u[0] + "\x01" + u[3] + "\x01" + u[4] + "\x01" + u[5];
+        }
+        return null;
+    }
+
+    // The listing as filldir reads it: items split by \x01, fields by \x02 (id, stat, parent, date, length, name),
+    // the name as "msb\x03lsb" pairs per UTF-16 unit; stat bit 0 marks a folder, root items have parent -1.
+    static string Listing(string root, Dictionary<int, string> ids)
+    {
+        var byPath = ids.ToDictionary(kv => kv.Value, kv => kv.Key);
+        var items = new List<string>();
+        foreach (var kv in ids.OrderBy(kv => kv.Key))
+        {
+            string full = Path.Combine(root, kv.Value);
+            bool dir = Directory.Exists(full);
+            int slash = kv.Value.LastIndexOf('/');
+            string name = kv.Value.Substring(slash + 1);
+            items.Add(string.Join("\x02", kv.Key, dir ? 1 : 0, slash < 0 ? -1 : byPath[kv.Value.Substring(0, slash)],
+                File.GetCreationTime(full).ToString("yyyy-MM-dd HH:mm"), dir ? 0 : new FileInfo(full).Length,
+                string.Join("\x03", name.Select(c => (c >> 8) + "\x03" + (c & 255)))));
+        }
+        return "*OKI\x01" + string.Join("\x01", items);
+    }
+
+    string OwnerDir(int owner) => Path.Combine(dataDir, owner.ToString());
+
+    static string Relative(string root, string path) => Path.GetRelativePath(root, path).Replace('\\', '/');
+
+    // Names come as UTF-16 big endian; one path element only.
+    static string NameOf(byte[] bin)
+    {
+        string name = bin == null ? null : Encoding.BigEndianUnicode.GetString(bin);
+        return string.IsNullOrEmpty(name) || name == "." || name == ".." || name.IndexOfAny(new[] { '/', '\\' }) >= 0 ? null : name;
+    }
+
+    static bool Taken(string dir, string name, string except) =>
+        Directory.EnumerateFileSystemEntries(dir).Any(e => e != except && string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase));
+
+    // Gives every file and folder of the owner an id, keeping the ids already given; forgets the ones gone.
+    Dictionary<int, string> Scan(int owner)
+    {
+        string root = OwnerDir(owner);
+        Directory.CreateDirectory(root);
+        var ids = new Dictionary<int, string>();
+        if (File.Exists(root + ".ids"))
+            foreach (string line in File.ReadAllLines(root + ".ids"))
+                ids[int.Parse(line.Split('\t')[0])] = line.Substring(line.IndexOf('\t') + 1);
+        var onDisk = Directory.EnumerateFileSystemEntries(root, "*", SearchOption.AllDirectories).Select(e => Relative(root, e)).ToHashSet();
+        bool changed = false;
+        foreach (int id in ids.Keys.ToList())
+            if (!onDisk.Contains(ids[id])) { ids.Remove(id); changed = true; }
+        var known = ids.Values.ToHashSet();
+        int next = ids.Count == 0 ? 1 : ids.Keys.Max() + 1;
+        foreach (string rel in onDisk.Where(e => !known.Contains(e)).OrderBy(e => e, StringComparer.Ordinal))
+        {
+            ids[next++] = rel;
+            changed = true;
+        }
+        if (changed)
+            Save(owner, ids);
+        return ids;
+    }
+
+    // After a rename or move, the item and everything under it keep their ids.
+    void Renamed(int owner, Dictionary<int, string> ids, string from, string to)
+    {
+        foreach (int id in ids.Keys.ToList())
+            if (ids[id] == from || ids[id].StartsWith(from + "/"))
+                ids[id] = to + ids[id].Substring(from.Length);
+        Save(owner, ids);
+    }
+
+    void Save(int owner, Dictionary<int, string> ids) =>
+        File.WriteAllLines(OwnerDir(owner) + ".ids", ids.OrderBy(kv => kv.Key).Select(kv => kv.Key + "\t" + kv.Value));
+
+    static Dictionary<string, byte[]> ReadMultipart(HttpListenerRequest req)
+    {
+        var parts = new Dictionary<string, byte[]>();
+        var body = new MemoryStream();
+        req.InputStream.CopyTo(body);
+        byte[] b = body.ToArray();
+        Match m = Regex.Match(req.ContentType ?? "", "boundary=\"?([^\";]+)");
+        if (!m.Success)
+            return parts;
+        byte[] delimiter = Encoding.ASCII.GetBytes("--" + m.Groups[1].Value);
+        int pos = IndexOf(b, delimiter, 0);
+        while (pos >= 0)
+        {
+            int start = pos + delimiter.Length + 2;
+            int next = IndexOf(b, delimiter, start);
+            int headEnd = IndexOf(b, Encoding.ASCII.GetBytes("\r\n\r\n"), start);
+            if (next < 0 || headEnd < 0)
+                break;
+            Match name = Regex.Match(Encoding.UTF8.GetString(b, start, headEnd - start), "\\bname=\"?([^\";\r\n]*)");
+            if (name.Success)
+                parts[name.Groups[1].Value] = b[(headEnd + 4)..(next - 2)];
+            pos = next;
+        }
+        return parts;
+    }
+
+    static int IndexOf(byte[] b, byte[] what, int from)
+    {
+        int i = b.AsSpan(from).IndexOf(what);
+        return i < 0 ? -1 : i + from;
+    }
+}
