@@ -24,7 +24,7 @@ public class CloudTests : IDisposable
     {
         cloud.endpoint = oldEndpoint;
         server.Dispose();
-        PlayerLoop.Reset();
+        UnitvaldaLor.Object.Destroy(c.gameObject);
         Directory.Delete(dir, true);
     }
 
@@ -102,6 +102,8 @@ public class CloudTests : IDisposable
         Assert.Equal(2, done);
         int folder = c.getidfromname("Work é"), file = c.getidfromname("Work é/a.aso");
         Assert.True(folder > 0 && file > 0);
+        c.getdirectory(1);
+        Wait();
         Assert.Equal(700u, c.dis[c.getposfromid(file)].len);
 
         c.load(1, file);
