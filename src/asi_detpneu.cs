@@ -3,8 +3,8 @@ using static lorvenor.asi;
 using System;
 using System.Runtime.InteropServices;
 
-public class asi_detpneu
-    : asiobj
+public partial class asi_detpneu
+    : lorvenor.asi.asiobj
 {
     /***********************************
     DONNEES UTILISATEUR ET CONSTANTES
