@@ -1,0 +1,50 @@
+// Stand-in for the engine: SceneManagement (through the player's hook), EventSystems, and the Video/Rendering namespaces.
+using System;
+
+namespace UnitvaldaLor.SceneManagement
+{
+    public static class SceneManager
+    {
+        // Stand-in only: builds scene N after the loop has destroyed the objects of the current one.
+        public static Action<int> sceneBuilder;
+        internal static int requested = -1;
+        public static void LoadScene(int sceneBuildIndex) { requested = sceneBuildIndex; }
+    }
+}
+
+namespace UnitvaldaLor.EventSystems
+{
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+    }
+
+    public class EventSystem : Behaviour
+    {
+        static EventSystem currentSystem;
+        // The scene's event system; one is made if the scene has none.
+        public static EventSystem current
+        {
+            get => currentSystem ? currentSystem : currentSystem = new GameObject("EventSystem").AddComponent<EventSystem>();
+            set => currentSystem = value;
+        }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+    }
+}
+
+namespace UnitvaldaLor.Video
+{
+    public class VideoPlayer : Behaviour { }
+}
+
+namespace UnitvaldaLor.Rendering
+{
+    public enum ShadowCastingMode { Off, On }
+}
