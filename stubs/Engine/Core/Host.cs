@@ -1,7 +1,6 @@
 // Stand-in for the engine: host services (Debug, PlayerPrefs, Input, Screen, Camera, Cursor, Physics, GUI, Resources).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnitvaldaLor
@@ -27,8 +26,8 @@ namespace UnitvaldaLor
             if (values != null && loadedPath == path) return values;
             values = new Dictionary<string, object>();
             loadedPath = path;
-            if (File.Exists(path))
-                foreach (var line in File.ReadAllLines(path))
+            if (System.IO.File.Exists(path))
+                foreach (var line in System.IO.File.ReadAllLines(path))
                 {
                     var p = line.Split('\t');
                     if (p.Length != 3) continue;
@@ -40,7 +39,7 @@ namespace UnitvaldaLor
         static void Set(string key, object v)
         {
             Values()[key] = v;
-            File.WriteAllLines(path, values.Select(kv => Escape(kv.Key) + (kv.Value is int ? "\ti\t" : "\ts\t") + Escape(kv.Value.ToString())));
+            System.IO.File.WriteAllLines(path, values.Select(kv => Escape(kv.Key) + (kv.Value is int ? "\ti\t" : "\ts\t") + Escape(kv.Value.ToString())));
         }
         static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
         static string Unescape(string s)
@@ -61,7 +60,7 @@ namespace UnitvaldaLor
         public static string GetString(string key, string defaultValue = "") => Values().TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     }
 
-    public enum KeyCode { None = 0, Tab = 9, Return = 13, Escape = 27, Delete = 127, LeftShift = 304 }
+    public enum KeyCode { None = 0, Tab = 9, Return = 13, Delete = 127, LeftShift = 304 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
@@ -130,17 +129,19 @@ namespace UnitvaldaLor
         public float orthographicSize = 5;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
+        static Camera cached;
 
         // The enabled camera tagged MainCamera; one is made at (0,0,-10) if there is none.
         public static Camera main
         {
             get
             {
-                var cam = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
-                if (cam != null) return cam;
+                if (cached && cached.enabled && cached.gameObject.activeInHierarchy && cached.gameObject.tag == "MainCamera") return cached;
+                cached = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
+                if (cached != null) return cached;
                 var g = new GameObject("Main Camera") { tag = "MainCamera" };
                 g.transform.localPosition = new Vector3(0, 0, -10);
-                return g.AddComponent<Camera>();
+                return cached = g.AddComponent<Camera>();
             }
         }
 

@@ -17,7 +17,7 @@ namespace UnitvaldaLor
         public static bool operator ==(Object a, Object b) { bool la = Alive(a), lb = Alive(b); return la && lb ? ReferenceEquals(a, b) : la == lb; }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => Alive(o);
-        public override bool Equals(object o) => o is Object other ? this == other : o == null && !Alive(this);
+        public override bool Equals(object o) => o is Object other ? ReferenceEquals(this, other) : o == null && !Alive(this);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => $"{name} ({GetType().Name})";
 
@@ -32,10 +32,7 @@ namespace UnitvaldaLor
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => GameObject.Search<T>(includeInactive);
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
-    }
+    public class ScriptableObject : Object { }
 
     public class Component : Object
     {
@@ -45,9 +42,7 @@ namespace UnitvaldaLor
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
-        public string tag { get => go?.tag; set => go.tag = value; }
         public T GetComponent<T>() => go == null ? default : go.GetComponent<T>();
-        public T[] GetComponents<T>() => go == null ? new T[0] : go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go == null ? default : go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go == null ? new T[0] : go.GetComponentsInChildren<T>(includeInactive);
     }
@@ -67,7 +62,6 @@ namespace UnitvaldaLor
                 else if (!value && onEnabled) { onEnabled = false; PlayerLoop.Call(this, "OnDisable"); }
             }
         }
-        public bool isActiveAndEnabled => onEnabled;
     }
 
     public class MonoBehaviour : Behaviour
@@ -133,7 +127,6 @@ namespace UnitvaldaLor
         }
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {

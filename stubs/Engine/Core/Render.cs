@@ -43,7 +43,6 @@ namespace UnitvaldaLor
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Material material { get; set; } = new Material(null);
         public Material sharedMaterial { get => material; set => material = value; }
         protected virtual Vector3[] LocalVertices() => GetComponent<MeshFilter>()?.mesh?.vertices ?? new Vector3[0];
