@@ -165,10 +165,6 @@ namespace UnitvaldaLor
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static int Abs(int v) => Math.Abs(v);
         public static float Min(float a, float b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
-        public static float Round(float f) => (float)Math.Round(f);
     }
 
     public static class Random
