@@ -66,7 +66,7 @@ namespace UnitvaldaLor.UI
             get => valueField;
             set
             {
-                float v = Math.Clamp(value, Math.Min(minField, maxField), Math.Max(minField, maxField));
+                float v = value < minField ? minField : value > maxField ? maxField : value;
                 if (wholeField) v = MathF.Round(v);
                 if (v == valueField) return;
                 valueField = v;
