@@ -73,7 +73,7 @@ namespace Unity.VectorGraphics
             public Color Color;
         }
 
-        public enum Alignment { Center, TopLeft, TopCenter, TopRight, LeftCenter, RightCenter, BottomLeft, BottomCenter, BottomRight, Custom, SVGOrigin }
+        public enum Alignment { Center, Custom, SVGOrigin }
 
         static Vector2 Lerp(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         static Vector2 Polar(Vector2 c, float r, float a) => new Vector2(c.x + r * MathF.Cos(a), c.y + r * MathF.Sin(a));
@@ -183,13 +183,13 @@ namespace Unity.VectorGraphics
             return result;
         }
 
-        public static void FillMesh(Mesh mesh, List<Geometry> geoms, float svgPixelsPerUnit, bool flipYAxis = false)
+        public static void FillMesh(Mesh mesh, List<Geometry> geoms, float svgPixelsPerUnit)
         {
             var verts = new List<Vector3>(); var tris = new List<int>(); var colors = new List<Color>();
             foreach (var g in geoms)
             {
                 int b = verts.Count;
-                verts.AddRange(g.Vertices.Select(v => new Vector3(v.x / svgPixelsPerUnit, (flipYAxis ? -v.y : v.y) / svgPixelsPerUnit, 0)));
+                verts.AddRange(g.Vertices.Select(v => new Vector3(v.x / svgPixelsPerUnit, v.y / svgPixelsPerUnit, 0)));
                 colors.AddRange(g.Vertices.Select(_ => g.Color));
                 tris.AddRange(g.Indices.Select(i => b + i));
             }
@@ -197,19 +197,14 @@ namespace Unity.VectorGraphics
             mesh.vertices = verts.ToArray(); mesh.triangles = tris.ToArray(); mesh.colors = colors.ToArray();
         }
 
-        public static Sprite BuildSprite(List<Geometry> geoms, float svgPixelsPerUnit, Alignment alignment, Vector2 customPivot, ushort gradientResolution, bool flipYAxis = false)
+        // The sprite's vertices, in units, placed so that the pivot (the centre, or customPivot as a fraction of the size) is at the origin.
+        public static Sprite BuildSprite(List<Geometry> geoms, float svgPixelsPerUnit, Alignment alignment, Vector2 customPivot, ushort gradientResolution)
         {
-            var pts = geoms.SelectMany(g => g.Vertices).Select(v => new Vector2(v.x / svgPixelsPerUnit, (flipYAxis ? -v.y : v.y) / svgPixelsPerUnit)).ToArray();
+            var pts = geoms.SelectMany(g => g.Vertices).Select(v => new Vector2(v.x / svgPixelsPerUnit, v.y / svgPixelsPerUnit)).ToArray();
             if (pts.Length > 0 && alignment != Alignment.SVGOrigin)
             {
                 float minx = pts.Min(p => p.x), maxx = pts.Max(p => p.x), miny = pts.Min(p => p.y), maxy = pts.Max(p => p.y);
-                Vector2 pivot = alignment switch
-                {
-                    Alignment.Center => new Vector2(.5f, .5f), Alignment.TopLeft => new Vector2(0, 1), Alignment.TopCenter => new Vector2(.5f, 1),
-                    Alignment.TopRight => new Vector2(1, 1), Alignment.LeftCenter => new Vector2(0, .5f), Alignment.RightCenter => new Vector2(1, .5f),
-                    Alignment.BottomLeft => new Vector2(0, 0), Alignment.BottomCenter => new Vector2(.5f, 0), Alignment.BottomRight => new Vector2(1, 0),
-                    _ => customPivot,
-                };
+                var pivot = alignment == Alignment.Center ? new Vector2(.5f, .5f) : customPivot;
                 var o = new Vector2(minx + (maxx - minx) * pivot.x, miny + (maxy - miny) * pivot.y);
                 pts = pts.Select(p => p - o).ToArray();
             }
