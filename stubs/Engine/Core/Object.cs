@@ -203,18 +203,18 @@ namespace UnitvaldaLor
             return (Object)map[original];
         }
 
-        static void CopyFields(object src, object dst, Dictionary<object, object> map)
+        static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth = 0)
         {
-            for (var t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            for (var t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
                     var v = f.GetValue(src);
                     if (v is Delegate) continue;
-                    f.SetValue(dst, Map(v, map));
+                    f.SetValue(dst, Map(v, map, depth));
                 }
         }
 
-        static object Map(object v, Dictionary<object, object> map)
+        static object Map(object v, Dictionary<object, object> map, int depth)
         {
             switch (v)
             {
@@ -223,13 +223,19 @@ namespace UnitvaldaLor
                 case Events.UnityEventBase e: return e.CloneWith(x => x != null && map.TryGetValue(x, out var mx) ? mx : x);
                 case Array a:
                     var arr = (Array)a.Clone();
-                    if (!a.GetType().GetElementType().IsValueType) for (int i = 0; i < arr.Length; i++) arr.SetValue(Map(arr.GetValue(i), map), i);
+                    if (!a.GetType().GetElementType().IsValueType) for (int i = 0; i < arr.Length; i++) arr.SetValue(Map(arr.GetValue(i), map, depth), i);
                     return arr;
                 case IList l when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):
                     var list = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (var item in l) list.Add(Map(item, map));
+                    foreach (var item in l) list.Add(Map(item, map, depth));
                     return list;
-                default: return v;
+                default:
+                    // A [Serializable] plain class is copied by value, as the engine's serialisation does (to a depth of 10).
+                    var t = v.GetType();
+                    if (!t.IsClass || (t.Attributes & System.Reflection.TypeAttributes.Serializable) == 0 || t.Namespace?.StartsWith("System") == true || depth > 10) return v;
+                    var copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                    CopyFields(v, copy, map, depth + 1);
+                    return copy;
             }
         }
     }
