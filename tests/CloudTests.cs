@@ -25,7 +25,7 @@ public class CloudTests : IDisposable
         cloud.endpoint = oldEndpoint;
         server.Dispose();
         UnitvaldaLor.Object.Destroy(c.gameObject);
-        Directory.Delete(dir, true);
+        System.IO.Directory.Delete(dir, true);
     }
 
     // Runs the player loop until the cloud object is idle again (phase 0).

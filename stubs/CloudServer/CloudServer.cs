@@ -38,7 +38,7 @@ public sealed class CloudServer : IDisposable
         this.dataDir = Path.GetFullPath(dataDir);
         this.usersFile = usersFile;
         foreach (string folder in OwnerZeroFolders)
-            Directory.CreateDirectory(Path.Combine(OwnerDir(0), folder));
+            System.IO.Directory.CreateDirectory(Path.Combine(OwnerDir(0), folder));
         listener.Prefixes.Add(Endpoint);
         listener.Start();
         new Thread(Serve) { IsBackground = true }.Start();
@@ -99,23 +99,23 @@ public sealed class CloudServer : IDisposable
             case "d":
                 return Listing(root, ids);
             case "l":
-                if (path == null || !File.Exists(path)) return null;
-                file = File.ReadAllBytes(path);
+                if (path == null || !System.IO.File.Exists(path)) return null;
+                file = System.IO.File.ReadAllBytes(path);
                 return "";
             case "s":
-                if (path == null || !File.Exists(path) || bin == null) return null;
-                File.WriteAllBytes(path, bin);
+                if (path == null || !System.IO.File.Exists(path) || bin == null) return null;
+                System.IO.File.WriteAllBytes(path, bin);
                 return "*OKI";
             case "c":
             {
                 string dir = a[2] == "-1" ? root : path;
                 string name = NameOf(bin);
-                if (dir == null || !Directory.Exists(dir) || name == null || Taken(dir, name, null)) return null;
+                if (dir == null || !System.IO.Directory.Exists(dir) || name == null || Taken(dir, name, null)) return null;
                 string target = Path.Combine(dir, name);
                 if ((int.Parse(a[3]) & 1) != 0)
-                    Directory.CreateDirectory(target);
+                    System.IO.Directory.CreateDirectory(target);
                 else
-                    File.WriteAllBytes(target, new byte[0]);
+                    System.IO.File.WriteAllBytes(target, new byte[0]);
                 Scan(owner);
                 return "*OKI";
             }
@@ -123,18 +123,18 @@ public sealed class CloudServer : IDisposable
             {
                 string dir = a[3] == "-1" ? root : ids.TryGetValue(int.Parse(a[3]), out string pp) ? Path.Combine(root, pp) : null;
                 string name = NameOf(bin);
-                if (path == null || dir == null || !Directory.Exists(dir) || name == null || Taken(dir, name, path)) return null;
+                if (path == null || dir == null || !System.IO.Directory.Exists(dir) || name == null || Taken(dir, name, path)) return null;
                 string target = Path.Combine(dir, name);
                 if (target != path)
                 {
-                    if (Directory.Exists(path)) Directory.Move(path, target); else File.Move(path, target);
+                    if (System.IO.Directory.Exists(path)) System.IO.Directory.Move(path, target); else System.IO.File.Move(path, target);
                 }
                 Renamed(owner, ids, Relative(root, path), Relative(root, target));
                 return "*OKI";
             }
             case "D":
                 if (path == null) return null;
-                if (Directory.Exists(path)) Directory.Delete(path, true); else File.Delete(path);
+                if (System.IO.Directory.Exists(path)) System.IO.Directory.Delete(path, true); else System.IO.File.Delete(path);
                 Scan(owner);
                 return "*OKI";
         }
@@ -143,7 +143,7 @@ public sealed class CloudServer : IDisposable
 
     string Login(string name, string password)
     {
-        foreach (string line in File.ReadAllLines(usersFile))
+        foreach (string line in System.IO.File.ReadAllLines(usersFile))
         {
             string[] u = line.Split(';');
             if (u.Length == 6 && !line.StartsWith("#") && u[1] == name && u[2] == password)
@@ -161,11 +161,11 @@ public sealed class CloudServer : IDisposable
         foreach (var kv in ids.OrderBy(kv => kv.Key))
         {
             string full = Path.Combine(root, kv.Value);
-            bool dir = Directory.Exists(full);
+            bool dir = System.IO.Directory.Exists(full);
             int slash = kv.Value.LastIndexOf('/');
             string name = kv.Value.Substring(slash + 1);
             items.Add(string.Join("\x02", kv.Key, dir ? 1 : 0, slash < 0 ? -1 : byPath[kv.Value.Substring(0, slash)],
-                File.GetCreationTime(full).ToString("yyyy-MM-dd HH:mm"), dir ? 0 : new FileInfo(full).Length,
+                System.IO.File.GetCreationTime(full).ToString("yyyy-MM-dd HH:mm"), dir ? 0 : new FileInfo(full).Length,
                 string.Join("\x03", name.Select(c => (c >> 8) + "\x03" + (c & 255)))));
         }
         return "*OKI\x01" + string.Join("\x01", items);
@@ -183,18 +183,18 @@ public sealed class CloudServer : IDisposable
     }
 
     static bool Taken(string dir, string name, string except) =>
-        Directory.EnumerateFileSystemEntries(dir).Any(e => e != except && string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase));
+        System.IO.Directory.EnumerateFileSystemEntries(dir).Any(e => e != except && string.Equals(Path.GetFileName(e), name, StringComparison.OrdinalIgnoreCase));
 
     // Gives every file and folder of the owner an id, keeping the ids already given; forgets the ones gone.
     Dictionary<int, string> Scan(int owner)
     {
         string root = OwnerDir(owner);
-        Directory.CreateDirectory(root);
+        System.IO.Directory.CreateDirectory(root);
         var ids = new Dictionary<int, string>();
-        if (File.Exists(root + ".ids"))
-            foreach (string line in File.ReadAllLines(root + ".ids"))
+        if (System.IO.File.Exists(root + ".ids"))
+            foreach (string line in System.IO.File.ReadAllLines(root + ".ids"))
                 ids[int.Parse(line.Split('\t')[0])] = line.Substring(line.IndexOf('\t') + 1);
-        var onDisk = Directory.EnumerateFileSystemEntries(root, "*", SearchOption.AllDirectories).Select(e => Relative(root, e)).ToHashSet();
+        var onDisk = System.IO.Directory.EnumerateFileSystemEntries(root, "*", SearchOption.AllDirectories).Select(e => Relative(root, e)).ToHashSet();
         bool changed = false;
         foreach (int id in ids.Keys.ToList())
             if (!onDisk.Contains(ids[id])) { ids.Remove(id); changed = true; }
@@ -220,7 +220,7 @@ public sealed class CloudServer : IDisposable
     }
 
     void Save(int owner, Dictionary<int, string> ids) =>
-        File.WriteAllLines(OwnerDir(owner) + ".ids", ids.OrderBy(kv => kv.Key).Select(kv => kv.Key + "\t" + kv.Value));
+        System.IO.File.WriteAllLines(OwnerDir(owner) + ".ids", ids.OrderBy(kv => kv.Key).Select(kv => kv.Key + "\t" + kv.Value));
 
     static Dictionary<string, byte[]> ReadMultipart(HttpListenerRequest req)
     {
