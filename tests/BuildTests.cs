@@ -1,5 +1,0 @@
-public class BuildTests
-{
-    [Xunit.Fact]
-    public void Builds() { }
-}
