@@ -30,7 +30,7 @@ public class PlayerTests : IDisposable
         cloud.endpoint = oldEndpoint;
         PlayerPrefs.path = oldPrefs;
         server.Dispose();
-        Directory.Delete(dir, true);
+        System.IO.Directory.Delete(dir, true);
     }
 
     // Runs the given input lines, then the loop in real time until the condition holds (at most 10 s).

@@ -281,7 +281,7 @@ public static class Player
             m.rightmask[r] = Tool(bar, "scrollright" + r, () => m.scrollright(r), null);
         }
         m.libbutton = Btn(main, "libbutton", m.onlibrary, "<LIB").gameObject;
-        m.libbuttonbubblehelp = Bubble(m.libbutton, "libbubble", "<LIB to open the components library", true);
+        m.libbuttonbubblehelp = Bubble(main, "libbubble", "<LIB to open the components library", true);
         m.graphicbutton = Btn(main, "graphicbutton", m.ongraphic, "GRAPH").gameObject;
         m.logoutbutton = Btn(main, "logoutbutton", m.onlogout).gameObject;
         m.setupbutton = Btn(main, "setupbutton", m.onsetup).gameObject;
