@@ -21,6 +21,7 @@ public class PlayerTests : IDisposable
         cloud.endpoint = server.Endpoint;
         PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
         Player.Start();
+        PlayerLoop.Frame();
     }
 
     public void Dispose()
@@ -68,9 +69,9 @@ public class PlayerTests : IDisposable
     [Fact]
     public void Language_French_TranslatesTheScenes_AndIsKept()
     {
-        Play(() => Player.Show().Contains("S'identifier"), "choose language 1");
+        Play(() => Player.Show().Contains("button loginbutton \"S'identifier\""), "type id bob", "type password secret", "choose language 1");
         Assert.Equal(1, PlayerPrefs.GetInt("language"));
-        LogIn();
+        Play(() => Shown("loadbutton"), "click loginbutton");
         Play(() => Player.Show().Contains("\"OUVRIR\""));
     }
 
