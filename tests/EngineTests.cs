@@ -7,7 +7,6 @@ using Xunit;
 
 // The hydraulic (Program) and electric (Program_e) engines, driven through the shared buffers of
 // lorvenor.asi with the messages the client side sends.
-[Collection("engines")]
 public class EngineTests
 {
     class Msg
