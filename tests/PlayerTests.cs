@@ -53,7 +53,8 @@ public class PlayerTests : IDisposable
         LogIn();
         Play(() => Player.Show().Contains("button loadbutton \"LOAD\""));
         Assert.Contains("button newbutton \"NEW\"", Player.Show());
-        Assert.True(Shown("logoutbutton") && Shown("setupbutton"));
+        Assert.Contains("button logoutbutton \"LOGOUT\"", Player.Show());
+        Assert.Contains("button setupbutton \"SETUP\"", Player.Show());
         Assert.Equal(1, login.loginid);
     }
 

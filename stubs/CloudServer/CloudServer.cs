@@ -199,7 +199,9 @@ public sealed class CloudServer : IDisposable
         foreach (int id in ids.Keys.ToList())
             if (!onDisk.Contains(ids[id])) { ids.Remove(id); changed = true; }
         var known = ids.Values.ToHashSet();
-        int next = ids.Count == 0 ? 1 : ids.Keys.Max() + 1;
+        // ids are unique across owners: the program lists owner 0's examples and the user's files together, keyed on id
+        int next = System.IO.Directory.EnumerateFiles(dataDir, "*.ids").SelectMany(System.IO.File.ReadAllLines)
+            .Select(line => int.Parse(line.Split('\t')[0])).Append(0).Max() + 1;
         foreach (string rel in onDisk.Where(e => !known.Contains(e)).OrderBy(e => e, StringComparer.Ordinal))
         {
             ids[next++] = rel;

@@ -203,7 +203,7 @@ public static class Player
         l.id = Field(p, "id", v => l.onidchange());
         l.password = Field(p, "password", v => l.onpasswordchange());
         l.password.inputType = InputField.InputType.Password;
-        Btn(p, "showpassword", l.onvisiblepassword);
+        Btn(p, "showpassword", l.onvisiblepassword, "Show password");
         l.remembermetoggle = UI("rememberme", p, false).AddComponent<Toggle>();
         Label(l.remembermetoggle.gameObject, "remember me");
         l.loginbutton = Btn(p, "loginbutton", l.onlogin, "Login");
@@ -283,8 +283,8 @@ public static class Player
         m.libbutton = Btn(main, "libbutton", m.onlibrary, "<LIB").gameObject;
         m.libbuttonbubblehelp = Bubble(main, "libbubble", "<LIB to open the components library", true);
         m.graphicbutton = Btn(main, "graphicbutton", m.ongraphic, "GRAPH").gameObject;
-        m.logoutbutton = Btn(main, "logoutbutton", m.onlogout).gameObject;
-        m.setupbutton = Btn(main, "setupbutton", m.onsetup).gameObject;
+        m.logoutbutton = Btn(main, "logoutbutton", m.onlogout, "LOGOUT").gameObject;
+        m.setupbutton = Btn(main, "setupbutton", m.onsetup, "SETUP").gameObject;
         m.fullcurrentopenfiletext = Label(main, "", "filetitle");
         m.openornewbubblehelp = Bubble(main, "openornewbubble", "Create a new project or open one", true);
         m.runbuttonbubblehelp = Bubble(main, "runbubble", "Launch the simulation", false, true);
@@ -468,14 +468,14 @@ public static class Player
         file.GetComponent<Button>().onClick.AddListener(fr.onclick);
         file.AddComponent<Pointer>().drag.AddListener(fr.ondrag);
         fb.filesmodel = file;
-        fb.openbutton = Btn(fbc, "fbopen", fb.onopen).gameObject;
+        fb.openbutton = Btn(fbc, "fbopen", fb.onopen, "Open").gameObject;
         fb.savebutton = Btn(fbc, "fbsave", fb.onsave, "Save").gameObject;
         fb.renamebutton = Btn(fbc, "fbrename", fb.onrename, "Rename").gameObject;
         fb.deletebutton = Btn(fbc, "fbdelete", fb.ondelete, "DELETE").gameObject;
         fb.importbutton = Btn(fbc, "fbimport", fb.onimport, "Import").gameObject;
         fb.renamedirbutton = Btn(fbc, "fbrenamedir", fb.onrenamedir, "Rename").gameObject;
         fb.deletedirbutton = Btn(fbc, "fbdeletedir", fb.ondeletedir, "DELETE").gameObject;
-        fb.createdirbutton = Btn(fbc, "fbcreatedir", fb.onadddir).gameObject;
+        fb.createdirbutton = Btn(fbc, "fbcreatedir", fb.onadddir, "Create directory").gameObject;
         Btn(fbc, "fbrefresh", fb.onrefresh, "Refresh");
         Btn(fbc, "fbcancel", fb.oncancel, "Cancel");
         fb.dragged = Tmp(fbc, "dragged").gameObject;
