@@ -1259,6 +1259,7 @@ public class cloud : MonoBehaviour
                 }
                 else
                 {
+                    renaming = -2;
                     if (OnRenamingError != null)
                         OnRenamingError(-1);
                     phase = 0;

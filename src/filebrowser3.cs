@@ -490,6 +490,7 @@ public class filebrowser3 : MonoBehaviour
     }
     private void getdirectory()
     {
+        dirpopulated=false;
         cloud.OnGetDirectoryError+=OnGetDirectorySamplesError;
         cloud.OnGetDirectorySuccess+=OnGetDirectorySamplesSuccess;
         int r=cloud.getdirectory(0,0,false);
@@ -579,6 +580,8 @@ public class filebrowser3 : MonoBehaviour
                     dlgbox.errbox("Can't move, Update error");
                 }                
             }
+            else
+                dragedfileid=-1;
         }
         if(dragedfileid>=0 && droping==0)
         {
@@ -686,6 +689,7 @@ public class filebrowser3 : MonoBehaviour
     }
     public void onopen()
     {
+        mainasi2.fullcurrentopenfile=null;
         for(int i=0;i<cloud.dis.Count;i++)
         {
             if(cloud.dis[i].id==curfile)

@@ -225,7 +225,7 @@ public class import : MonoBehaviour
 		FileSystemEntry[] res = FileBrowserHelpers.GetEntriesInDirectory(path);
 		for (int i = 0; i < res.Length; i++)
 		{
-			string fullname = path + "\\" + res[i].Name;
+			string fullname = System.IO.Path.Combine(path, res[i].Name);
 			if (FileBrowserHelpers.DirectoryExists(fullname))
 			{
 				filetocopy ftc;

@@ -1238,12 +1238,19 @@ public class mainasi2 : MonoBehaviour
         cloud.OnSavingError -= OnSaveAsError;
         fullcurrentopenfile = lastsaveasname;
         fullcurrentopenfiletext.text= lastsaveasname;
+        if (doloadaftersaveok)
+        {
+            doloadaftersaveok = false;
+            doload();
+        }
         if (donewaftersaveok)
         {
+            donewaftersaveok = false;
             ondonew();
         }
         if (dologoutaftersaveok)
         {
+            dologoutaftersaveok = false;
             ondologout();
         }
         pleaseupdatebuttons = 2;
@@ -1561,6 +1568,7 @@ public class mainasi2 : MonoBehaviour
 
     void ondologout()
     {
+        fullcurrentopenfile = null;
         UnitvaldaLor.SceneManagement.SceneManager.LoadScene(0);
     }
 

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnitvaldaLor;
+using Xunit;
+
+// The file jobs (new, open, save, save as, delete, rename, create folder, move, import) through the player's scenes
+// and input, against the cloud stand-in; bob's files are kept in dir/1, owner 0's in dir/0.
+public class FileJobsTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "filejobs" + Guid.NewGuid().ToString("N"));
+    readonly CloudServer server;
+    readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
+
+    public FileJobsTests()
+    {
+        server = CloudServer.Start(0, dir);
+        cloud.endpoint = server.Endpoint;
+        PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
+        Player.Start();
+        PlayerLoop.Frame();
+        LogIn();
+    }
+
+    public void Dispose()
+    {
+        PlayerLoop.Reset();
+        mainasi2.fullcurrentopenfile = null;
+        SimpleFileBrowser.FileBrowser.answers.Clear();
+        cloud.endpoint = oldEndpoint;
+        PlayerPrefs.path = oldPrefs;
+        server.Dispose();
+        System.IO.Directory.Delete(dir, true);
+    }
+
+    // Runs the given input lines, then the loop in real time until the condition holds (at most 10 s).
+    static void Play(Func<bool> until, params string[] lines)
+    {
+        foreach (var l in lines) { Assert.True(Player.Do(l)); PlayerLoop.Frame(); }
+        for (int i = 0; i < 2000 && !until(); i++) { PlayerLoop.Frame(); Thread.Sleep(5); }
+        Assert.True(until(), Player.Show());
+    }
+
+    // Runs the loop until the browser has been idle (no cloud request, no wait panel) for 40 frames in a row.
+    static void Settle()
+    {
+        for (int quiet = 0, i = 0; quiet < 40 && i < 2000; i++, Thread.Sleep(5))
+        {
+            PlayerLoop.Frame();
+            quiet = Main.cloud.phase == 0 && !Shown("waitpanel") ? quiet + 1 : 0;
+        }
+    }
+
+    static void LogIn() => Play(() => Shown("loadbutton"), "type id bob", "type password secret", "click loginbutton");
+    static bool Shown(string name) => GameObject.Find(name) != null;
+    static bool Showing(string text) => Player.Show().Contains(text);
+    static mainasi2 Main => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
+    static string Project(string aco) => "//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$";
+
+    // A one-component project stored on the server as the program stores it (Deflate); PATH starts with the owner.
+    void Put(string path, string aco)
+    {
+        string f = Path.Combine(dir, path);
+        System.IO.Directory.CreateDirectory(Path.GetDirectoryName(f));
+        using var deflate = new DeflateStream(System.IO.File.Create(f), CompressionLevel.Optimal);
+        deflate.Write(Encoding.UTF8.GetBytes(Project(aco)));
+    }
+
+    // The number of components in bob's stored file (0 while it is missing or empty).
+    int Components(string path)
+    {
+        if (!System.IO.File.Exists(Path.Combine(dir, "1", path)) || new FileInfo(Path.Combine(dir, "1", path)).Length == 0) return 0;
+        using var inflate = new DeflateStream(System.IO.File.OpenRead(Path.Combine(dir, "1", path)), CompressionMode.Decompress);
+        return Regex.Matches(new StreamReader(inflate).ReadToEnd(), ":ACO=").Count;
+    }
+
+    // A new project with one component (added as the library adds it), modified.
+    static void NewProjectWithAComponent()
+    {
+        Play(() => Shown("saveasbutton"), "click newbutton");
+        AddAComponent();
+    }
+
+    static void AddAComponent()
+    {
+        byte[] b = Encoding.UTF8.GetBytes(Project("alim24v.aco"));
+        List<uint> added = null;
+        Assert.Equal(0, Main.addaso(null, b, ref added));
+        Main.myasi.modified = true;
+    }
+
+    // The centre of the browser row showing TEXT, as "show" prints it.
+    static string At(string text) => Regex.Match(Player.Show(), "button \\S+ \"" + Regex.Escape(text) + "[^\"]*\" @(\\d+),(\\d+)") is var m && m.Success
+        ? m.Groups[1].Value + " " + m.Groups[2].Value : throw new Exception("no row " + text);
+
+    [Fact]
+    public void New_OnAModifiedProject_AsksFirst_ThenGivesAnEmptyCanvas()
+    {
+        NewProjectWithAComponent();
+        Play(() => Shown("yesnocanceldlg"), "click newbutton");
+        Play(() => Main.myasi.asiobjs.Count == 0 && Showing("text \"New\""), "click yesnocanceldlgno");
+        Assert.True(Shown("saveasbutton") && !Shown("savebutton"));
+    }
+
+    [Fact]
+    public void CreateFolder_SaveAs_ThenSave_StoreTheProject()
+    {
+        NewProjectWithAComponent();
+        Play(() => Showing("\"/\""), "click saveasbutton");
+        Play(() => Shown("fbcreatedir"), "click /");
+        Play(() => System.IO.Directory.Exists(Path.Combine(dir, "1", "new directory")), "click fbcreatedir");
+        Settle();
+        Play(() => Shown("fbsave"), "click \"new directory\"", "type saveif p.aso");
+        Play(() => Main.fullcurrentopenfiletext.text == "new directory/p.aso" && Shown("savebutton"), "click fbsave");
+        Assert.Equal(1, Components("new directory/p.aso"));
+        AddAComponent();
+        Play(() => !Main.myasi.modified, "click savebutton");
+        Assert.Equal(2, Components("new directory/p.aso"));
+    }
+
+    [Fact]
+    public void Open_AFile_ThenAnExample_WhichIsNotSavedOverTheFile()
+    {
+        Put("1/work/a.aso", "alim24v.aco");
+        Put("0/EXAMPLESEN/ex.aso", "alim0v.aco");
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Shown("fbdelete"), "click work", "click a.aso");
+        Play(() => Showing("asi_alim24v") && Main.fullcurrentopenfiletext.text == "work/a.aso" && Shown("savebutton"), "click fbopen");
+        Play(() => Showing("ex.aso (read only)"), "click loadbutton", "click \"EXAMPLESEN (read only)\"");
+        Play(() => Showing("asi_alim0v") && !Shown("savebutton"), "click \"ex.aso (read only)\"", "click \"ex.aso (read only)\"");
+    }
+
+    // Open on a modified, unnamed project: YES saves it (Save As) and then browses; logging out forgets the file.
+    [Fact]
+    public void Open_OnAModifiedUnnamedProject_SavesAsThenBrowses()
+    {
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "1", "work"));
+        NewProjectWithAComponent();
+        Play(() => Shown("yesnocanceldlg"), "click loadbutton");
+        Play(() => Showing("\"work\""), "click yesnocanceldlgyes");
+        Play(() => Shown("fbsave"), "click work", "type saveif p.aso");
+        Play(() => Showing("Open a file from the cloud"), "click fbsave");
+        Assert.Equal(1, Components("work/p.aso"));
+        Play(() => Shown("login"), "click fbcancel", "click logoutbutton");
+        LogIn();
+        Play(() => Shown("newbutton"));
+        Assert.False(Shown("savebutton"));
+    }
+
+    [Fact]
+    public void Delete_AFileThenAFolder()
+    {
+        Put("1/work/a.aso", "alim24v.aco");
+        Put("1/old/b.aso", "alim24v.aco");
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Shown("fbdelete"), "click work", "click a.aso");
+        Play(() => Showing("delete work/a.aso"), "click fbdelete");
+        Play(() => !System.IO.File.Exists(Path.Combine(dir, "1/work/a.aso")) && !Showing("a.aso"), "click okcanceldlgok");
+        Play(() => Shown("fbdeletedir"), "click old");
+        Play(() => !System.IO.Directory.Exists(Path.Combine(dir, "1/old")) && !Showing("\"old\""), "click fbdeletedir", "click okcanceldlgok");
+    }
+
+    [Fact]
+    public void Rename_AFileThenAFolder_RefusingANameInUse()
+    {
+        Put("1/work/a.aso", "alim24v.aco");
+        Put("1/work/b.aso", "alim24v.aco");
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Shown("fbrename"), "click work", "click a.aso");
+        Play(() => Showing("This filename is already used"), "click fbrename", "type setname B.aso");
+        Play(() => Showing("\"c.aso ") && !Showing("\"a.aso "), "click errdlgok", "click fbrename", "type setname c.aso");
+        Play(() => System.IO.File.Exists(Path.Combine(dir, "1/done/c.aso")), "click fbrenamedir", "type setname done");
+    }
+
+    [Fact]
+    public void Move_AFileByDraggingItOntoAFolder()
+    {
+        Put("1/work/a.aso", "alim24v.aco");
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "1", "other"));
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Showing("a.aso"), "click work");
+        string from = At("a.aso"), to = At("other");
+        Play(() => Shown("dragged"), "mouse " + from, "mouse " + from + " left down", "mouse 960 300");
+        Play(() => !Shown("dragged"), "mouse 960 300 left up"); // dropped on no folder: the drag ends
+        Play(() => Shown("dragged"), "mouse " + from, "mouse " + from + " left down", "mouse 960 300", "mouse " + to, "wait 0");
+        Play(() => System.IO.File.Exists(Path.Combine(dir, "1/other/a.aso")), "mouse " + to + " left up");
+    }
+
+    // A move onto a folder that holds a file of that name fails on the server: the error shows and the cloud is free again.
+    [Fact]
+    public void Move_OntoAFolderHoldingThatName_ShowsTheError_AndTheCloudStaysUsable()
+    {
+        Put("1/work/a.aso", "alim24v.aco");
+        Put("1/other/a.aso", "alim0v.aco");
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Showing("a.aso"), "click work");
+        string from = At("a.aso"), to = At("other");
+        Play(() => Shown("dragged"), "mouse " + from, "mouse " + from + " left down", "mouse 960 300", "mouse " + to);
+        Play(() => Showing("Can't move, droperr error -1"), "mouse " + to + " left up");
+        Play(() => Showing("\"work\"") && !Shown("errdlg"), "click errdlgok", "click fbrefresh");
+    }
+
+    [Fact]
+    public void Import_LocalFilesAndFolders()
+    {
+        string local = Path.Combine(dir, "local");
+        System.IO.Directory.CreateDirectory(Path.Combine(local, "folder", "sub"));
+        System.IO.File.WriteAllText(Path.Combine(local, "folder", "x.aso"), Project("alim24v.aco"));
+        System.IO.File.WriteAllText(Path.Combine(local, "folder", "sub", "y.aso"), Project("alim24v.aco"));
+        System.IO.File.WriteAllText(Path.Combine(local, "z.aso"), Project("alim24v.aco"));
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "1", "work"));
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Shown("importdialog"), "click work", "click fbimport");
+        Play(() => Components("work/z.aso") == 1, "type importpaths " + Path.Combine(local, "folder") + ";" + Path.Combine(local, "z.aso"));
+        Assert.True(Components("work/sub/y.aso") == 1 && Components("work/x.aso") == 1);
+        Settle();
+        Play(() => Showing("\"z.aso ") && Showing("\"x.aso "), "click work");
+    }
+}
