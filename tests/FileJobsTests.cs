@@ -74,8 +74,9 @@ public class FileJobsTests : IDisposable
     // The number of components in bob's stored file (0 while it is missing or empty).
     int Components(string path)
     {
-        if (!System.IO.File.Exists(Path.Combine(dir, "1", path)) || new FileInfo(Path.Combine(dir, "1", path)).Length == 0) return 0;
-        using var inflate = new DeflateStream(System.IO.File.OpenRead(Path.Combine(dir, "1", path)), CompressionMode.Decompress);
+        var f = new FileInfo(Path.Combine(dir, "1", path));
+        if (!f.Exists || f.Length == 0) return 0;
+        using var inflate = new DeflateStream(f.OpenRead(), CompressionMode.Decompress);
         return Regex.Matches(new StreamReader(inflate).ReadToEnd(), ":ACO=").Count;
     }
 
