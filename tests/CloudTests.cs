@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using UnitvaldaLor;
@@ -76,6 +78,29 @@ public class CloudTests : IDisposable
     }
 
     [Fact]
+    public void Library_ItemOfOwnerZeroLoadsAsItsComponent()
+    {
+        byte[] loaded = null;
+        c.OnLoadingSuccess += d => loaded = d;
+        c.getdirectory(0, 1);
+        Wait();
+        Assert.Equal(CloudServer.OwnerZeroFolders.OrderBy(f => f), c.dis.Where(d => d.parent == -1 && d.stat == 1).Select(d => d.fullname));
+        Assert.True(c.dis.Count(d => d.parent == c.getidfromname("LIBFR")) >= 40);
+        c.load(0, c.getidfromname("LIBEN/alimpneu.aso"));
+        Wait();
+
+        var output = new MemoryStream();
+        using (var inflate = new DeflateStream(new MemoryStream(loaded), CompressionMode.Decompress))
+            inflate.CopyTo(output);
+        byte[] item = output.ToArray();
+        var asi = new lorvenor.asi();
+        var added = new List<uint>();
+        uint n = 0;
+        Assert.True(asi.AddObject(null, ref item, ref added, ref n, true, false, false, false));
+        Assert.IsType<asi_alimpneu>(Assert.Single(asi.asiobjs));
+    }
+
+    [Fact]
     public void Files_CreateSaveLoadMoveRenameDelete()
     {
         int done = 0;
@@ -86,11 +111,6 @@ public class CloudTests : IDisposable
         c.OnCreatingError += e => done += 100;
         byte[] loaded = null;
         c.OnLoadingSuccess += d => loaded = d;
-
-        c.getdirectory(0);
-        Wait();
-        Assert.Equal(CloudServer.OwnerZeroFolders.OrderBy(n => n), c.dis.Select(d => d.fullname).OrderBy(n => n));
-        Assert.All(c.dis, d => Assert.Equal((1, -1), (d.stat, d.parent)));
 
         c.getdirectory(1);
         Wait();

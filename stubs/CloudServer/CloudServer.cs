@@ -2,9 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -39,6 +41,8 @@ public sealed class CloudServer : IDisposable
         this.usersFile = usersFile;
         foreach (string folder in OwnerZeroFolders)
             System.IO.Directory.CreateDirectory(Path.Combine(OwnerDir(0), folder));
+        SeedLibrary(Path.Combine(OwnerDir(0), "LIBEN"));
+        SeedLibrary(Path.Combine(OwnerDir(0), "LIBFR"));
         listener.Prefixes.Add(Endpoint);
         listener.Start();
         new Thread(Serve) { IsBackground = true }.Start();
@@ -139,6 +143,38 @@ public sealed class CloudServer : IDisposable
                 return "*OKI";
         }
         return null;
+    }
+
+    // One library item per component class of the program's .aco table (links are drawn, not taken from the
+    // library): the object added and saved by lorvenor.asi itself, Deflate-packed as the program stores its files.
+    static void SeedLibrary(string folder)
+    {
+        var table = (Array)typeof(lorvenor.asi).GetField("libasiobjs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        foreach (object entry in table)
+        {
+            string aco = (string)entry.GetType().GetField("txtname").GetValue(entry);
+            string item = Path.Combine(folder, Path.ChangeExtension(aco, ".aso"));
+            if (aco.Contains("link") || aco == "dummy.aco" || aco == "static.aco" || System.IO.File.Exists(item))
+                continue;
+            var packed = new MemoryStream();
+            try
+            {
+                var asi = new lorvenor.asi();
+                byte[] text = Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
+                var added = new List<uint>();
+                uint n = 0;
+                if (!asi.AddObject(null, ref text, ref added, ref n, true, false, false, false))
+                    continue;
+                using (var deflate = new DeflateStream(packed, CompressionLevel.Optimal))
+                    deflate.Write(asi.save(-2));
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("No library item " + aco + ": " + e.Message);
+                continue;
+            }
+            System.IO.File.WriteAllBytes(item, packed.ToArray());
+        }
     }
 
     string Login(string name, string password)
