@@ -77,18 +77,13 @@ public class CloudTests : IDisposable
         Assert.Equal((1, 1, "Bob Tester", new DateTime(2099, 12, 31)), (id, errors, fullname, end));
     }
 
-    [Fact]
-    public void Library_ItemOfOwnerZeroLoadsAsItsComponent()
+    // Loads an item of owner 0 through cloud and adds it to a new asi, as the library and the file browser do.
+    lorvenor.asi LoadOwnerZeroItem(string name)
     {
         byte[] loaded = null;
         c.OnLoadingSuccess += d => loaded = d;
-        c.getdirectory(0, 1);
+        c.load(0, c.getidfromname(name));
         Wait();
-        Assert.Equal(CloudServer.OwnerZeroFolders.OrderBy(f => f), c.dis.Where(d => d.parent == -1 && d.stat == 1).Select(d => d.fullname));
-        Assert.True(c.dis.Count(d => d.parent == c.getidfromname("LIBFR")) >= 40);
-        c.load(0, c.getidfromname("LIBEN/alimpneu.aso"));
-        Wait();
-
         var output = new MemoryStream();
         using (var inflate = new DeflateStream(new MemoryStream(loaded), CompressionMode.Decompress))
             inflate.CopyTo(output);
@@ -97,7 +92,18 @@ public class CloudTests : IDisposable
         var added = new List<uint>();
         uint n = 0;
         Assert.True(asi.AddObject(null, ref item, ref added, ref n, true, false, false, false));
-        Assert.IsType<asi_alimpneu>(Assert.Single(asi.asiobjs));
+        return asi;
+    }
+
+    [Fact]
+    public void OwnerZero_LibraryItemsAndExample()
+    {
+        c.getdirectory(0, 1);
+        Wait();
+        Assert.Equal(CloudServer.OwnerZeroFolders.OrderBy(f => f), c.dis.Where(d => d.parent == -1 && d.stat == 1).Select(d => d.fullname));
+        Assert.True(c.dis.Count(d => d.parent == c.getidfromname("LIBFR")) >= 40);
+        Assert.IsType<asi_alimpneu>(Assert.Single(LoadOwnerZeroItem("LIBEN/alimpneu.aso").asiobjs));
+        Assert.Equal(4, LoadOwnerZeroItem("EXAMPLESFR/cylinder.aso").asiobjs.Count);
     }
 
     [Fact]

@@ -43,6 +43,9 @@ public sealed class CloudServer : IDisposable
             System.IO.Directory.CreateDirectory(Path.Combine(OwnerDir(0), folder));
         SeedLibrary(Path.Combine(OwnerDir(0), "LIBEN"));
         SeedLibrary(Path.Combine(OwnerDir(0), "LIBFR"));
+        foreach (string folder in new[] { "EXAMPLESEN", "EXAMPLESFR" })
+            if (!System.IO.File.Exists(Path.Combine(OwnerDir(0), folder, "cylinder.aso")))
+                Pack(Path.Combine(OwnerDir(0), folder, "cylinder.aso"), CylinderExample());
         listener.Prefixes.Add(Endpoint);
         listener.Start();
         new Thread(Serve) { IsBackground = true }.Start();
@@ -156,25 +159,62 @@ public sealed class CloudServer : IDisposable
             string item = Path.Combine(folder, Path.ChangeExtension(aco, ".aso"));
             if (aco.Contains("link") || aco == "dummy.aco" || aco == "static.aco" || System.IO.File.Exists(item))
                 continue;
-            var packed = new MemoryStream();
             try
             {
                 var asi = new lorvenor.asi();
-                byte[] text = Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
-                var added = new List<uint>();
-                uint n = 0;
-                if (!asi.AddObject(null, ref text, ref added, ref n, true, false, false, false))
-                    continue;
-                using (var deflate = new DeflateStream(packed, CompressionLevel.Optimal))
-                    deflate.Write(asi.save(-2));
+                Put(asi, aco, 0, 0);
+                Pack(item, asi.save(-2));
             }
             catch (Exception e)
             {
                 Console.Error.WriteLine("No library item " + aco + ": " + e.Message);
-                continue;
             }
-            System.IO.File.WriteAllBytes(item, packed.ToArray());
         }
+    }
+
+    // The example: a pneumatic supply piped to a cylinder, laid out and joined with links as the program's editor does.
+    static byte[] CylinderExample()
+    {
+        var asi = new lorvenor.asi();
+        uint supply = Put(asi, "alimpneu.aco", 2, 30), cylinder = Put(asi, "cylpneu.aco", 20, 10);
+        var (x0, y0) = Connection(asi, supply, 0);
+        var (x1, y1) = Connection(asi, cylinder, 0);
+        Put(asi, "vlink.aco", x0, Math.Min(y0, y1), 0, Math.Abs(y1 - y0));
+        Put(asi, "hlink.aco", Math.Min(x0, x1), y1, Math.Abs(x1 - x0), 0);
+        return asi.save(-2);
+    }
+
+    static uint Put(lorvenor.asi asi, string aco, int x, int y, int w = -1, int h = -1)
+    {
+        byte[] text = Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
+        var added = new List<uint>();
+        uint n = 0, o = (uint)asi.GetObjectNumber();
+        if (!asi.AddObject(null, ref text, ref added, ref n, true, false, true, false))
+            throw new InvalidOperationException("AddObject " + aco);
+        asi.SetObjectPos(o, x, y, 0);
+        if (w >= 0)
+        {
+            asi.SetObjectSize(o, w * 10, h * 10);
+            typeof(lorvenor.asi).GetMethod("asiinit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(asi, new object[] { (int)o });
+        }
+        return o;
+    }
+
+    // Grid point of connection k of object o, as the program's getmatrixconnexions gives it.
+    static (int, int) Connection(lorvenor.asi asi, uint o, int k)
+    {
+        object[] args = { o, 0u, new decimal[100], new decimal[100], new int[100] };
+        typeof(lorvenor.asi).GetMethod("getmatrixconnexions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(asi, args);
+        return ((int)((decimal[])args[2])[k], (int)((decimal[])args[3])[k]);
+    }
+
+    // Deflate-packed, as the program stores its files in the cloud.
+    static void Pack(string file, byte[] data)
+    {
+        var packed = new MemoryStream();
+        using (var deflate = new DeflateStream(packed, CompressionLevel.Optimal))
+            deflate.Write(data);
+        System.IO.File.WriteAllBytes(file, packed.ToArray());
     }
 
     string Login(string name, string password)
