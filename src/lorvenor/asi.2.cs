@@ -112,10 +112,10 @@ namespace lorvenor
 														Array.Copy(BitConverter.GetBytes(0x1111AB12u), 0, b2, 0, 4);
 														Array.Copy(BitConverter.GetBytes(28u), 0, b2, 4, 4);
 														Array.Copy(BitConverter.GetBytes(1u), 0, b2, 8, 4);
-														Array.Copy(BitConverter.GetBytes(unic), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
+														Array.Copy(BitConverter.GetBytes(unic2_e), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
 														Array.Copy(BitConverter.GetBytes(2u), 0, b2, ASI_DDRIVE_MSENSOR4, 4);
-														Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 4);
-														writepipeclient_e(28u, b2);
+														Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 8);
+														writepipeclientfast_e(28u, b2);
 													}
 													break;
 												case 2:
@@ -137,10 +137,10 @@ namespace lorvenor
 													Array.Copy(BitConverter.GetBytes(0x1111AB12u), 0, b2, 0, 4);
 													Array.Copy(BitConverter.GetBytes(28u), 0, b2, 4, 4);
 													Array.Copy(BitConverter.GetBytes(1u), 0, b2, 8, 4);
-													Array.Copy(BitConverter.GetBytes(unic), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
+													Array.Copy(BitConverter.GetBytes(unic2_e), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
 													Array.Copy(BitConverter.GetBytes(2u), 0, b2, ASI_DDRIVE_MSENSOR4, 4);
-													Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 4);
-													writepipeclient_e(28u, b2);
+													Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 8);
+													writepipeclientfast_e(28u, b2);
 													break;
 												case 2:
 													setmatrixfuturevalue((int)connexionx[0], (int)connexiony[0], res, technology[0]);
@@ -161,10 +161,10 @@ namespace lorvenor
 													Array.Copy(BitConverter.GetBytes(0x1111AB12u), 0, b2, 0, 4);
 													Array.Copy(BitConverter.GetBytes(28u), 0, b2, 4, 4);
 													Array.Copy(BitConverter.GetBytes(1u), 0, b2, 8, 4);
-													Array.Copy(BitConverter.GetBytes(unic), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
+													Array.Copy(BitConverter.GetBytes(unic2_e), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
 													Array.Copy(BitConverter.GetBytes(2u), 0, b2, ASI_DDRIVE_MSENSOR4, 4);
-													Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 4);
-													writepipeclient_e(28u, b2);
+													Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 8);
+													writepipeclientfast_e(28u, b2);
 													break;
 												case 2:
 													setmatrixfuturevalue((int)connexionx[0], (int)connexiony[0], res, technology[0]);
@@ -185,10 +185,10 @@ namespace lorvenor
 													Array.Copy(BitConverter.GetBytes(0x1111AB12u), 0, b2, 0, 4);
 													Array.Copy(BitConverter.GetBytes(28u), 0, b2, 4, 4);
 													Array.Copy(BitConverter.GetBytes(1u), 0, b2, 8, 4);
-													Array.Copy(BitConverter.GetBytes(unic), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
+													Array.Copy(BitConverter.GetBytes(unic2_e), 0, b2, ASI_DDRIVE_ELECDIRECTPLUG, 4);
 													Array.Copy(BitConverter.GetBytes(2u), 0, b2, ASI_DDRIVE_MSENSOR4, 4);
-													Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 4);
-													writepipeclient_e(28u, b2);
+													Array.Copy(BitConverter.GetBytes(1.0), 0, b2, 0x14, 8);
+													writepipeclientfast_e(28u, b2);
 													break;
 												case 2:
 													setmatrixfuturevalue((int)connexionx[0], (int)connexiony[0], res, technology[0]);

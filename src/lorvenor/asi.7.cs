@@ -147,14 +147,14 @@ namespace lorvenor
         public int deltatestptconnexion = 4;
 
         /// <summary>
-        /// Simulation state: running, stop request, time division (-1 = real time) and the x-engine
+        /// Simulation state: running, stop request, time division (0 = real time, -1 = paused) and the x-engine
         /// flag that components read through isxengine___.
         /// </summary>
         public bool runing;
 
         public bool bStop;
 
-        public int speed = -1;
+        public int speed;
 
         public bool xengine;
 

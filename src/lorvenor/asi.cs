@@ -366,7 +366,7 @@ namespace lorvenor
                         {
                             if (ydynmodifrequired_e != 0)
                             {
-                                if (initvaldalor_e(ydynmodifrequired == 1 ? 2 : 0) == 0)
+                                if (initvaldalor_e(ydynmodifrequired_e == 1 ? 2 : 0) == 0)
                                 {
                                     ydynmodifrequired_e = 0;
                                 }

@@ -1,0 +1,116 @@
+/*
+ * The create records of this tree's electric parts (the 0x800000xx codes they answer to STY) for
+ * Program_e, as initvaldalor gives the hydraulic ones: supplies, links, coils, contacts (after the
+ * coils they follow, found by symbol), lamps and diodes. initvaldalor_e sends them when none of its
+ * STY_* parts is there; ygetanswer_e reads the replies.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace lorvenor
+{
+    public partial class asi
+    {
+        private int initvaldalorelec(int reason)
+        {
+            int objectnum = GetObjectNumber();
+            List<int> objs = new List<int>();
+            List<uint> types = new List<uint>();
+            List<double[]> prms = new List<double[]>();
+            uint siz = 20;
+            for (int pass = 0; pass < 2; pass++)
+            {
+                for (int i = 0; i < objectnum; i++)
+                {
+                    uint cr = (uint)getintproperty(i, STY);
+                    if ((cr == 0x8000000B) != (pass == 1))
+                    {
+                        continue;
+                    }
+                    int model = getintproperty(i, 0x50000000);
+                    uint ty;
+                    double[] p;
+                    switch (cr)
+                    {
+                        case 0x80000000://0 V
+                        case 0x80000003://neutral
+                            ty = Y_EDCV; p = new double[] { 0 }; break;
+                        case 0x80000001:
+                            ty = Y_EDCV; p = new double[] { 24 }; break;
+                        case 0x80000002://adjustable
+                            ty = Y_EDCV; p = new double[] { getdoubleproperty(i, 0x50000000) }; break;
+                        case 0x80000004://L1 L2 L3
+                        case 0x80000005:
+                        case 0x80000006:
+                            ty = Y_EACV; p = new double[] { 220.0, yacfreq, 120.0 * (cr - 0x80000004) }; break;
+                        case 0x8000000A:
+                            ty = Y_EWIRE; p = new double[0]; break;
+                        case 0x80000008://model, delay (count for model 10), locking coil
+                            ty = Y_ECOIL; p = new double[] { model, model == 10 ? getintproperty(i, 0x50000001) : getdoubleproperty(i, 0x50000001), findcoil_e(getstrproperty(i, 0x50000002)) }; break;
+                        case 0x8000000B://coil, poles, model, delay, initial state
+                            ty = Y_ECONTACT; p = new double[] { findcoil_e(getstrproperty(i, 0x401)), getintproperty(i, 0x50000001), model, getdoubleproperty(i, 0x50000002), getintproperty(i, 0x50000003) }; break;
+                        case 0x8000000C://model, resistance (capacity, inductance)
+                            ty = Y_EOUT; p = new double[] { model, getdoubleproperty(i, model == 9 ? 0x50000001u : model == 10 ? 0x50000002u : 0x80000001u) }; break;
+                        case 0x8000000D:
+                            ty = Y_EDIODE; p = new double[] { model }; break;
+                        default:
+                            continue;
+                    }
+                    uint npts = 0;
+                    getmatrixconnexions((uint)i, ref npts, ref connexionx, ref connexiony, ref technology);
+                    siz += 24 + 8 * npts + 8 * (uint)p.Length;
+                    objs.Add(i);
+                    types.Add(ty);
+                    prms.Add(p);
+                }
+            }
+            if (objs.Count == 0)
+            {
+                return 0;
+            }
+            if (gbbe.Length < siz)
+            {
+                gbbe = new byte[siz];
+            }
+            int n = 0;
+            Array.Copy(BitConverter.GetBytes(0x1212AACC), 0, gbbe, n, 4); n += 4;
+            Array.Copy(BitConverter.GetBytes(siz), 0, gbbe, n, 4); n += 4;
+            Array.Copy(BitConverter.GetBytes(1), 0, gbbe, n, 4); n += 4;
+            Array.Copy(BitConverter.GetBytes(reason), 0, gbbe, n, 4); n += 4;
+            Array.Copy(BitConverter.GetBytes(objs.Count), 0, gbbe, n, 4); n += 4;
+            for (int k = 0; k < objs.Count; k++)
+            {
+                double[] p = prms[k];
+                if (types[k] == Y_ECONTACT && p[0] >= 0)
+                {
+                    p[0] = unics_e[(int)p[0]];
+                }
+                uint npts = 0;
+                getmatrixconnexions((uint)objs[k], ref npts, ref connexionx, ref connexiony, ref technology);
+                addyo_e(reason, objs[k], ref gbbe, ref n, types[k], objs[k], npts, connexionx, connexiony, (uint)p.Length);
+                foreach (double v in p)
+                {
+                    Array.Copy(BitConverter.GetBytes(v), 0, gbbe, n, 8); n += 8;
+                }
+            }
+            writepipeclient_e((uint)n, gbbe);
+            yphase_e = 1;
+            return 0;
+        }
+
+        /// <summary>
+        /// The coil (object index) whose symbol is name, or -1.
+        /// </summary>
+        private int findcoil_e(string name)
+        {
+            for (int j = 0; !string.IsNullOrEmpty(name) && j < GetObjectNumber(); j++)
+            {
+                if ((uint)getintproperty(j, STY) == 0x80000008 && getstrproperty(j, 0x401) == name)
+                {
+                    return j;
+                }
+            }
+            return -1;
+        }
+    }
+}
