@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnitvaldaLor;
+using Xunit;
+
+// Circuits of each technology simulated by the program as the editor runs them: the player's editor scene, parts
+// added by .aco name through mainasi2.addaso, links drawn as the program draws them, RUN, then the player loop in
+// real time (FixedUpdate: hydraulic engine each tick, asi.run() each tenth; electric engine coroutine each frame).
+[Collection("engines")]
+public class SimulationTests : IDisposable
+{
+    readonly string oldEndpoint = cloud.endpoint;
+    readonly mainasi2 m;
+    lorvenor.asi a => m.myasi;
+
+    public SimulationTests()
+    {
+        cloud.endpoint = "http://127.0.0.1:9/";
+        PlayerLoop.Reset();
+        Player.Build(1);
+        PlayerLoop.Frame();
+        m = UnitvaldaLor.Object.FindObjectsOfType<mainasi2>().First();
+        m.initializeasi();
+    }
+
+    public void Dispose()
+    {
+        m.stop();
+        PlayerLoop.Reset();
+        cloud.endpoint = oldEndpoint;
+    }
+
+    // Adds a part by its .aco name at x,y (grid units), with a model, as the library and the properties do.
+    int Add(string aco, int x, int y, uint model = uint.MaxValue)
+    {
+        var nasi = new System.Collections.Generic.List<uint>();
+        byte[] b = Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
+        Assert.Equal(0, m.addaso(null, b, ref nasi, true, false));
+        int k = (int)nasi[0];
+        var o = a.asiobjs[k];
+        o.setconf___(model, o.getconf___(out _, out _));
+        a.SetObjectPos((uint)k, x, y, 0);
+        return k;
+    }
+
+    // A link from x1,y1 to x2,y2 (across, then down or up) as the editor makes it: prefix "" pneumatic, "e" electric.
+    void Link(string prefix, int x1, int y1, int x2, int y2)
+    {
+        if (x1 != x2) Segment(prefix + "hlink.aco", Math.Min(x1, x2), y1, Math.Abs(x2 - x1), 0);
+        if (y1 != y2) Segment(prefix + "vlink.aco", x2, Math.Min(y1, y2), 0, Math.Abs(y2 - y1));
+    }
+
+    void Segment(string aco, int x, int y, int w, int h)
+    {
+        int k = Add(aco, x, y);
+        a.SetObjectSize((uint)k, w * 10, h * 10);
+    }
+
+    // Runs the player loop in real time for the given seconds.
+    static void Run(double seconds)
+    {
+        for (var w = System.Diagnostics.Stopwatch.StartNew(); w.Elapsed.TotalSeconds < seconds; ) { PlayerLoop.Frame(); Thread.Sleep(5); }
+    }
+
+    void Press(int k, int evt)
+    {
+        a.eventobject = k;
+        a.asiobjs[k].mouseevent___(evt, 1);
+    }
+
+    [Fact]
+    public void Electric_PushButtonDrivesACoilWhoseContactLightsTheLamp()
+    {
+        // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2) -> 0 V (32,5)
+        // 24 V (port 2,5) -> contact K1 (10,13)-(17,13) -> lamp (20,12)-(27,12) -> 0 V (32,5)
+        Add("alim24v.aco", 0, 0);
+        Add("alim0v.aco", 30, 0);
+        int pb = Add("contact.aco", 10, 0, 4);
+        int coil = Add("coil.aco", 20, 0, 0);
+        int k1 = Add("contact.aco", 10, 10, 0);
+        int lamp = Add("light.aco", 20, 10, 0);
+        a.asiobjs[coil].setproperties___(0x500, "K1".PadRight(512, '\0').ToCharArray());
+        a.asiobjs[k1].setproperties___(0x500, "K1".PadRight(512, '\0').ToCharArray());
+        Link("e", 2, 5, 10, 3); Link("e", 17, 3, 20, 2); Link("e", 27, 2, 32, 5);
+        Link("e", 2, 5, 10, 13); Link("e", 17, 13, 20, 12); Link("e", 27, 12, 32, 5);
+        var l = (asi_light)a.asiobjs[lamp];
+        m.onrunstopbutton();
+        Run(1);
+        Assert.Equal(0, l.D.lightstate___);
+        Press(pb, 2);
+        Run(1);
+        Assert.Equal(1, l.D.lightstate___);
+        Assert.Equal(24 / 100.0, l.D.intensity___, 3);
+        Press(pb, 1);
+        Run(1);
+        Assert.Equal(0, l.D.lightstate___);
+    }
+}
