@@ -45,11 +45,13 @@ public class SimulationTests : IDisposable
         return k;
     }
 
-    // A link from x1,y1 to x2,y2 (across, then down or up) as the editor makes it: prefix "" pneumatic, "e" electric.
-    void Link(string prefix, int x1, int y1, int x2, int y2)
+    // A link from x1,y1 to x2,y2 (across, then down or up) as the editor makes it: tech "" pneumatic, "e" electric,
+    // "h" hydraulic.
+    void Link(string tech, int x1, int y1, int x2, int y2)
     {
-        if (x1 != x2) Segment(prefix + "hlink.aco", Math.Min(x1, x2), y1, Math.Abs(x2 - x1), 0);
-        if (y1 != y2) Segment(prefix + "vlink.aco", x2, Math.Min(y1, y2), 0, Math.Abs(y2 - y1));
+        string name(string d) => tech == "h" ? d + "linkh.aco" : tech + d + "link.aco";
+        if (x1 != x2) Segment(name("h"), Math.Min(x1, x2), y1, Math.Abs(x2 - x1), 0);
+        if (y1 != y2) Segment(name("v"), x2, Math.Min(y1, y2), 0, Math.Abs(y2 - y1));
     }
 
     void Segment(string aco, int x, int y, int w, int h)
@@ -64,17 +66,58 @@ public class SimulationTests : IDisposable
         for (var w = System.Diagnostics.Stopwatch.StartNew(); w.Elapsed.TotalSeconds < seconds; ) { PlayerLoop.Frame(); Thread.Sleep(5); }
     }
 
-    void Press(int k, int evt)
+    void Press(int k, int evt, int zone = 1)
     {
         a.eventobject = k;
-        a.asiobjs[k].mouseevent___(evt, 1);
+        a.asiobjs[k].mouseevent___(evt, zone);
     }
 
     [Fact]
-    public void Electric_PushButtonDrivesACoilWhoseContactLightsTheLamp()
+    public void Pneumatic_HandValveDrivesADoubleActingCylinderOutAndBack()
     {
-        // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2) -> 0 V (32,5)
-        // 24 V (port 2,5) -> contact K1 (10,13)-(17,13) -> lamp (20,12)-(27,12) -> 0 V (32,5)
+        // supply (1,20) -> P (16,16) of a 5/2 valve at 10,10 (A 16,10, B 19,10, R 19,16); A -> cylinder cap side
+        // (11,6), B -> rod side (24,6)
+        Add("alimpneu.aco", 0, 20);
+        var v = (asi_valvepneu)a.asiobjs[Add("valvepneu.aco", 10, 10, 3)];
+        v.D.valve1___ = 5; // A-P, B-R
+        v.D.valve2___ = 8; // A-R, B-P
+        var c = (asi_cylpneu)a.asiobjs[Add("cylpneu.aco", 10, 0, 2)];
+        Link("", 1, 20, 16, 16); Link("", 16, 10, 11, 6); Link("", 19, 10, 24, 6);
+        m.onrunstopbutton();
+        Run(1.5);
+        Assert.Equal(0u, c.D.position___);
+        Press(a.asiobjs.IndexOf(v), 2, -1);
+        Run(3);
+        uint outpos = c.D.position___;
+        Assert.True(outpos > 0);
+        Press(a.asiobjs.IndexOf(v), 2, -1);
+        Run(3);
+        Assert.True(c.D.position___ < outpos);
+    }
+
+    [Fact]
+    public void Hydraulic_SupplyThroughTheValveMovesTheCylinder_FlowAndPressureReachTheParts()
+    {
+        // supply (1,20) -> valve port 19,16, joined at rest to A (16,10) -> single-acting cylinder (11,6)
+        Add("alimhydr.aco", 0, 20);
+        Add("valvehydr.aco", 10, 10);
+        var c = (asi_cylhydr)a.asiobjs[Add("cylhydr.aco", 10, 0)];
+        Link("h", 1, 20, 19, 16);
+        int link = a.asiobjs.Count;
+        Link("h", 16, 10, 11, 6);
+        m.onrunstopbutton();
+        Run(3);
+        Assert.True(c.D.position___ > 0);
+        object flow = null;
+        a.asiobjs[link].getproperties___(0x202, ref flow);
+        Assert.Equal(20, Math.Abs((float)flow), 1); // the pump's 20 L/min through the link to the cylinder
+        Assert.True(c.D.speed___ > 0);
+    }
+
+    // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2) -> 0 V (32,5)
+    // 24 V (port 2,5) -> contact K1 (10,13)-(17,13) -> lamp (20,12)-(27,12) -> 0 V (32,5)
+    (int pb, asi_light lamp) Relay()
+    {
         Add("alim24v.aco", 0, 0);
         Add("alim0v.aco", 30, 0);
         int pb = Add("contact.aco", 10, 0, 4);
@@ -85,16 +128,42 @@ public class SimulationTests : IDisposable
         a.asiobjs[k1].setproperties___(0x500, "K1".PadRight(512, '\0').ToCharArray());
         Link("e", 2, 5, 10, 3); Link("e", 17, 3, 20, 2); Link("e", 27, 2, 32, 5);
         Link("e", 2, 5, 10, 13); Link("e", 17, 13, 20, 12); Link("e", 27, 12, 32, 5);
-        var l = (asi_light)a.asiobjs[lamp];
+        return (pb, (asi_light)a.asiobjs[lamp]);
+    }
+
+    [Fact]
+    public void Electric_PushButtonDrivesACoilWhoseContactLightsTheLamp()
+    {
+        var (pb, l) = Relay();
         m.onrunstopbutton();
         Run(1);
         Assert.Equal(0, l.D.lightstate___);
         Press(pb, 2);
         Run(1);
         Assert.Equal(1, l.D.lightstate___);
-        Assert.Equal(24 / 100.0, l.D.intensity___, 3);
+        Assert.Equal(24 / 100.0, l.D.intensity___, 3); // 24 V over the lamp's 100 ohm
         Press(pb, 1);
         Run(1);
         Assert.Equal(0, l.D.lightstate___);
+    }
+
+    [Fact]
+    public void Stop_EndsTheRun_AndASecondRunStartsClean()
+    {
+        var (pb, l) = Relay();
+        m.onrunstopbutton();
+        Run(1);
+        Press(pb, 2);
+        Run(1);
+        Assert.Equal(1, l.D.lightstate___);
+        m.onrunstopbutton();
+        Assert.False(a.runing);
+        Assert.Null(lorvenor.asi.tovaldalor_e);
+        m.onrunstopbutton();
+        Run(1);
+        Assert.Equal(0, l.D.lightstate___);
+        Press(pb, 2);
+        Run(1);
+        Assert.Equal(1, l.D.lightstate___);
     }
 }
