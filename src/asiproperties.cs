@@ -2585,6 +2585,7 @@ public class asiproperties : MonoBehaviour
 
     public void hideconf()
     {
+        if (!gameObject.activeSelf) return;
         hidecount = 0;
         pleasehide = true;
     }

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnitvaldaLor;
+using Xunit;
+using Xunit.Abstractions;
+
+// Jobs 21, 22, 26 and 28 (properties, units, toolbar and bubbles, other behaviours) through the player's editor scene.
+public class PanelJobsTests : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "paneltests" + Guid.NewGuid().ToString("N"));
+    readonly CloudServer server;
+    readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
+    readonly ITestOutputHelper output;
+
+    public PanelJobsTests(ITestOutputHelper output)
+    {
+        this.output = output;
+        server = CloudServer.Start(0, dir);
+        cloud.endpoint = server.Endpoint;
+        PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
+        Player.Start();
+        PlayerLoop.Frame();
+        Play(() => GameObject.Find("loadbutton") != null, "type id bob", "type password secret", "click loginbutton");
+    }
+
+    public void Dispose()
+    {
+        PlayerLoop.Reset();
+        cloud.endpoint = oldEndpoint;
+        PlayerPrefs.path = oldPrefs;
+        server.Dispose();
+        System.IO.Directory.Delete(dir, true);
+    }
+
+    static void Play(Func<bool> until, params string[] lines)
+    {
+        foreach (var l in lines) { Assert.True(Player.Do(l)); PlayerLoop.Frame(); }
+        for (int i = 0; i < 2000 && !until(); i++) { PlayerLoop.Frame(); Thread.Sleep(5); }
+        Assert.True(until());
+    }
+
+    static void Run(int ms) { var end = DateTime.Now.AddMilliseconds(ms); while (DateTime.Now < end) { PlayerLoop.Frame(); Thread.Sleep(5); } }
+
+    static mainasi2 Editor => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
+
+    // A new project holding one component of the given .aco, added as the program adds library items.
+    static void NewWith(string aco)
+    {
+        Play(() => Editor.myasi != null, "click newbutton");
+        var num = new List<uint>();
+        Editor.addaso(null, Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$"), ref num);
+        Run(1200);
+    }
+
+    static void Click(int x, int y) { Play(() => true, $"mouse {x} {y} left down", $"mouse {x} {y} left up"); Run(100); }
+
+    static asi_light.datas Light => (asi_light.datas)Editor.myasi.asiobjs[0].getD();
+
+    // A click on empty canvas first (which asks the closed panel to hide), then two clicks on the light open its properties.
+    [Fact]
+    public void Properties_FieldsModelAndColour_ValidateKeeps_CancelRestores()
+    {
+        NewWith("light.aco");
+        Click(700, 300);
+        Click(980, 520);
+        Run(1100);
+        Click(980, 520);
+        Run(1000);
+        Assert.Contains("text \"Resistance (Ohm)\"", Player.Show());
+        Play(() => Light.resistance___ == 47, "type input 47");
+        Play(() => Light.color___ == 0x0000FF, "click colorbutton", "type colorvalue FF0000", "click colorok");
+        Assert.False(GameObject.Find("colorpicker"));
+        Play(() => !GameObject.Find("properties") && Editor.myasi.modified, "click validate");
+        Assert.Equal(47, Light.resistance___);
+        Click(980, 520);
+        Run(1000);
+        Play(() => Player.Show().Contains("Capacity"), "choose model 9", "type input 5");
+        Assert.Equal(5, Light.capacitor___);
+        Play(() => !GameObject.Find("properties"), "click cancel");
+        Assert.Equal(0u, Light.model___);
+        Assert.NotEqual(5, Light.capacitor___);
+        output.WriteLine(Player.Show());
+    }
+}
