@@ -83,6 +83,22 @@ public class PanelJobsTests : IDisposable
         Play(() => !GameObject.Find("properties"), "click cancel");
         Assert.Equal(0u, Light.model___);
         Assert.NotEqual(5, Light.capacitor___);
-        output.WriteLine(Player.Show());
+    }
+
+    // Choosing the default units keeps them in the preferences file; the properties of a pneumatic supply then use bar.
+    [Fact]
+    public void Setup_DefaultUnits_AreKeptAndUsedByProperties()
+    {
+        Play(() => Player.Show().Contains("dropdown ufpneu = 1 hPa"), "click setupbutton");
+        Assert.Contains("dropdown ufhydr = 0 mPa", Player.Show());
+        Play(() => !GameObject.Find("setup"), "choose ufpneu 2", "choose ufhydr 3", "click setupback");
+        Assert.Contains("defaultpneumaticunity\ti\t2", System.IO.File.ReadAllText(PlayerPrefs.path));
+        Play(() => Player.Show().Contains("dropdown ufhydr = 3 psi"), "click setupbutton");
+        Play(() => !GameObject.Find("setup"), "click setupback");
+        NewWith("alimpneu.aco");
+        Click(980, 520);
+        Run(1100);
+        Click(980, 520);
+        Play(() => Player.Show().Contains("text \"Pressure (bar)\""));
     }
 }
