@@ -221,8 +221,9 @@ public class flexmenu
 		{
 			if (fmitems[j].o == o)
 			{
+				bool wasactive = fmitems[j].isactive();
 				fmitems[j].setactive(a);
-				if (!a)
+				if (!a && wasactive)
 				{
 					if (getrowoffset(fmitems[j].row) != 0)
 					{

@@ -101,4 +101,36 @@ public class PanelJobsTests : IDisposable
         Click(980, 520);
         Play(() => Player.Show().Contains("text \"Pressure (bar)\""));
     }
+
+    static float X(string name) => ((RectTransform)GameObject.Find(name).transform).anchoredPosition.x;
+
+    // With a component selected the edit row is longer than the toolbar: its right arrow scrolls it left, the left arrow back.
+    [Fact]
+    public void Toolbar_LongRowScrollsBehindItsArrows()
+    {
+        NewWith("light.aco");
+        Click(980, 520);
+        Play(() => GameObject.Find("rightarrow1") != null);
+        Assert.Equal(30, X("bestfitbutton"));
+        Play(() => X("bestfitbutton") == -10 && GameObject.Find("leftarrow1"), "click rightarrow1");
+        Run(1500);
+        Assert.Equal(-10, X("bestfitbutton"));
+        Play(() => X("bestfitbutton") == 30 && !GameObject.Find("leftarrow1"), "click leftarrow1");
+    }
+
+    // Opening the file browser arms the run bubble: it shows beside RUN once RUN appears, "Got it" closes it, and it stays closed.
+    [Fact]
+    public void RunBubble_ShowsOnceBesideRun()
+    {
+        Play(() => GameObject.Find("fbcancel"), "click loadbutton");
+        Play(() => GameObject.Find("loadbutton"), "click fbcancel");
+        Assert.DoesNotContain("Create a new project", Player.Show());
+        NewWith("light.aco");
+        Play(() => Player.Show().Contains("text \"Launch the simulation\""));
+        Play(() => !GameObject.Find("runbubble"), "click runbubbleok");
+        Play(() => GameObject.Find("fbcancel"), "click loadbutton");
+        Play(() => GameObject.Find("playbutton"), "click fbcancel");
+        Run(500);
+        Assert.False(GameObject.Find("runbubble"));
+    }
 }

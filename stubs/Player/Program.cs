@@ -154,6 +154,13 @@ public static class Player
         return o.ToString();
     }
 
+    // A text of the button itself, not of something on it that has buttons of its own (a help bubble).
+    static bool OnButton(GameObject button, Component text)
+    {
+        for (var t = text.transform; t != button.transform; t = t.parent) if (t.gameObject.GetComponentsInChildren<Button>().Any()) return false;
+        return true;
+    }
+
     static void ShowUI(StringBuilder o, GameObject g, int depth)
     {
         string pad = new string(' ', 2 * depth), line = null;
@@ -166,7 +173,7 @@ public static class Player
             at = $" @{(c[0].x + c[2].x) / 2:0},{(c[0].y + c[2].y) / 2:0}";
         }
         if (g.GetComponent<Button>())
-            line = $"button {g.name} \"{string.Join(" ", g.GetComponentsInChildren<Graphic>().Select(TextOf).Where(s => !string.IsNullOrEmpty(s)))}\"{at}";
+            line = $"button {g.name} \"{string.Join(" ", g.GetComponentsInChildren<Graphic>().Where(x => OnButton(g, x)).Select(TextOf).Where(s => !string.IsNullOrEmpty(s)))}\"{at}";
         else if (g.GetComponent<InputField>() is InputField i)
             line = $"input {g.name} = \"{(i.inputType == InputField.InputType.Password ? new string('*', i.text.Length) : i.text)}\"";
         else if (g.GetComponent<TMP_InputField>() is TMP_InputField ti) line = $"input {g.name} = \"{ti.text}\"";
@@ -254,7 +261,7 @@ public static class Player
         surface.down.AddListener(m.pointerdown);
         surface.up.AddListener(m.pointerup);
         m.menusurface = UI("menusurface", main);
-        Place(m.menusurface, 0, 1, 0, 1, 400, -80, 800, 160);
+        Place(m.menusurface, 0, 1, 0, 1, 120, -80, 240, 160); // a narrow toolbar: a long row scrolls behind its arrows
         var bar = m.menusurface;
         m.loadbutton = Tool(bar, "loadbutton", m.onload, "LOAD");
         m.savebutton = Tool(bar, "savebutton", m.onsave, "SAVE");
@@ -277,8 +284,8 @@ public static class Player
         for (int row = 0; row < 3; row++)
         {
             int r = row;
-            m.leftmask[r] = Tool(bar, "scrollleft" + r, () => m.scrollleft(r), null);
-            m.rightmask[r] = Tool(bar, "scrollright" + r, () => m.scrollright(r), null);
+            m.leftmask[r] = Tool(bar, "leftarrow" + r, () => m.scrollright(r), null);
+            m.rightmask[r] = Tool(bar, "rightarrow" + r, () => m.scrollleft(r), null);
         }
         m.libbutton = Btn(main, "libbutton", m.onlibrary, "<LIB").gameObject;
         m.libbuttonbubblehelp = Bubble(main, "libbubble", "<LIB to open the components library", true);
@@ -287,7 +294,7 @@ public static class Player
         m.setupbutton = Btn(main, "setupbutton", m.onsetup).gameObject;
         m.fullcurrentopenfiletext = Label(main, "", "filetitle");
         m.openornewbubblehelp = Bubble(main, "openornewbubble", "Create a new project or open one", true);
-        m.runbuttonbubblehelp = Bubble(main, "runbubble", "Launch the simulation", false, true);
+        m.runbuttonbubblehelp = Bubble(m.playbutton, "runbubble", "Launch the simulation", false, true);
         var holder = UI("adjust", main);
         var slider = UI("sliderforasiobj", holder).AddComponent<Slider>();
         slider.gameObject.tag = "sliderforasiobj";
