@@ -154,6 +154,13 @@ public static class Player
         return o.ToString();
     }
 
+    // A text of the button itself, not of something on it that has buttons of its own (a help bubble).
+    static bool OnButton(GameObject button, Component text)
+    {
+        for (var t = text.transform; t != button.transform; t = t.parent) if (t.gameObject.GetComponentsInChildren<Button>().Any()) return false;
+        return true;
+    }
+
     static void ShowUI(StringBuilder o, GameObject g, int depth)
     {
         string pad = new string(' ', 2 * depth), line = null;
@@ -166,7 +173,7 @@ public static class Player
             at = $" @{(c[0].x + c[2].x) / 2:0},{(c[0].y + c[2].y) / 2:0}";
         }
         if (g.GetComponent<Button>())
-            line = $"button {g.name} \"{string.Join(" ", g.GetComponentsInChildren<Graphic>().Select(TextOf).Where(s => !string.IsNullOrEmpty(s)))}\"{at}";
+            line = $"button {g.name} \"{string.Join(" ", g.GetComponentsInChildren<Graphic>().Where(x => OnButton(g, x)).Select(TextOf).Where(s => !string.IsNullOrEmpty(s)))}\"{at}";
         else if (g.GetComponent<InputField>() is InputField i)
             line = $"input {g.name} = \"{(i.inputType == InputField.InputType.Password ? new string('*', i.text.Length) : i.text)}\"";
         else if (g.GetComponent<TMP_InputField>() is TMP_InputField ti) line = $"input {g.name} = \"{ti.text}\"";
@@ -203,7 +210,7 @@ public static class Player
         l.id = Field(p, "id", v => l.onidchange());
         l.password = Field(p, "password", v => l.onpasswordchange());
         l.password.inputType = InputField.InputType.Password;
-        Btn(p, "showpassword", l.onvisiblepassword);
+        Btn(p, "showpassword", l.onvisiblepassword, "Show password");
         l.remembermetoggle = UI("rememberme", p, false).AddComponent<Toggle>();
         Label(l.remembermetoggle.gameObject, "remember me");
         l.loginbutton = Btn(p, "loginbutton", l.onlogin, "Login");
@@ -254,7 +261,7 @@ public static class Player
         surface.down.AddListener(m.pointerdown);
         surface.up.AddListener(m.pointerup);
         m.menusurface = UI("menusurface", main);
-        Place(m.menusurface, 0, 1, 0, 1, 400, -80, 800, 160);
+        Place(m.menusurface, 0, 1, 0, 1, 120, -80, 240, 160); // a narrow toolbar: a long row scrolls behind its arrows
         var bar = m.menusurface;
         m.loadbutton = Tool(bar, "loadbutton", m.onload, "LOAD");
         m.savebutton = Tool(bar, "savebutton", m.onsave, "SAVE");
@@ -277,17 +284,17 @@ public static class Player
         for (int row = 0; row < 3; row++)
         {
             int r = row;
-            m.leftmask[r] = Tool(bar, "scrollleft" + r, () => m.scrollleft(r), null);
-            m.rightmask[r] = Tool(bar, "scrollright" + r, () => m.scrollright(r), null);
+            m.leftmask[r] = Tool(bar, "leftarrow" + r, () => m.scrollright(r), null);
+            m.rightmask[r] = Tool(bar, "rightarrow" + r, () => m.scrollleft(r), null);
         }
         m.libbutton = Btn(main, "libbutton", m.onlibrary, "<LIB").gameObject;
         m.libbuttonbubblehelp = Bubble(main, "libbubble", "<LIB to open the components library", true);
         m.graphicbutton = Btn(main, "graphicbutton", m.ongraphic, "GRAPH").gameObject;
-        m.logoutbutton = Btn(main, "logoutbutton", m.onlogout).gameObject;
-        m.setupbutton = Btn(main, "setupbutton", m.onsetup).gameObject;
+        m.logoutbutton = Btn(main, "logoutbutton", m.onlogout, "LOGOUT").gameObject;
+        m.setupbutton = Btn(main, "setupbutton", m.onsetup, "SETUP").gameObject;
         m.fullcurrentopenfiletext = Label(main, "", "filetitle");
         m.openornewbubblehelp = Bubble(main, "openornewbubble", "Create a new project or open one", true);
-        m.runbuttonbubblehelp = Bubble(main, "runbubble", "Launch the simulation", false, true);
+        m.runbuttonbubblehelp = Bubble(m.playbutton, "runbubble", "Launch the simulation", false, true);
         var holder = UI("adjust", main);
         var slider = UI("sliderforasiobj", holder).AddComponent<Slider>();
         slider.gameObject.tag = "sliderforasiobj";
@@ -468,14 +475,14 @@ public static class Player
         file.GetComponent<Button>().onClick.AddListener(fr.onclick);
         file.AddComponent<Pointer>().drag.AddListener(fr.ondrag);
         fb.filesmodel = file;
-        fb.openbutton = Btn(fbc, "fbopen", fb.onopen).gameObject;
+        fb.openbutton = Btn(fbc, "fbopen", fb.onopen, "Open").gameObject;
         fb.savebutton = Btn(fbc, "fbsave", fb.onsave, "Save").gameObject;
         fb.renamebutton = Btn(fbc, "fbrename", fb.onrename, "Rename").gameObject;
         fb.deletebutton = Btn(fbc, "fbdelete", fb.ondelete, "DELETE").gameObject;
         fb.importbutton = Btn(fbc, "fbimport", fb.onimport, "Import").gameObject;
         fb.renamedirbutton = Btn(fbc, "fbrenamedir", fb.onrenamedir, "Rename").gameObject;
         fb.deletedirbutton = Btn(fbc, "fbdeletedir", fb.ondeletedir, "DELETE").gameObject;
-        fb.createdirbutton = Btn(fbc, "fbcreatedir", fb.onadddir).gameObject;
+        fb.createdirbutton = Btn(fbc, "fbcreatedir", fb.onadddir, "Create directory").gameObject;
         Btn(fbc, "fbrefresh", fb.onrefresh, "Refresh");
         Btn(fbc, "fbcancel", fb.oncancel, "Cancel");
         fb.dragged = Tmp(fbc, "dragged").gameObject;
