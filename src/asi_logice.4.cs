@@ -997,7 +997,7 @@ public partial class asi_logice : lorvenor.asi.asiobj
 		// DEFAULT VALUE
 		D.etat1___ = -1;
 		D.etat2___ = -1;
-		D.etatouinon = new int[16];
+		D.etatouinon = new int[64];
 
         // STRING DATA ARRAY MUST BE CREATED
 		this.D.desi___ = new char[512];

@@ -1008,7 +1008,7 @@ namespace lorvenor
 				D.etatA1___ = 'A';
 				D.etatA0___ = 'A';
 
-				D.etat = new int[16];
+				D.etat = new int[64];
 				D.desi___ = new char[512];
 				D.ref___ = new char[512];
 				D.fourni___ = new char[512];
