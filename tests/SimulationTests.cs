@@ -166,4 +166,20 @@ public class SimulationTests : IDisposable
         Run(1);
         Assert.Equal(1, l.D.lightstate___);
     }
+
+    [Fact]
+    public void Electric_ShortCircuitCutsTheSupply()
+    {
+        // 24 V wired straight to 0 V: the client sees the huge current and has the engine cut the source
+        // (set value AB12 on the fast channel).
+        Add("alim24v.aco", 0, 0);
+        Add("alim0v.aco", 10, 0);
+        int link = a.asiobjs.Count;
+        Link("e", 2, 5, 12, 5);
+        m.onrunstopbutton();
+        Run(1.5);
+        object i = null;
+        a.asiobjs[link].getproperties___(258, ref i);
+        Assert.Equal(0f, (float)i);
+    }
 }
