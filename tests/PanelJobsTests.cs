@@ -133,4 +133,25 @@ public class PanelJobsTests : IDisposable
         Run(500);
         Assert.False(GameObject.Find("runbubble"));
     }
+
+    // The demo, test and older scripts, each put on an object of the editor scene with what it expects beside it, run some frames.
+    [Fact]
+    public void OtherBehaviours_RunOnAnObject_WithoutException()
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            foreach (var line in new[] { "main", "orispline", "ZSpline", "Spline MeshFilter MeshRenderer draw2d", "testobj MeshFilter MeshRenderer draw2d",
+                "testchart", "testimgui", "RuntimeGradient SpriteRenderer", "SVGRuntimeLoad SpriteRenderer", "CustomAxisValueFormatterExample",
+                "filebrowser", "filebrowser2 TreeViewControl", "showtouchpositions", "Bar", "CommandStatusText Text", "LogTypeCounter", "overddd", "rotatewaiticon", "asilanguage" })
+                Assert.True(Player.Do("add " + line));
+            Run(1500);
+        }
+        finally { Console.SetOut(console); }
+        output.WriteLine(log.ToString());
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(200, UnitvaldaLor.Object.FindObjectsOfType<testchart>()[0].LC.GetChartData().DataSets[0].Entries.Count);
+    }
 }

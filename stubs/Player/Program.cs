@@ -106,10 +106,59 @@ public static class Player
             case "slide":
                 if (Find<Slider>(w[1]) is Slider s) s.value = Num(arg); else Missing(w[1]);
                 break;
+            case "add": Add(w[1], arg.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)); break;
             default: System.Console.Out.WriteLine("? " + line); break;
         }
         return true;
     }
+
+    // ---------------------------------------------------------------- add
+    // An object holding the behaviour CLASS, after the components it expects beside it, wired as a scene would: each reference
+    // field left empty gets the scene's own object of a project type, or a new child holding what the field asks for.
+    public static GameObject Add(string cls, params string[] beside)
+    {
+        var g = new GameObject(cls, typeof(RectTransform));
+        var added = beside.Append(cls).Select(name => g.AddComponent(new[] { typeof(mainasi2), typeof(Component) }
+            .Select(a => a.Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t))).First(t => t != null))).ToList();
+        added.ForEach(Wire);
+        return g;
+    }
+
+    static void Wire(Component c)
+    {
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+        foreach (var f in c.GetType().GetFields(flags).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null))
+        {
+            var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            object One(int k)
+            {
+                var own = t.Assembly == typeof(mainasi2).Assembly ? UnitvaldaLor.Object.FindObjectsOfType<Component>(true).FirstOrDefault(t.IsInstanceOfType) : null;
+                if (own != null) return own;
+                if (t == typeof(GameObject)) return UI(f.Name + k, c.gameObject);
+                if (t == typeof(UnitvaldaLor.UIElements.VisualTreeAsset)) return Document(f.Name);
+                if (!typeof(Component).IsAssignableFrom(t)) return null;
+                var made = UI(f.Name + k, c.gameObject).AddComponent(t);
+                if (made is AwesomeCharts.LineChart chart) chart.data.DataSets.Add(new AwesomeCharts.LineDataSet("")); // as the scene sets a chart up
+                return made;
+            }
+            var first = One(0);
+            if (!f.FieldType.IsArray) f.SetValue(c, first);
+            else if (first != null)
+            {
+                var a = System.Array.CreateInstance(t, 3);
+                for (int k = 0; k < 3; k++) a.SetValue(k == 0 ? first : One(k), k);
+                f.SetValue(c, a);
+            }
+        }
+    }
+
+    // The UI documents of the old file browser: its layout, and its entry template (vta and m_EntryTemplate).
+    static UnitvaldaLor.UIElements.VisualTreeAsset Document(string field) => new UnitvaldaLor.UIElements.VisualTreeAsset
+    {
+        build = () => field == "vta"
+            ? new UnitvaldaLor.UIElements.VisualElement[] { new UnitvaldaLor.UIElements.TreeView { name = "Treeview" }, new UnitvaldaLor.UIElements.Button { name = "cancel" }, new UnitvaldaLor.UIElements.Button { name = "ok" } }
+            : new UnitvaldaLor.UIElements.VisualElement[] { new UnitvaldaLor.UIElements.Label { name = "name" }, new UnitvaldaLor.UIElements.Label { name = "date" }, new UnitvaldaLor.UIElements.Label { name = "len" } }
+    };
 
     static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
     static void Missing(string name) => System.Console.Out.WriteLine("? no " + name + " on the screen");

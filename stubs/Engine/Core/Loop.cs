@@ -45,6 +45,7 @@ namespace UnitvaldaLor
             Time.inFixed = false;
 
             foreach (var b in behaviours.ToArray()) if (b.onEnabled && b.started && !b.destroyed) Call(b, "Update");
+            foreach (var b in behaviours.ToArray()) if (b.onEnabled && b.started && !b.destroyed) Call(b, "OnGUI");
 
             foreach (var c in coroutines.ToArray())
             {
