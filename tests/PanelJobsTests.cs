@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using UnitvaldaLor;
 using Xunit;
-using Xunit.Abstractions;
 
 // Jobs 21, 22, 26 and 28 (properties, units, toolbar and bubbles, other behaviours) through the player's editor scene.
 public class PanelJobsTests : IDisposable
@@ -14,11 +13,9 @@ public class PanelJobsTests : IDisposable
     readonly string dir = Path.Combine(Path.GetTempPath(), "paneltests" + Guid.NewGuid().ToString("N"));
     readonly CloudServer server;
     readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
-    readonly ITestOutputHelper output;
 
-    public PanelJobsTests(ITestOutputHelper output)
+    public PanelJobsTests()
     {
-        this.output = output;
         server = CloudServer.Start(0, dir);
         cloud.endpoint = server.Endpoint;
         PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
@@ -150,7 +147,6 @@ public class PanelJobsTests : IDisposable
             Run(1500);
         }
         finally { Console.SetOut(console); }
-        output.WriteLine(log.ToString());
         Assert.DoesNotContain("Exception", log.ToString());
         Assert.Equal(200, UnitvaldaLor.Object.FindObjectsOfType<testchart>()[0].LC.GetChartData().DataSets[0].Entries.Count);
     }
