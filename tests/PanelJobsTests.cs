@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using UnitvaldaLor;
 using Xunit;
-using Xunit.Abstractions;
 
 // Jobs 21, 22, 26 and 28 (properties, units, toolbar and bubbles, other behaviours) through the player's editor scene.
 public class PanelJobsTests : IDisposable
@@ -14,11 +13,9 @@ public class PanelJobsTests : IDisposable
     readonly string dir = Path.Combine(Path.GetTempPath(), "paneltests" + Guid.NewGuid().ToString("N"));
     readonly CloudServer server;
     readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
-    readonly ITestOutputHelper output;
 
-    public PanelJobsTests(ITestOutputHelper output)
+    public PanelJobsTests()
     {
-        this.output = output;
         server = CloudServer.Start(0, dir);
         cloud.endpoint = server.Endpoint;
         PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
@@ -132,5 +129,25 @@ public class PanelJobsTests : IDisposable
         Play(() => GameObject.Find("playbutton"), "click fbcancel");
         Run(500);
         Assert.False(GameObject.Find("runbubble"));
+    }
+
+    // The demo, test and older scripts, each put on an object of the editor scene with what it expects beside it, run some frames.
+    [Fact]
+    public void OtherBehaviours_RunOnAnObject_WithoutException()
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            foreach (var line in new[] { "main", "orispline", "ZSpline", "Spline MeshFilter MeshRenderer draw2d", "testobj MeshFilter MeshRenderer draw2d",
+                "testchart", "testimgui", "RuntimeGradient SpriteRenderer", "SVGRuntimeLoad SpriteRenderer", "CustomAxisValueFormatterExample",
+                "filebrowser", "filebrowser2 TreeViewControl", "showtouchpositions", "Bar", "CommandStatusText Text", "LogTypeCounter", "overddd", "rotatewaiticon", "asilanguage" })
+                Assert.True(Player.Do("add " + line));
+            Run(1500);
+        }
+        finally { Console.SetOut(console); }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(200, UnitvaldaLor.Object.FindObjectsOfType<testchart>()[0].LC.GetChartData().DataSets[0].Entries.Count);
     }
 }
