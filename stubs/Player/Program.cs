@@ -106,10 +106,59 @@ public static class Player
             case "slide":
                 if (Find<Slider>(w[1]) is Slider s) s.value = Num(arg); else Missing(w[1]);
                 break;
+            case "add": Add(w[1], arg.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)); break;
             default: System.Console.Out.WriteLine("? " + line); break;
         }
         return true;
     }
+
+    // ---------------------------------------------------------------- add
+    // An object holding the behaviour CLASS, after the components it expects beside it, wired as a scene would: each reference
+    // field left empty gets the scene's own object of a project type, or a new child holding what the field asks for.
+    public static GameObject Add(string cls, params string[] beside)
+    {
+        var g = new GameObject(cls, typeof(RectTransform));
+        var added = beside.Append(cls).Select(name => g.AddComponent(new[] { typeof(mainasi2), typeof(Component) }
+            .Select(a => a.Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t))).First(t => t != null))).ToList();
+        added.ForEach(Wire);
+        return g;
+    }
+
+    static void Wire(Component c)
+    {
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+        foreach (var f in c.GetType().GetFields(flags).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null))
+        {
+            var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+            object One(int k)
+            {
+                var own = t.Assembly == typeof(mainasi2).Assembly ? UnitvaldaLor.Object.FindObjectsOfType<Component>(true).FirstOrDefault(t.IsInstanceOfType) : null;
+                if (own != null) return own;
+                if (t == typeof(GameObject)) return UI(f.Name + k, c.gameObject);
+                if (t == typeof(UnitvaldaLor.UIElements.VisualTreeAsset)) return Document(f.Name);
+                if (!typeof(Component).IsAssignableFrom(t)) return null;
+                var made = UI(f.Name + k, c.gameObject).AddComponent(t);
+                if (made is AwesomeCharts.LineChart chart) chart.data.DataSets.Add(new AwesomeCharts.LineDataSet("")); // as the scene sets a chart up
+                return made;
+            }
+            var first = One(0);
+            if (!f.FieldType.IsArray) f.SetValue(c, first);
+            else if (first != null)
+            {
+                var a = System.Array.CreateInstance(t, 3);
+                for (int k = 0; k < 3; k++) a.SetValue(k == 0 ? first : One(k), k);
+                f.SetValue(c, a);
+            }
+        }
+    }
+
+    // The UI documents of the old file browser: its layout, and its entry template (vta and m_EntryTemplate).
+    static UnitvaldaLor.UIElements.VisualTreeAsset Document(string field) => new UnitvaldaLor.UIElements.VisualTreeAsset
+    {
+        build = () => field == "vta"
+            ? new UnitvaldaLor.UIElements.VisualElement[] { new UnitvaldaLor.UIElements.TreeView { name = "Treeview" }, new UnitvaldaLor.UIElements.Button { name = "cancel" }, new UnitvaldaLor.UIElements.Button { name = "ok" } }
+            : new UnitvaldaLor.UIElements.VisualElement[] { new UnitvaldaLor.UIElements.Label { name = "name" }, new UnitvaldaLor.UIElements.Label { name = "date" }, new UnitvaldaLor.UIElements.Label { name = "len" } }
+    };
 
     static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
     static void Missing(string name) => System.Console.Out.WriteLine("? no " + name + " on the screen");
@@ -154,6 +203,13 @@ public static class Player
         return o.ToString();
     }
 
+    // A text of the button itself, not of something on it that has buttons of its own (a help bubble).
+    static bool OnButton(GameObject button, Component text)
+    {
+        for (var t = text.transform; t != button.transform; t = t.parent) if (t.gameObject.GetComponentsInChildren<Button>().Any()) return false;
+        return true;
+    }
+
     static void ShowUI(StringBuilder o, GameObject g, int depth)
     {
         string pad = new string(' ', 2 * depth), line = null;
@@ -166,7 +222,7 @@ public static class Player
             at = $" @{(c[0].x + c[2].x) / 2:0},{(c[0].y + c[2].y) / 2:0}";
         }
         if (g.GetComponent<Button>())
-            line = $"button {g.name} \"{string.Join(" ", g.GetComponentsInChildren<Graphic>().Select(TextOf).Where(s => !string.IsNullOrEmpty(s)))}\"{at}";
+            line = $"button {g.name} \"{string.Join(" ", g.GetComponentsInChildren<Graphic>().Where(x => OnButton(g, x)).Select(TextOf).Where(s => !string.IsNullOrEmpty(s)))}\"{at}";
         else if (g.GetComponent<InputField>() is InputField i)
             line = $"input {g.name} = \"{(i.inputType == InputField.InputType.Password ? new string('*', i.text.Length) : i.text)}\"";
         else if (g.GetComponent<TMP_InputField>() is TMP_InputField ti) line = $"input {g.name} = \"{ti.text}\"";
@@ -254,7 +310,7 @@ public static class Player
         surface.down.AddListener(m.pointerdown);
         surface.up.AddListener(m.pointerup);
         m.menusurface = UI("menusurface", main);
-        Place(m.menusurface, 0, 1, 0, 1, 400, -80, 800, 160);
+        Place(m.menusurface, 0, 1, 0, 1, 120, -80, 240, 160); // a narrow toolbar: a long row scrolls behind its arrows
         var bar = m.menusurface;
         m.loadbutton = Tool(bar, "loadbutton", m.onload, "LOAD");
         m.savebutton = Tool(bar, "savebutton", m.onsave, "SAVE");
@@ -277,8 +333,8 @@ public static class Player
         for (int row = 0; row < 3; row++)
         {
             int r = row;
-            m.leftmask[r] = Tool(bar, "scrollleft" + r, () => m.scrollleft(r), null);
-            m.rightmask[r] = Tool(bar, "scrollright" + r, () => m.scrollright(r), null);
+            m.leftmask[r] = Tool(bar, "leftarrow" + r, () => m.scrollright(r), null);
+            m.rightmask[r] = Tool(bar, "rightarrow" + r, () => m.scrollleft(r), null);
         }
         m.libbutton = Btn(main, "libbutton", m.onlibrary, "<LIB").gameObject;
         m.libbuttonbubblehelp = Bubble(main, "libbubble", "<LIB to open the components library", true);
@@ -287,7 +343,7 @@ public static class Player
         m.setupbutton = Btn(main, "setupbutton", m.onsetup, "SETUP").gameObject;
         m.fullcurrentopenfiletext = Label(main, "", "filetitle");
         m.openornewbubblehelp = Bubble(main, "openornewbubble", "Create a new project or open one", true);
-        m.runbuttonbubblehelp = Bubble(main, "runbubble", "Launch the simulation", false, true);
+        m.runbuttonbubblehelp = Bubble(m.playbutton, "runbubble", "Launch the simulation", false, true);
         var holder = UI("adjust", main);
         var slider = UI("sliderforasiobj", holder).AddComponent<Slider>();
         slider.gameObject.tag = "sliderforasiobj";
