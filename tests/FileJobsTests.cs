@@ -10,7 +10,7 @@ using UnitvaldaLor;
 using Xunit;
 
 // The file jobs (new, open, save, save as, delete, rename, create folder, move, import) through the player's scenes
-// and input, against the cloud stand-in; bob's files are kept in dir/1, owner 0's in dir/0.
+// and input, against the cloud stand-in (with its examples); bob's files are kept in dir/1.
 public class FileJobsTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), "filejobs" + Guid.NewGuid().ToString("N"));
@@ -128,12 +128,11 @@ public class FileJobsTests : IDisposable
     public void Open_AFile_ThenAnExample_WhichIsNotSavedOverTheFile()
     {
         Put("1/work/a.aso", "alim24v.aco");
-        Put("0/EXAMPLESEN/ex.aso", "alim0v.aco");
         Play(() => Showing("\"work\""), "click loadbutton");
         Play(() => Shown("fbdelete"), "click work", "click a.aso");
         Play(() => Showing("asi_alim24v") && Main.fullcurrentopenfiletext.text == "work/a.aso" && Shown("savebutton"), "click fbopen");
-        Play(() => Showing("ex.aso (read only)"), "click loadbutton", "click \"EXAMPLESEN (read only)\"");
-        Play(() => Showing("asi_alim0v") && !Shown("savebutton"), "click \"ex.aso (read only)\"", "click \"ex.aso (read only)\"");
+        Play(() => Showing("cylinder.aso (read only)"), "click loadbutton", "click \"EXAMPLESEN (read only)\"");
+        Play(() => Showing("asi_cylpneu") && !Shown("savebutton"), "click \"cylinder.aso (read only)\"", "click \"cylinder.aso (read only)\"");
     }
 
     // Open on a modified, unnamed project: YES saves it (Save As) and then browses; logging out forgets the file.
