@@ -71,14 +71,16 @@ public class FileJobsTests : IDisposable
         deflate.Write(Encoding.UTF8.GetBytes(Project(aco)));
     }
 
-    // The number of components in bob's stored file (0 while it is missing or empty).
-    int Components(string path)
+    // Bob's stored file as text ("" while it is missing or empty), and the number of components in it.
+    string Stored(string path)
     {
         var f = new FileInfo(Path.Combine(dir, "1", path));
-        if (!f.Exists || f.Length == 0) return 0;
+        if (!f.Exists || f.Length == 0) return "";
         using var inflate = new DeflateStream(f.OpenRead(), CompressionMode.Decompress);
-        return Regex.Matches(new StreamReader(inflate).ReadToEnd(), ":ACO=").Count;
+        return new StreamReader(inflate).ReadToEnd();
     }
+
+    int Components(string path) => Regex.Matches(Stored(path), ":ACO=").Count;
 
     // A new project with one component (added as the library adds it), modified.
     static void NewProjectWithAComponent()
@@ -122,6 +124,17 @@ public class FileJobsTests : IDisposable
         AddAComponent();
         Play(() => !Main.myasi.modified, "click savebutton");
         Assert.Equal(2, Components("new directory/p.aso"));
+    }
+
+    [Fact]
+    public void SaveAs_OntoAFileOfThatName_AsksToOverwrite()
+    {
+        Put("1/work/a.aso", "alim0v.aco");
+        NewProjectWithAComponent();
+        Play(() => Showing("\"work\""), "click saveasbutton");
+        Play(() => Shown("fbsave"), "click work", "type saveif A.aso");
+        Play(() => Showing("File work/A.aso already exists. Overwrite?"), "click fbsave");
+        Play(() => Stored("work/a.aso").Contains("alim24v") && mainasi2.fullcurrentopenfile == "work/A.aso", "click okcanceldlgok");
     }
 
     [Fact]
