@@ -117,7 +117,7 @@ public class mainasi2 : MonoBehaviour
             for (xx = 0; xx < oldnumber; xx++)
                 myasi.SelectThisObject((uint)xx, 0);
             pleaseredraw = new List<int>();
-            if (myasi.AddObject(null, ref d, ref nasi, ref newasionumber, true, false))
+            if (myasi.AddObject(null, ref d, ref nasi, ref newasionumber, true, false, true))
             {
                 int newnumber = myasi.GetObjectNumber();
                 for (xx = oldnumber; xx < newnumber; xx++)

@@ -1,11 +1,30 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using UnitvaldaLor;
 using Xunit;
 
-// The scene host as mainasi2 makes it (new lorvenor.asi()), fed with .aso text and containers.
-public class AsiCoreTests
+// The scene host as mainasi2 makes it (new lorvenor.asi()), fed with .aso text and containers; and the editor scene
+// as the player builds it, where mainasi2 adds, edits and draws (asi.loop every frame) the components.
+public class AsiCoreTests : IDisposable
 {
+    public void Dispose() => PlayerLoop.Reset();
+
+    static mainasi2 Editor()
+    {
+        mainasi.zoom = 1;
+        mainasi.orgpos = Vector2.zero;
+        Player.Start();
+        UnitvaldaLor.SceneManagement.SceneManager.LoadScene(1);
+        PlayerLoop.Frame();
+        var m = UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
+        m.onnew();
+        return m;
+    }
+
+    static byte[] Item(string aco) => Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
+
     static readonly string[] links = { "hlink.aco:asi_linkhpneu", "vlink.aco:asi_linkvpneu", "ehlink.aco:asi_linkhelec",
         "evlink.aco:asi_linkvelec", "hlinkh.aco:asi_linkhhydr", "vlinkh.aco:asi_linkvhydr" };
 
@@ -16,8 +35,7 @@ public class AsiCoreTests
 
     static bool add(lorvenor.asi a, string aco, bool freeplace = false)
     {
-        byte[] b = Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
-        return load(a, b, freeplace);
+        return load(a, Item(aco), freeplace);
     }
 
     static bool load(lorvenor.asi a, byte[] b, bool freeplace = false)
@@ -40,15 +58,23 @@ public class AsiCoreTests
     }
 
     [Fact]
-    public void EveryAcoNameCreatesItsComponent()
+    public void EveryAcoNameCreatesItsComponent_AndTheEditorDrawsIt()
     {
-        var a = new lorvenor.asi();
+        var m = Editor();
         var expected = links.Select(l => l.Split(':')).Concat(others.Select(o => new[] { o + ".aco", "asi_" + o })).ToList();
+        List<uint> added = null;
         foreach (var e in expected)
-            Assert.True(add(a, e[0].ToUpper()), e[0]);
+            Assert.Equal(0, m.addaso(null, Item(e[0].ToUpper()), ref added));
+        var a = m.myasi;
         Assert.Equal(expected.Select(e => e[1]), a.asiobjs.Select(o => o.GetType().Name));
-        Assert.False(add(a, "nothing.aco"));
+        Assert.Equal(-1, m.addaso(null, Item("nothing.aco"), ref added));
         Assert.Equal(expected.Count, a.asiobjs.Count);
+
+        PlayerLoop.Frame();
+        PlayerLoop.Frame();
+        // every component but the two that draw nothing (dummy, static) leaves its shapes in its mesh
+        var drawn = a.asiobjs.Where(o => o.d2ddrawstatic.GetComponent<MeshFilter>().mesh?.vertices.Length > 0).Select(o => o.GetType().Name);
+        Assert.Equal(expected.Select(e => e[1]).Except(new[] { "asi_dummy", "asi_static" }), drawn);
     }
 
     [Fact]
@@ -71,18 +97,68 @@ public class AsiCoreTests
         Assert.Equal(new uint[] { 0, 2 }, b.grouplist.Single());
     }
 
-    [Fact]
-    public void CopyPastesTheSelectionOnly()
+    static string pos(lorvenor.asi a, int i)
     {
-        var a = new lorvenor.asi();
-        add(a, "hlink.aco");
-        add(a, "alimpneu.aco");
-        a.SelectThisObject(1, 1);
-        byte[] clip = a.save(-1);
+        int x = 0, y = 0, r = 0;
+        a.GetObjectPos(i, ref x, ref y, ref r);
+        return x + "," + y + "," + r.ToString("X");
+    }
+
+    static void select(lorvenor.asi a, params uint[] objects)
+    {
         a.SelectAllObjects(0);
-        Assert.True(load(a, clip, true));
-        Assert.Equal("asi_linkhpneu asi_alimpneu asi_alimpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
-        Assert.Equal(0, a.nselectedobjects);
+        foreach (uint o in objects) a.SelectThisObject(o, 1);
+    }
+
+    // A pneumatic circuit through the editor's own handlers: the library's Add (OnAddSuccess), a mouse drag (asi.loop),
+    // ROTATE, FLIP HOR./VERT., COPY, PASTE, DELETE and UNDO.
+    [Fact]
+    public void PneumaticCircuit_EditedThroughTheEditorHandlers()
+    {
+        var m = Editor();
+        foreach (string aco in new[] { "alimpneu", "valvepneu", "cylpneu", "hlink", "vlink" })
+            m.OnAddSuccess(Item(aco + ".aco"));
+        var a = m.myasi;
+        Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("-48,0,0", pos(a, i))); // a quarter screen left of the centre
+        Assert.Equal(5, a.undo.Count);
+        a.SetObjectPos(1, -40, 0, 0);
+        a.SetObjectPos(2, -10, 0, 0);
+
+        // press on the cylinder, drag: it follows the mouse from where the drag began (1 grid = 10 units)
+        a.loop(-50, 30, true, false);
+        a.loop(-50, 40, true, false);
+        a.loop(-20, 60, true, false);
+        a.loop(-20, 60, false, false);
+        Assert.Equal("-7,2,0", pos(a, 2));
+        Assert.Equal("-40,0,0", pos(a, 1));
+
+        select(a, 1); // the valve, 20 x 6 grid: turns a quarter about its centre, then back after four turns
+        m.onrotatebutton();
+        Assert.Equal("-33,-7,1", pos(a, 1));
+        for (int i = 0; i < 3; i++) m.onrotatebutton();
+        Assert.Equal("-40,0,0", pos(a, 1));
+        m.onfliph();
+        Assert.Equal("-40,6,60000", pos(a, 1)); // y scale -64, drawn upward from its bottom
+        m.onfliph();
+        m.onflipv();
+        Assert.Equal("-20,0,600", pos(a, 1));
+        m.onflipv();
+        Assert.Equal("-40,0,0", pos(a, 1));
+
+        // copy the valve and the cylinder; paste puts the copies where they overlap nothing, and once only
+        select(a, 1, 2);
+        m.oncopybutton();
+        m.onpastebutton();
+        m.onpastebutton();
+        Assert.Equal("asi_alimpneu asi_valvepneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_valvepneu asi_cylpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("8,8,0 41,10,0", pos(a, 5) + " " + pos(a, 6));
+        string pasted = describe(a);
+
+        select(a, 5, 1);
+        m.ondeletebutton();
+        Assert.Equal("asi_alimpneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_cylpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        m.onundo();
+        Assert.Equal(pasted, describe(m.myasi));
     }
 
     [Fact]

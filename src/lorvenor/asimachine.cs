@@ -331,6 +331,7 @@ public partial class asi
                         width2=width2/10;
                         height2=height2/10;
                         Rect r2=new Rect(ax2,ay2,(int)width2,(int)height2);
+                        if(r2.left<r.left+r.right && r.left<r2.left+r2.right && r2.top<r.top+r.bottom && r.top<r2.top+r2.bottom) break; // both hold x, y, width, height
                         i2++;
                     }
                         

@@ -76,6 +76,7 @@ public static class Player
             case "show": System.Console.Out.Write(Show()); break;
             case "wait": waitUntil = clock.ElapsedMilliseconds + long.Parse(w[1]); break;
             case "key": Input.PressKey(System.Enum.Parse<KeyCode>(w[1], true)); break;
+            case "wheel": Input.SetMouseScroll(Num(w[1])); break;
             case "mouse":
                 var m = line.Trim().Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
                 Input.SetMousePosition(new Vector3(Num(m[1]), Num(m[2]), 0));
