@@ -145,16 +145,16 @@ public class AsiCoreTests : IDisposable
         m.onflipv();
         Assert.Equal("-40,0,0", pos(a, 1));
 
-        // copy the valve and the cylinder; paste puts the copies where they overlap nothing, and once only
-        select(a, 1, 2);
+        // copy a link, the valve and the cylinder; paste puts the copies where they overlap nothing, and once only
+        select(a, 1, 2, 3);
         m.oncopybutton();
         m.onpastebutton();
         m.onpastebutton();
-        Assert.Equal("asi_alimpneu asi_valvepneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_valvepneu asi_cylpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
-        Assert.Equal("8,8,0 41,10,0", pos(a, 5) + " " + pos(a, 6));
+        Assert.Equal("asi_alimpneu asi_valvepneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_valvepneu asi_cylpneu asi_linkhpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("16,8,0 49,10,0 8,8,0", pos(a, 5) + " " + pos(a, 6) + " " + pos(a, 7));
         string pasted = describe(a);
 
-        select(a, 5, 1);
+        select(a, 7, 5, 1);
         m.ondeletebutton();
         Assert.Equal("asi_alimpneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_cylpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
         m.onundo();

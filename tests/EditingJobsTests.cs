@@ -163,4 +163,5 @@ public class EditingJobsTests : IDisposable
         Assert.Equal(100 * draw2d.screencoef.x, mainasi.orgpos.x - org.x, 3);
         Assert.Equal(50 * draw2d.screencoef.y, mainasi.orgpos.y - org.y, 3);
     }
+
 }
