@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnitvaldaLor;
 using Xunit;
@@ -159,6 +160,43 @@ public class AsiCoreTests : IDisposable
         Assert.Equal("asi_alimpneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_cylpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
         m.onundo();
         Assert.Equal(pasted, describe(m.myasi));
+    }
+
+    // How many connection points of the components meet at each grid point, as the link drawing and the simulation join them.
+    static string joints(lorvenor.asi a)
+    {
+        var ends = new List<string>();
+        for (uint o = 0; o < a.asiobjs.Count; o++)
+        {
+            object[] args = { o, 0u, new decimal[100], new decimal[100], new int[100] };
+            typeof(lorvenor.asi).GetMethod("getmatrixconnexions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(a, args);
+            for (int k = 0; k < (uint)args[1]; k++) ends.Add(((decimal[])args[2])[k] + "," + ((decimal[])args[3])[k]);
+        }
+        return string.Join(" ", ends.GroupBy(e => e).Select(g => g.Count()).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void DrawnLinksJoinThePoints_AndStayJoinedWhenTurnedOrMirrored()
+    {
+        var m = Editor();
+        m.OnAddSuccess(Item("alimpneu.aco"));
+        m.OnAddSuccess(Item("cylpneu.aco"));
+        var a = m.myasi;
+        a.SetObjectPos(0, 0, 20, 0); // its point at grid 1,20; the cylinder's at 11,6
+        a.SetObjectPos(1, 10, 0, 0);
+        foreach (var (x, y) in new[] { (10, 200), (10, 60), (110, 60) }) // click the point, a bend, the other point
+        {
+            a.loop(x, y, true, false);
+            a.loop(x, y, false, false);
+        }
+        Assert.Equal("asi_alimpneu asi_cylpneu asi_linkvpneu asi_linkhpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("2 2 2", joints(a));
+        a.SelectAllObjects(1);
+        foreach (Action edit in new Action[] { m.onrotatebutton, m.onrotatebutton, m.onfliph, m.onrotatebutton, m.onflipv })
+        {
+            edit();
+            Assert.Equal("2 2 2", joints(a));
+        }
     }
 
     [Fact]
