@@ -409,6 +409,7 @@ namespace lorvenor
 			}
 			if (drawlinephase == 2) drawlinephase = 0;
 			LASTLDOWN = LDOWN;
+			LASTRDOWN = RDOWN;
 			if (inspectedobjnum >= asiobjs.Count) inspectedobjnum = -1;
 			if (inspectedobjnum != -1)
 				if ((asiobjs[inspectedobjnum].setconf___(0xFFFFFFFF, inspectedobj) & 2) != 0)
