@@ -105,6 +105,8 @@ public class AsiCoreTests : IDisposable
         return x + "," + y + "," + r.ToString("X");
     }
 
+    static string names(lorvenor.asi a) => string.Join(" ", a.asiobjs.Select(o => o.GetType().Name));
+
     static void select(lorvenor.asi a, params uint[] objects)
     {
         a.SelectAllObjects(0);
@@ -151,13 +153,13 @@ public class AsiCoreTests : IDisposable
         m.oncopybutton();
         m.onpastebutton();
         m.onpastebutton();
-        Assert.Equal("asi_alimpneu asi_valvepneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_valvepneu asi_cylpneu asi_linkhpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("asi_alimpneu asi_valvepneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_valvepneu asi_cylpneu asi_linkhpneu", names(a));
         Assert.Equal("16,8,0 49,10,0 8,8,0", pos(a, 5) + " " + pos(a, 6) + " " + pos(a, 7));
         string pasted = describe(a);
 
         select(a, 7, 5, 1);
         m.ondeletebutton();
-        Assert.Equal("asi_alimpneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_cylpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("asi_alimpneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_cylpneu", names(a));
         m.onundo();
         Assert.Equal(pasted, describe(m.myasi));
     }
@@ -189,7 +191,7 @@ public class AsiCoreTests : IDisposable
             a.loop(x, y, true, false);
             a.loop(x, y, false, false);
         }
-        Assert.Equal("asi_alimpneu asi_cylpneu asi_linkvpneu asi_linkhpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("asi_alimpneu asi_cylpneu asi_linkvpneu asi_linkhpneu", names(a));
         Assert.Equal("2 2 2", joints(a));
         a.SelectAllObjects(1);
         foreach (Action edit in new Action[] { m.onrotatebutton, m.onrotatebutton, m.onfliph, m.onrotatebutton, m.onflipv })
@@ -218,12 +220,12 @@ public class AsiCoreTests : IDisposable
         uint[] sel = null;
         a.GetSelectedObjects(ref sel);
         Assert.True(a.deleteobject(sel.Single()));
-        Assert.Equal("asi_linkhpneu asi_linkvpneu", string.Join(" ", a.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("asi_linkhpneu asi_linkvpneu", names(a));
         Assert.Contains("//ASIITEM___1:ACO=vlink.aco", a.txt);
 
         byte[] d = a.popundo();
         var b = new lorvenor.asi();
         Assert.True(load(b, d));
-        Assert.Equal("asi_linkhpneu asi_alimpneu asi_linkvpneu", string.Join(" ", b.asiobjs.Select(o => o.GetType().Name)));
+        Assert.Equal("asi_linkhpneu asi_alimpneu asi_linkvpneu", names(b));
     }
 }
