@@ -21,7 +21,6 @@ public class EditingJobsTests : IDisposable
         PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
         mainasi.zoom = 1;
         mainasi.orgpos = Vector2.zero;
-        mainasi.zoom = 1; mainasi.orgpos = Vector2.zero; // a new program start: the view statics of an earlier test go
         Player.Start();
         PlayerLoop.Frame();
         Play(() => Shown("newbutton"), "type id bob", "type password secret", "click loginbutton");

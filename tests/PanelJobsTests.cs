@@ -19,7 +19,8 @@ public class PanelJobsTests : IDisposable
         server = CloudServer.Start(0, dir);
         cloud.endpoint = server.Endpoint;
         PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
-        mainasi.zoom = 1; mainasi.orgpos = Vector2.zero; // a new program start: the view statics of an earlier test go
+        mainasi.zoom = 1;
+        mainasi.orgpos = Vector2.zero;
         Player.Start();
         PlayerLoop.Frame();
         Play(() => GameObject.Find("loadbutton") != null, "type id bob", "type password secret", "click loginbutton");
