@@ -12,8 +12,8 @@ using Xunit;
 public class SimulationTests : IDisposable
 {
     readonly string oldEndpoint = cloud.endpoint;
-    readonly mainasi2 m;
-    lorvenor.asi a => m.myasi;
+    static mainasi2 m => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>().First();
+    static lorvenor.asi a => m.myasi;
 
     public SimulationTests()
     {
@@ -21,7 +21,6 @@ public class SimulationTests : IDisposable
         PlayerLoop.Reset();
         Player.Build(1);
         PlayerLoop.Frame();
-        m = UnitvaldaLor.Object.FindObjectsOfType<mainasi2>().First();
         m.initializeasi();
     }
 
@@ -33,7 +32,7 @@ public class SimulationTests : IDisposable
     }
 
     // Adds a part by its .aco name at x,y (grid units), with a model, as the library and the properties do.
-    int Add(string aco, int x, int y, uint model = uint.MaxValue)
+    internal static int Add(string aco, int x, int y, uint model = uint.MaxValue)
     {
         var nasi = new System.Collections.Generic.List<uint>();
         byte[] b = Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
@@ -47,14 +46,14 @@ public class SimulationTests : IDisposable
 
     // A link from x1,y1 to x2,y2 (across, then down or up) as the editor makes it: tech "" pneumatic, "e" electric,
     // "h" hydraulic.
-    void Link(string tech, int x1, int y1, int x2, int y2)
+    internal static void Link(string tech, int x1, int y1, int x2, int y2)
     {
         string name(string d) => tech == "h" ? d + "linkh.aco" : tech + d + "link.aco";
         if (x1 != x2) Segment(name("h"), Math.Min(x1, x2), y1, Math.Abs(x2 - x1), 0);
         if (y1 != y2) Segment(name("v"), x2, Math.Min(y1, y2), 0, Math.Abs(y2 - y1));
     }
 
-    void Segment(string aco, int x, int y, int w, int h)
+    static void Segment(string aco, int x, int y, int w, int h)
     {
         int k = Add(aco, x, y);
         a.SetObjectSize((uint)k, w * 10, h * 10);
@@ -116,7 +115,7 @@ public class SimulationTests : IDisposable
 
     // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2) -> 0 V (32,5)
     // 24 V (port 2,5) -> contact K1 (10,13)-(17,13) -> lamp (20,12)-(27,12) -> 0 V (32,5)
-    (int pb, asi_light lamp) Relay()
+    internal static (int pb, asi_light lamp) Relay()
     {
         Add("alim24v.aco", 0, 0);
         Add("alim0v.aco", 30, 0);

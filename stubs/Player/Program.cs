@@ -195,12 +195,26 @@ public static class Player
             o.Append($"  {i} {obj.GetType().Name} at {x},{y} rotation {(flags & 3) * 90} flags {flags:X}{(a.IsSelectedObject((uint)i) ? " selected" : "")}");
             var mvs = new List<lorvenor.asi.asiobj.monotoringvariable>();
             obj.getmonitoringvariables___(ref mvs);
-            for (int k = 0; k < mvs.Count; k++) o.Append($"; {mvs[k].name} {obj.getmeasure(k) * mvs[k].coef:0.###} {mvs[k].unitname}");
+            for (int k = 0; k < mvs.Count; k++) o.Append($"; {mvs[k].name} {Measure(a, i, k, mvs[k].techno) * mvs[k].coef:0.###} {mvs[k].unitname}");
             if (obj.linkedo != null)
                 foreach (var t in obj.linkedo.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0)) o.Append($"; \"{t.text}\"");
             o.AppendLine();
         }
         return o.ToString();
+    }
+
+    // A monitored value as the graph reads it: while running, an electric (2) or hydraulic (3) value comes from the engine
+    // element built for the component, unless the component measures it itself.
+    static double Measure(lorvenor.asi a, int i, int k, int techno)
+    {
+        var e = SharpCircuit.Program_e.yelms;
+        var h = SharpCircuit.Program.yelms;
+        int tech = techno & 0x3FFFFFFF, p = -1;
+        if (a.runing && (techno & lorvenor.asi.notitfromitech) == 0)
+            p = tech == 2 && e != null ? e.FindIndex(y => (long)y.userparam == i) : tech == 3 && h != null ? h.FindIndex(y => (long)y.userparam == i) : -1;
+        if (p < 0) return a.asiobjs[i].getmeasure(k);
+        if (tech == 2) { int sign = e[p].replacedby != -1 && e[p].replaceinverted ? -1 : 1; while (e[p].replacedby != -1) p = e[p].replacedby; return sign * SharpCircuit.Program_e.geatmeasure(p, k); }
+        { int sign = h[p].replacedby != -1 && h[p].replaceinverted ? -1 : 1; while (h[p].replacedby != -1) p = h[p].replacedby; return sign * SharpCircuit.Program.geatmeasure(p, k); }
     }
 
     // A text of the button itself, not of something on it that has buttons of its own (a help bubble).
@@ -230,6 +244,8 @@ public static class Player
         else if (g.GetComponent<Dropdown>() is Dropdown d) line = $"dropdown {g.name} = {d.value}{(d.value < d.options.Count ? " " + d.options[d.value].text : "")}";
         else if (g.GetComponent<TMP_Dropdown>() is TMP_Dropdown td) line = $"dropdown {g.name} = {td.value}{(td.value < td.options.Count ? " " + td.options[td.value].text : "")}";
         else if (g.GetComponent<Slider>() is Slider s) line = $"slider {g.name} = {s.value:0.###}";
+        else if (g.GetComponent<AwesomeCharts.LineChart>() is AwesomeCharts.LineChart lc)
+            line = $"chart {g.name}: " + string.Join(", ", lc.GetChartData().DataSets.Select(d => $"{d.Entries.Count} points" + (d.Entries.Count > 0 ? $", last {d.Entries[^1].Value:0.###}" : "")));
         else if (g.GetComponent<Graphic>() is Graphic gr && !string.IsNullOrEmpty(TextOf(gr))) line = $"text \"{TextOf(gr)}\"";
         else if (g.GetComponent<Pointer>() || g.GetComponent<Canvas>() || g.GetComponent<MonoBehaviour>()?.GetType().Assembly == typeof(mainasi2).Assembly)
             line = g.name + ":" + at;
