@@ -14,6 +14,8 @@ public class RunJobsTests : IDisposable
     readonly string dir = Path.Combine(Path.GetTempPath(), "runjobs" + Guid.NewGuid().ToString("N"));
     readonly CloudServer server;
     readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
+    readonly float oldZoom = mainasi.zoom;
+    readonly Vector2 oldOrigin = mainasi.orgpos;
 
     public RunJobsTests()
     {
@@ -28,6 +30,7 @@ public class RunJobsTests : IDisposable
     public void Dispose()
     {
         PlayerLoop.Reset();
+        (mainasi.zoom, mainasi.orgpos) = (oldZoom, oldOrigin); // the example's best fit zooms, and the zoom is static
         cloud.endpoint = oldEndpoint;
         PlayerPrefs.path = oldPrefs;
         server.Dispose();
