@@ -68,7 +68,12 @@ public class RunJobsTests : IDisposable
 
     static void Click(int k, int z = 0) { Play(() => true, Mouse(k, z, "down")); Play(() => true, Mouse(k, z, "up")); }
 
-    static void Start() => Play(() => Player.Show().Contains("running"), "click playbutton");
+    // RUN, once the toolbar shows it.
+    static void ClickRun()
+    {
+        Play(() => GameObject.Find("playbutton"));
+        Play(() => Player.Show().Contains("running"), "click playbutton");
+    }
 
     // A new project: a hydraulic supply piped to a single-acting cylinder (returned).
     static int NewHydraulicCylinder()
@@ -88,7 +93,7 @@ public class RunJobsTests : IDisposable
         Play(() => Player.Show().Contains("cylinder.aso (read only)"), "click \"EXAMPLESEN (read only)\"");
         Play(() => GameObject.Find("playbutton"), "click \"cylinder.aso (read only)\"", "click \"cylinder.aso (read only)\"");
         Assert.Contains("Rod position 0 mm", Line(1));
-        Start();
+        ClickRun();
         Play(() => Line(1).Contains("Rod position 100 mm"));
         Play(() => Player.Show().Contains("stopped") && Line(1).Contains("Rod position 0 mm"), "click playbutton");
         Assert.False(GameObject.Find("graphicbutton"));
@@ -100,8 +105,7 @@ public class RunJobsTests : IDisposable
         int voltmeter = SimulationTests.Add("light.aco", 40, 0, 3);
         SimulationTests.Add("alim24v.aco", 50, 0);
         SimulationTests.Link("e", 32, 5, 40, 2); SimulationTests.Link("e", 47, 2, 52, 5);
-        Play(() => GameObject.Find("playbutton"));
-        Start();
+        ClickRun();
         Play(() => Value(cylinder, "Rod position") > 50 && Line(voltmeter).Contains("\"24.00\""));
         Assert.Equal(24, Value(voltmeter, "Voltage"), 1);
         Play(() => Player.Show().Contains("stopped") && Line(voltmeter).Contains("Voltage 0 V"), "click playbutton");
@@ -123,8 +127,7 @@ public class RunJobsTests : IDisposable
         SimulationTests.Link("e", 2, 5, 10, 3); SimulationTests.Link("e", 17, 3, 20, 2); SimulationTests.Link("e", 27, 2, 32, 5);
         SimulationTests.Link("e", 2, 5, 10, 13); SimulationTests.Link("e", 17, 13, 20, 12); SimulationTests.Link("e", 27, 12, 32, 5);
         SimulationTests.Link("e", 2, 25, 20, 22); SimulationTests.Link("e", 27, 22, 32, 5);
-        Play(() => GameObject.Find("playbutton"));
-        Start();
+        ClickRun();
         Play(() => Line(v1).Contains("\"0.00\"") && Line(v2).Contains("\"24.00\"") && Line(v3).Contains("\"24.00\""));
 
         Play(() => Line(v1).Contains("\"24.00\""), Mouse(button, 0, "down"));
@@ -145,14 +148,15 @@ public class RunJobsTests : IDisposable
     public void Monitor_TheSelectedComponent_InTheGraph()
     {
         int cylinder = NewHydraulicCylinder();
-        Play(() => GameObject.Find("playbutton"));
-        Start();
+        ClickRun();
         Assert.DoesNotContain("\"MONITOR\"", Player.Show());
         Click(cylinder);
         Play(() => Player.Show().Contains("\"MONITOR\""));
         Play(() => Regex.IsMatch(Player.Show(), "chart linechart: [1-9][0-9]* points, last [1-9]"), "click monitoringbutton");
         Assert.Contains("text \"Rod position (mm)\"", Player.Show());
         Play(() => !Player.Show().Contains("\"MONITOR\"")); // it is monitored now
+        Play(() => !GameObject.Find("graph"), "click graphclose");
+        Play(() => Regex.IsMatch(Player.Show(), "chart linechart: [1-9][0-9]* points, last [1-9]"), "click graphicbutton"); // GRAPH
         Play(() => !GameObject.Find("graph"), "click playbutton");
     }
 }
