@@ -115,7 +115,7 @@ public class SimulationTests : IDisposable
 
     // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2) -> 0 V (32,5)
     // 24 V (port 2,5) -> contact K1 (10,13)-(17,13) -> lamp (20,12)-(27,12) -> 0 V (32,5)
-    internal static (int pb, asi_light lamp) Relay()
+    (int pb, asi_light lamp) Relay()
     {
         Add("alim24v.aco", 0, 0);
         Add("alim0v.aco", 30, 0);
