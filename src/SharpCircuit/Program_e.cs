@@ -1894,9 +1894,9 @@ namespace SharpCircuit
 							Program_e.pushdouble((double)count, ref pos, ref Program_e.B);
 							for (int k = 0; k < count; k++)
 							{
-								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).R[k].current, ref pos, ref Program_e.B);
-								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).R[k].lead_volt[0], ref pos, ref Program_e.B);
-								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).R[k].lead_volt[1], ref pos, ref Program_e.B);
+								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).S[k].current, ref pos, ref Program_e.B);
+								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).S[k].lead_volt[0], ref pos, ref Program_e.B);
+								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).S[k].lead_volt[1], ref pos, ref Program_e.B);
 							}
 							break;
 						}
@@ -1913,9 +1913,9 @@ namespace SharpCircuit
 							Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).stat, ref pos, ref Program_e.B);
 							for (int k = 0; k < count; k++)
 							{
-								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).R[k].current, ref pos, ref Program_e.B);
-								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).R[k].lead_volt[0], ref pos, ref Program_e.B);
-								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).R[k].lead_volt[1], ref pos, ref Program_e.B);
+								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).S[k].current, ref pos, ref Program_e.B);
+								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).S[k].lead_volt[0], ref pos, ref Program_e.B);
+								Program_e.pushdouble(elms[j].deleted ? 0.0 : ((ValdaLor.src.electric.emiscelec)elms[j].elm).S[k].lead_volt[1], ref pos, ref Program_e.B);
 							}
 							break;
 						}

@@ -17,6 +17,7 @@ namespace lorvenor
             List<int> objs = new List<int>();
             List<uint> types = new List<uint>();
             List<double[]> prms = new List<double[]>();
+            List<uint> ptss = new List<uint>();
             uint siz = 20;
             for (int pass = 0; pass < 2; pass++)
             {
@@ -28,8 +29,9 @@ namespace lorvenor
                         continue;
                     }
                     int model = getintproperty(i, 0x50000000);
-                    uint ty;
+                    uint ty, npts = 0;
                     double[] p;
+                    getmatrixconnexions((uint)i, ref npts, ref connexionx, ref connexiony, ref technology);
                     switch (cr)
                     {
                         case 0x80000000://0 V
@@ -53,13 +55,31 @@ namespace lorvenor
                             ty = Y_EOUT; p = new double[] { model, getdoubleproperty(i, model == 9 ? 0x50000001u : model == 10 ? 0x50000002u : 0x80000001u) }; break;
                         case 0x8000000D:
                             ty = Y_EDIODE; p = new double[] { model }; break;
+                        case 0x80000010://model, minimum and full-speed voltages; the last point is the shaft's
+                            ty = Y_EMOT; p = new double[] { model, getdoubleproperty(i, 0x50000001), getdoubleproperty(i, 0x50000002) }; npts--; break;
+                        case 0x8000000F://poles, model, probe ratio (v1, v2) or drive range (rmin, rmax, imin, imax)
+                            ty = Y_EMISCELEC; p = new double[] { npts / 2, model, getdoubleproperty(i, 0x50000002), getdoubleproperty(i, 0x50000003) };
+                            if (model == 4 || model == 5) p = new double[] { npts / 2, model, getdoubleproperty(i, 0x50000004), getdoubleproperty(i, 0x50000005), getdoubleproperty(i, 0x50000006), getdoubleproperty(i, 0x50000007) };
+                            break;
+                        case 0x80000011://model, value
+                            ty = Y_ERCODEUSE; p = new double[] { model, getintproperty(i, 0x50000001) }; break;
+                        case 0x80000013://model, preset
+                            ty = Y_ECPT; p = new double[] { model, getintproperty(i, 0x50000001) }; break;
+                        case 0x80000017:
+                            ty = Y_ERCOMP4BITS; p = new double[] { model }; break;
+                        case 0x80000018:
+                            ty = Y_EFLIPFLOP; p = new double[] { model }; break;
+                        case 0xC0000012://model, no attached connector (the engine builds model 5 only)
+                            if (model != 5) continue;
+                            ty = Y_ECON; p = new double[] { model, -1 }; break;
+                        case 0xC0000019:
+                            ty = Y_EDETECT; p = new double[] { model }; break;
                         default:
                             continue;
                     }
-                    uint npts = 0;
-                    getmatrixconnexions((uint)i, ref npts, ref connexionx, ref connexiony, ref technology);
                     siz += 24 + 8 * npts + 8 * (uint)p.Length;
                     objs.Add(i);
+                    ptss.Add(npts);
                     types.Add(ty);
                     prms.Add(p);
                 }
@@ -87,7 +107,7 @@ namespace lorvenor
                 }
                 uint npts = 0;
                 getmatrixconnexions((uint)objs[k], ref npts, ref connexionx, ref connexiony, ref technology);
-                addyo_e(reason, objs[k], ref gbbe, ref n, types[k], objs[k], npts, connexionx, connexiony, (uint)p.Length);
+                addyo_e(reason, objs[k], ref gbbe, ref n, types[k], objs[k], ptss[k], connexionx, connexiony, (uint)p.Length);
                 foreach (double v in p)
                 {
                     Array.Copy(BitConverter.GetBytes(v), 0, gbbe, n, 8); n += 8;
