@@ -186,20 +186,24 @@ public class SimulationTests : IDisposable
     public void Electric_MotorCounterAndMiscPartReachTheEngineAndShowItsValues()
     {
         // 24 V (2,5) -> emergency stop S1 (15,10)-(15,17) -> stepper motor (20,20)-(24,20) -> 0 V (32,5);
-        // 24 V (2,5) -> counter pulse input (0,31)
+        // 24 V (2,5) -> counter pulse input (0,31); 24 V (2,5) -> a valve's solenoid (37,11)-(37,15) -> 0 V (32,5)
         Add("alim24v.aco", 0, 0);
         Add("alim0v.aco", 30, 0);
         int s1 = Add("miscelec.aco", 10, 10, 9);
         var mot = (asi_mot)a.asiobjs[Add("mot.aco", 20, 20, 3)];
         mot.D.seuilminimotor___ = 6; // the stepper's own threshold (the part keeps the DC motor's 50 V from creation)
         var cpt = (asi_compt)a.asiobjs[Add("compt.aco", 0, 30, 1)];
+        var v = (asi_valvehydr)a.asiobjs[Add("valvehydr.aco", 40, 10)];
+        v.D.drive1___ = 12;
         a.asiobjs[s1].setproperties___(0x500, "S1".PadRight(512, '\0').ToCharArray());
         Link("e", 2, 5, 15, 10); Link("e", 15, 17, 20, 20); Link("e", 24, 20, 32, 5); Link("e", 2, 5, 0, 31);
+        Link("e", 2, 5, 37, 11); Link("e", 37, 15, 32, 5);
         m.onrunstopbutton();
         Run(1.5);
         Assert.Equal(1, cpt.D.value); // one rising edge counted
         Assert.True(mot.D.moteurangle___ > 0); // turning: 24 V over its 6 V threshold
         Assert.Equal(0, ((asi_miscelec)a.asiobjs[s1]).D.value___);
+        Assert.Equal(1, v.D.drive1elecmecvalue___); // the solenoid energised
         Press(s1, 1);
         Run(1);
         Assert.Equal(1, ((asi_miscelec)a.asiobjs[s1]).D.value___); // the engine's switch state: open

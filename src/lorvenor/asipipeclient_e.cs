@@ -18,6 +18,7 @@ namespace lorvenor
             List<uint> types = new List<uint>();
             List<double[]> prms = new List<double[]>();
             List<uint> ptss = new List<uint>();
+            List<int> firsts = new List<int>();
             uint siz = 20;
             for (int pass = 0; pass < 2; pass++)
             {
@@ -72,6 +73,15 @@ namespace lorvenor
                         case 0xC0000012://model, no attached connector (the engine builds model 5 only)
                             if (model != 5) continue;
                             ty = Y_ECON; p = new double[] { model, -1 }; break;
+                        case 0xC0000011://each solenoid (drive 12) of a valve: the drive's index, on its two points
+                            for (uint d = 0; d < 2; d++)
+                            {
+                                if (getintproperty(i, 0x50000011 + d) == 12 && getintproperty(i, 0x50000026) == 0)
+                                {
+                                    siz += 48; objs.Add(i); types.Add(Y_EVALDRV); prms.Add(new double[] { d }); ptss.Add(2); firsts.Add(getintproperty(i, 0x50000021 + d));
+                                }
+                            }
+                            continue;
                         case 0xC0000019:
                             ty = Y_EDETECT; p = new double[] { model }; break;
                         default:
@@ -80,6 +90,7 @@ namespace lorvenor
                     siz += 24 + 8 * npts + 8 * (uint)p.Length;
                     objs.Add(i);
                     ptss.Add(npts);
+                    firsts.Add(0);
                     types.Add(ty);
                     prms.Add(p);
                 }
@@ -107,6 +118,8 @@ namespace lorvenor
                 }
                 uint npts = 0;
                 getmatrixconnexions((uint)objs[k], ref npts, ref connexionx, ref connexiony, ref technology);
+                Array.Copy(connexionx, firsts[k], connexionx, 0, ptss[k]);
+                Array.Copy(connexiony, firsts[k], connexiony, 0, ptss[k]);
                 addyo_e(reason, objs[k], ref gbbe, ref n, types[k], objs[k], ptss[k], connexionx, connexiony, (uint)p.Length);
                 foreach (double v in p)
                 {
