@@ -1,7 +1,8 @@
 /*
  * The create records of this tree's electric parts (the 0x800000xx codes they answer to STY) for
  * Program_e, as initvaldalor gives the hydraulic ones: supplies, links, coils, contacts (after the
- * coils they follow, found by symbol), lamps and diodes. initvaldalor_e sends them when none of its
+ * coils they follow, found by symbol), lamps, diodes, motors, misc parts, coded parts, counters, comp4,
+ * flip-flops, connectors, detectors and valve solenoids. initvaldalor_e sends them when none of its
  * STY_* parts is there; ygetanswer_e reads the replies.
  */
 using System;
