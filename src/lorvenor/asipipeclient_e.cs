@@ -1,7 +1,8 @@
 /*
  * The create records of this tree's electric parts (the 0x800000xx codes they answer to STY) for
  * Program_e, as initvaldalor gives the hydraulic ones: supplies, links, coils, contacts (after the
- * coils they follow, found by symbol), lamps and diodes. initvaldalor_e sends them when none of its
+ * coils they follow, found by symbol), lamps, diodes, motors, misc parts, coded parts, counters, comp4,
+ * flip-flops, connectors, detectors and valve solenoids. initvaldalor_e sends them when none of its
  * STY_* parts is there; ygetanswer_e reads the replies.
  */
 using System;
@@ -17,6 +18,8 @@ namespace lorvenor
             List<int> objs = new List<int>();
             List<uint> types = new List<uint>();
             List<double[]> prms = new List<double[]>();
+            List<uint> ptss = new List<uint>();
+            List<int> firsts = new List<int>();
             uint siz = 20;
             for (int pass = 0; pass < 2; pass++)
             {
@@ -28,8 +31,9 @@ namespace lorvenor
                         continue;
                     }
                     int model = getintproperty(i, 0x50000000);
-                    uint ty;
+                    uint ty, npts = 0;
                     double[] p;
+                    getmatrixconnexions((uint)i, ref npts, ref connexionx, ref connexiony, ref technology);
                     switch (cr)
                     {
                         case 0x80000000://0 V
@@ -53,13 +57,41 @@ namespace lorvenor
                             ty = Y_EOUT; p = new double[] { model, getdoubleproperty(i, model == 9 ? 0x50000001u : model == 10 ? 0x50000002u : 0x80000001u) }; break;
                         case 0x8000000D:
                             ty = Y_EDIODE; p = new double[] { model }; break;
+                        case 0x80000010://model, minimum and full-speed voltages; the last point is the shaft's
+                            ty = Y_EMOT; p = new double[] { model, getdoubleproperty(i, 0x50000001), getdoubleproperty(i, 0x50000002) }; npts--; break;
+                        case 0x8000000F://poles, model, probe ratio (v1, v2) or drive range (rmin, rmax, imin, imax)
+                            ty = Y_EMISCELEC; p = new double[] { npts / 2, model, getdoubleproperty(i, 0x50000002), getdoubleproperty(i, 0x50000003) };
+                            if (model == 4 || model == 5) p = new double[] { npts / 2, model, getdoubleproperty(i, 0x50000004), getdoubleproperty(i, 0x50000005), getdoubleproperty(i, 0x50000006), getdoubleproperty(i, 0x50000007) };
+                            break;
+                        case 0x80000011://model, value
+                            ty = Y_ERCODEUSE; p = new double[] { model, getintproperty(i, 0x50000001) }; break;
+                        case 0x80000013://model, preset
+                            ty = Y_ECPT; p = new double[] { model, getintproperty(i, 0x50000001) }; break;
+                        case 0x80000017:
+                            ty = Y_ERCOMP4BITS; p = new double[] { model }; break;
+                        case 0x80000018:
+                            ty = Y_EFLIPFLOP; p = new double[] { model }; break;
+                        case 0xC0000012://model, no attached connector (the engine builds model 5 only)
+                            if (model != 5) continue;
+                            ty = Y_ECON; p = new double[] { model, -1 }; break;
+                        case 0xC0000011://each solenoid (drive 12) of a valve: the drive's index, on its two points
+                            for (uint d = 0; d < 2; d++)
+                            {
+                                if (getintproperty(i, 0x50000011 + d) == 12 && getintproperty(i, 0x50000026) == 0)
+                                {
+                                    siz += 48; objs.Add(i); types.Add(Y_EVALDRV); prms.Add(new double[] { d }); ptss.Add(2); firsts.Add(getintproperty(i, 0x50000021 + d));
+                                }
+                            }
+                            continue;
+                        case 0xC0000019:
+                            ty = Y_EDETECT; p = new double[] { model }; break;
                         default:
                             continue;
                     }
-                    uint npts = 0;
-                    getmatrixconnexions((uint)i, ref npts, ref connexionx, ref connexiony, ref technology);
                     siz += 24 + 8 * npts + 8 * (uint)p.Length;
                     objs.Add(i);
+                    ptss.Add(npts);
+                    firsts.Add(0);
                     types.Add(ty);
                     prms.Add(p);
                 }
@@ -87,7 +119,9 @@ namespace lorvenor
                 }
                 uint npts = 0;
                 getmatrixconnexions((uint)objs[k], ref npts, ref connexionx, ref connexiony, ref technology);
-                addyo_e(reason, objs[k], ref gbbe, ref n, types[k], objs[k], npts, connexionx, connexiony, (uint)p.Length);
+                Array.Copy(connexionx, firsts[k], connexionx, 0, ptss[k]);
+                Array.Copy(connexiony, firsts[k], connexiony, 0, ptss[k]);
+                addyo_e(reason, objs[k], ref gbbe, ref n, types[k], objs[k], ptss[k], connexionx, connexiony, (uint)p.Length);
                 foreach (double v in p)
                 {
                     Array.Copy(BitConverter.GetBytes(v), 0, gbbe, n, 8); n += 8;
