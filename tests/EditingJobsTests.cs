@@ -69,10 +69,9 @@ public class EditingJobsTests : IDisposable
     [Fact]
     public void AddComponent_FromTheLibrary()
     {
-        string item = Path.Combine(dir, "0", "LIBEN", "valvepneu.aso"); // put in the library unless the stand-in seeds it
-        if (!System.IO.File.Exists(item)) System.IO.File.WriteAllBytes(item, CompressString.StringCompressor.Compress(Item("valvepneu")));
         Play(() => Shown("valvepneu"), "click libbutton");
         Play(() => Shown("libadd") && m.cloud.loading != 1, "click valvepneu"); // Add once the preview is loaded
+        Play(() => Shown("previewobj") && GameObject.Find("previewobj").GetComponent<MeshFilter>().mesh.vertices.Length > 0); // job 12: the item's preview is drawn
         Play(() => m.myasi.asiobjs.Count == 1, "click libadd");
         Assert.Equal("valvepneu", Names);
         Assert.Equal("-48,0,0", Pos(0));

@@ -62,7 +62,8 @@ public class PlayerTests : IDisposable
     public void LogIn_BadPassword_ShowsTheError_AndButtonNeedsBothFields()
     {
         Play(() => !Shown("loginbutton"), "type id bob");
-        Play(() => Shown("badcredential"), "type password wrong", "toggle rememberme on", "click loginbutton");
+        Play(() => Player.Show().Contains("input password = \"wrong\""), "type password wrong", "click showpassword");
+        Play(() => Shown("badcredential"), "toggle rememberme on", "click loginbutton");
         Assert.False(Shown("waitpanel"));
         Assert.False(Shown("loadbutton"));
     }
