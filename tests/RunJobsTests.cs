@@ -143,6 +143,26 @@ public class RunJobsTests : IDisposable
         Play(() => Line(supply).Contains("\"12.0V\"") && Line(v3).Contains("\"12.00\""), "slide \"sliderforasiobj(Clone)\" 0.5");
     }
 
+    // A hydraulic 4/2 valve with a hand lever: at rest P-B, A-T; switched, P-A, B-T. Supply -> P (16,16), A (16,10) ->
+    // cap side (11,6) and B (19,10) -> rod side (24,6) of a double-acting cylinder, T (19,16) -> tank (31,20).
+    [Fact]
+    public void Operate_HydraulicValveByHand_DrivesTheCylinderOutThenBack()
+    {
+        Play(() => Editor.myasi != null, "click newbutton");
+        SimulationTests.Add("alimhydr.aco", 0, 20);
+        SimulationTests.Add("alimexhydr.aco", 30, 20);
+        int valve = SimulationTests.Add("valvehydr.aco", 10, 10, 3), cylinder = SimulationTests.Add("cylhydr.aco", 10, 0, 2);
+        var v = (asi_valvehydr)Editor.myasi.asiobjs[valve];
+        (v.D.valve1___, v.D.valve2___, v.D.drive1___) = (5, 8, 10);
+        SimulationTests.Link("h", 1, 20, 16, 16); SimulationTests.Link("h", 16, 10, 11, 6);
+        SimulationTests.Link("h", 19, 10, 24, 6); SimulationTests.Link("h", 19, 16, 31, 20);
+        ClickRun();
+        Click(valve);
+        Play(() => Value(cylinder, "Rod position") > 50);
+        Click(valve);
+        Play(() => Value(cylinder, "Rod position") < 10);
+    }
+
     // Selecting the running cylinder shows MONITOR; MONITOR opens the graph with the rod position the engine reports.
     [Fact]
     public void Monitor_TheSelectedComponent_InTheGraph()
