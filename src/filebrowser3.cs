@@ -508,6 +508,7 @@ public class filebrowser3 : MonoBehaviour
     public void oncancel()
     {
         mainasi2.pleaseupdatebuttons=2;
+        mainasi2.doloadaftersaveok=mainasi2.donewaftersaveok=mainasi2.dologoutaftersaveok=false;
         maincanvas.SetActive(true);
         filebrowsercanvas.SetActive(false);
         tobesaved=null;

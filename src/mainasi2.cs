@@ -30,9 +30,9 @@ public class mainasi2 : MonoBehaviour
 
     public dlgbox dlgbox;
 
-    bool doloadaftersaveok;
-    bool donewaftersaveok;
-    bool dologoutaftersaveok;
+    public bool doloadaftersaveok;
+    public bool donewaftersaveok;
+    public bool dologoutaftersaveok;
 
     public GameObject thelibrary;
 
@@ -1200,6 +1200,7 @@ public class mainasi2 : MonoBehaviour
     public void OnSaveError(int err)
     {
         dlgbox.errbox("Error while saving in OnSaveError. Code " + err.ToString());
+        doloadaftersaveok = donewaftersaveok = dologoutaftersaveok = false;
         cloud.OnSavingSuccess -= OnSaveSuccess;
         cloud.OnSavingError -= OnSaveError;
     }
@@ -1228,6 +1229,7 @@ public class mainasi2 : MonoBehaviour
     public void OnSaveAsError(int err)
     {
         dlgbox.errbox("Error while saving in OnSaveAsError. Code " + err.ToString());
+        doloadaftersaveok = donewaftersaveok = dologoutaftersaveok = false;
         cloud.OnSavingSuccess -= OnSaveAsSuccess;
         cloud.OnSavingError -= OnSaveAsError;
     }

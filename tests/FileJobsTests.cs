@@ -165,6 +165,21 @@ public class FileJobsTests : IDisposable
         Assert.False(Shown("savebutton"));
     }
 
+    // New on a modified unnamed project, YES, then Cancel in the browser: the later Save As keeps the project.
+    [Fact]
+    public void New_SaveAsCancelled_ThenSaveAs_KeepsTheProject()
+    {
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "1", "work"));
+        NewProjectWithAComponent();
+        Play(() => Shown("yesnocanceldlg"), "click newbutton");
+        Play(() => Shown("fbcancel"), "click yesnocanceldlgyes");
+        Play(() => Showing("\"work\""), "click fbcancel", "click saveasbutton");
+        Play(() => Shown("fbsave"), "click work", "type saveif p.aso");
+        Play(() => mainasi2.fullcurrentopenfile == "work/p.aso", "click fbsave");
+        Settle();
+        Assert.Single(Main.myasi.asiobjs);
+    }
+
     [Fact]
     public void Delete_AFileThenAFolder()
     {
