@@ -24,8 +24,6 @@ public class AsiCoreTests : IDisposable
         return m;
     }
 
-    static byte[] Item(string aco) => Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
-
     static readonly string[] links = { "hlink.aco:asi_linkhpneu", "vlink.aco:asi_linkvpneu", "ehlink.aco:asi_linkhelec",
         "evlink.aco:asi_linkvelec", "hlinkh.aco:asi_linkhhydr", "vlinkh.aco:asi_linkvhydr" };
 
@@ -36,7 +34,7 @@ public class AsiCoreTests : IDisposable
 
     static bool add(lorvenor.asi a, string aco, bool freeplace = false)
     {
-        return load(a, Item(aco), freeplace);
+        return load(a, PlayerSession.Item(aco), freeplace);
     }
 
     static bool load(lorvenor.asi a, byte[] b, bool freeplace = false)
@@ -65,10 +63,10 @@ public class AsiCoreTests : IDisposable
         var expected = links.Select(l => l.Split(':')).Concat(others.Select(o => new[] { o + ".aco", "asi_" + o })).ToList();
         List<uint> added = null;
         foreach (var e in expected)
-            Assert.Equal(0, m.addaso(null, Item(e[0].ToUpper()), ref added));
+            Assert.Equal(0, m.addaso(null, PlayerSession.Item(e[0].ToUpper()), ref added));
         var a = m.myasi;
         Assert.Equal(expected.Select(e => e[1]), a.asiobjs.Select(o => o.GetType().Name));
-        Assert.Equal(-1, m.addaso(null, Item("nothing.aco"), ref added));
+        Assert.Equal(-1, m.addaso(null, PlayerSession.Item("nothing.aco"), ref added));
         Assert.Equal(expected.Count, a.asiobjs.Count);
 
         PlayerLoop.Frame();
@@ -120,7 +118,7 @@ public class AsiCoreTests : IDisposable
     {
         var m = Editor();
         foreach (string aco in new[] { "alimpneu", "valvepneu", "cylpneu", "hlink", "vlink" })
-            m.OnAddSuccess(Item(aco + ".aco"));
+            m.OnAddSuccess(PlayerSession.Item(aco + ".aco"));
         var a = m.myasi;
         Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("-48,0,0", pos(a, i))); // a quarter screen left of the centre
         Assert.Equal(5, a.undo.Count);
@@ -181,8 +179,8 @@ public class AsiCoreTests : IDisposable
     public void DrawnLinksJoinThePoints_AndStayJoinedWhenTurnedOrMirrored()
     {
         var m = Editor();
-        m.OnAddSuccess(Item("alimpneu.aco"));
-        m.OnAddSuccess(Item("cylpneu.aco"));
+        m.OnAddSuccess(PlayerSession.Item("alimpneu.aco"));
+        m.OnAddSuccess(PlayerSession.Item("cylpneu.aco"));
         var a = m.myasi;
         a.SetObjectPos(0, 0, 20, 0); // its point at grid 1,20; the cylinder's at 11,6
         a.SetObjectPos(1, 10, 0, 0);

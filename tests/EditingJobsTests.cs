@@ -7,41 +7,15 @@ using UnitvaldaLor;
 using Xunit;
 
 // The editing jobs (PLAN 13-20) through the player's editor scene and input, against the cloud stand-in.
-public class EditingJobsTests : IDisposable
+public class EditingJobsTests : PlayerSession
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "editingtests" + Guid.NewGuid().ToString("N"));
-    readonly CloudServer server;
-    readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
     readonly mainasi2 m;
 
     public EditingJobsTests()
     {
-        server = CloudServer.Start(0, dir);
-        cloud.endpoint = server.Endpoint;
-        PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
-        mainasi.zoom = 1;
-        mainasi.orgpos = Vector2.zero;
-        Player.Start();
-        PlayerLoop.Frame();
-        Play(() => Shown("newbutton"), "type id bob", "type password secret", "click loginbutton");
-        m = UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
+        LogIn();
+        m = Editor;
         Play(() => m.myasi != null, "click newbutton");
-    }
-
-    public void Dispose()
-    {
-        PlayerLoop.Reset();
-        cloud.endpoint = oldEndpoint;
-        PlayerPrefs.path = oldPrefs;
-        server.Dispose();
-        System.IO.Directory.Delete(dir, true);
-    }
-
-    static void Play(Func<bool> until, params string[] lines)
-    {
-        foreach (var l in lines) { Assert.True(Player.Do(l)); PlayerLoop.Frame(); PlayerLoop.Frame(); }
-        for (int i = 0; i < 2000 && !until(); i++) { PlayerLoop.Frame(); Thread.Sleep(5); }
-        Assert.True(until());
     }
 
     // The mouse line for a drawing point (drawing units: 10 a grid step), as mainasi2.Update maps the screen.
@@ -53,18 +27,14 @@ public class EditingJobsTests : IDisposable
     {
         foreach (var (aco, x, y) in items)
         {
-            m.OnAddSuccess(Item(aco));
+            m.OnAddSuccess(Item(aco + ".aco"));
             m.myasi.SetObjectPos((uint)m.myasi.asiobjs.Count - 1, x, y, 0);
         }
         Play(() => Shown("bestfitbutton"));
     }
 
-    static byte[] Item(string aco) => Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + ".aco\r\n//ASIITEM:ENDOBJECT___$");
-
     string Pos(int i) { int x = 0, y = 0, r = 0; m.myasi.GetObjectPos(i, ref x, ref y, ref r); return $"{x},{y},{r:X}"; }
     string Names => string.Join(" ", m.myasi.asiobjs.Select(a => a.GetType().Name.Substring(4)));
-
-    static bool Shown(string name) => GameObject.Find(name) != null;
 
     [Fact]
     public void AddComponent_FromTheLibrary()

@@ -11,40 +11,9 @@ using Xunit;
 
 // The file jobs (new, open, save, save as, delete, rename, create folder, move, import) through the player's scenes
 // and input, against the cloud stand-in (with its examples); bob's files are kept in dir/1.
-public class FileJobsTests : IDisposable
+public class FileJobsTests : PlayerSession
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "filejobs" + Guid.NewGuid().ToString("N"));
-    readonly CloudServer server;
-    readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
-
-    public FileJobsTests()
-    {
-        server = CloudServer.Start(0, dir);
-        cloud.endpoint = server.Endpoint;
-        PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
-        Player.Start();
-        PlayerLoop.Frame();
-        LogIn();
-    }
-
-    public void Dispose()
-    {
-        PlayerLoop.Reset();
-        mainasi2.fullcurrentopenfile = null;
-        SimpleFileBrowser.FileBrowser.answers.Clear();
-        cloud.endpoint = oldEndpoint;
-        PlayerPrefs.path = oldPrefs;
-        server.Dispose();
-        System.IO.Directory.Delete(dir, true);
-    }
-
-    // Runs the given input lines, then the loop in real time until the condition holds (at most 10 s).
-    static void Play(Func<bool> until, params string[] lines)
-    {
-        foreach (var l in lines) { Assert.True(Player.Do(l)); PlayerLoop.Frame(); }
-        for (int i = 0; i < 2000 && !until(); i++) { PlayerLoop.Frame(); Thread.Sleep(5); }
-        Assert.True(until(), Player.Show());
-    }
+    public FileJobsTests() => LogIn();
 
     // Runs the loop until the browser has been idle (no cloud request, no wait panel) for 40 frames in a row.
     static void Settle()
@@ -52,15 +21,11 @@ public class FileJobsTests : IDisposable
         for (int quiet = 0, i = 0; quiet < 40 && i < 2000; i++, Thread.Sleep(5))
         {
             PlayerLoop.Frame();
-            quiet = Main.cloud.phase == 0 && !Shown("waitpanel") ? quiet + 1 : 0;
+            quiet = Editor.cloud.phase == 0 && !Shown("waitpanel") ? quiet + 1 : 0;
         }
     }
 
-    static void LogIn() => Play(() => Shown("loadbutton"), "type id bob", "type password secret", "click loginbutton");
-    static bool Shown(string name) => GameObject.Find(name) != null;
     static bool Showing(string text) => Player.Show().Contains(text);
-    static mainasi2 Main => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
-    static string Project(string aco) => "//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$";
 
     // A one-component project stored on the server as the program stores it (Deflate); PATH starts with the owner.
     void Put(string path, string aco)
@@ -93,8 +58,8 @@ public class FileJobsTests : IDisposable
     {
         byte[] b = Encoding.UTF8.GetBytes(Project("alim24v.aco"));
         List<uint> added = null;
-        Assert.Equal(0, Main.addaso(null, b, ref added));
-        Main.myasi.modified = true;
+        Assert.Equal(0, Editor.addaso(null, b, ref added));
+        Editor.myasi.modified = true;
     }
 
     // The centre of the browser row showing TEXT, as "show" prints it.
@@ -106,7 +71,7 @@ public class FileJobsTests : IDisposable
     {
         NewProjectWithAComponent();
         Play(() => Shown("yesnocanceldlg"), "click newbutton");
-        Play(() => Main.myasi.asiobjs.Count == 0 && Showing("text \"New\""), "click yesnocanceldlgno");
+        Play(() => Editor.myasi.asiobjs.Count == 0 && Showing("text \"New\""), "click yesnocanceldlgno");
         Assert.True(Shown("saveasbutton") && !Shown("savebutton"));
     }
 
@@ -119,10 +84,10 @@ public class FileJobsTests : IDisposable
         Play(() => System.IO.Directory.Exists(Path.Combine(dir, "1", "new directory")), "click fbcreatedir");
         Settle();
         Play(() => Shown("fbsave"), "click \"new directory\"", "type saveif p.aso");
-        Play(() => Main.fullcurrentopenfiletext.text == "new directory/p.aso" && Shown("savebutton"), "click fbsave");
+        Play(() => Editor.fullcurrentopenfiletext.text == "new directory/p.aso" && Shown("savebutton"), "click fbsave");
         Assert.Equal(1, Components("new directory/p.aso"));
         AddAComponent();
-        Play(() => !Main.myasi.modified, "click savebutton");
+        Play(() => !Editor.myasi.modified, "click savebutton");
         Assert.Equal(2, Components("new directory/p.aso"));
     }
 
@@ -143,7 +108,7 @@ public class FileJobsTests : IDisposable
         Put("1/work/a.aso", "alim24v.aco");
         Play(() => Showing("\"work\""), "click loadbutton");
         Play(() => Shown("fbdelete"), "click work", "click a.aso");
-        Play(() => Showing("asi_alim24v") && Main.fullcurrentopenfiletext.text == "work/a.aso" && Shown("savebutton"), "click fbopen");
+        Play(() => Showing("asi_alim24v") && Editor.fullcurrentopenfiletext.text == "work/a.aso" && Shown("savebutton"), "click fbopen");
         Play(() => Showing("cylinder.aso (read only)"), "click loadbutton", "click \"EXAMPLESEN (read only)\"");
         Play(() => Showing("asi_cylpneu") && !Shown("savebutton"), "click \"cylinder.aso (read only)\"", "click \"cylinder.aso (read only)\"");
     }
@@ -177,7 +142,7 @@ public class FileJobsTests : IDisposable
         Play(() => Shown("fbsave"), "click work", "type saveif p.aso");
         Play(() => mainasi2.fullcurrentopenfile == "work/p.aso", "click fbsave");
         Settle();
-        Assert.Single(Main.myasi.asiobjs);
+        Assert.Single(Editor.myasi.asiobjs);
     }
 
     [Fact]

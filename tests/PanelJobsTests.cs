@@ -8,50 +8,18 @@ using UnitvaldaLor;
 using Xunit;
 
 // Jobs 21, 22, 26 and 28 (properties, units, toolbar and bubbles, other behaviours) through the player's editor scene.
-public class PanelJobsTests : IDisposable
+public class PanelJobsTests : PlayerSession
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "paneltests" + Guid.NewGuid().ToString("N"));
-    readonly CloudServer server;
-    readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
-
-    public PanelJobsTests()
-    {
-        server = CloudServer.Start(0, dir);
-        cloud.endpoint = server.Endpoint;
-        PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
-        mainasi.zoom = 1;
-        mainasi.orgpos = Vector2.zero;
-        Player.Start();
-        PlayerLoop.Frame();
-        Play(() => GameObject.Find("loadbutton") != null, "type id bob", "type password secret", "click loginbutton");
-    }
-
-    public void Dispose()
-    {
-        PlayerLoop.Reset();
-        cloud.endpoint = oldEndpoint;
-        PlayerPrefs.path = oldPrefs;
-        server.Dispose();
-        System.IO.Directory.Delete(dir, true);
-    }
-
-    static void Play(Func<bool> until, params string[] lines)
-    {
-        foreach (var l in lines) { Assert.True(Player.Do(l)); PlayerLoop.Frame(); }
-        for (int i = 0; i < 2000 && !until(); i++) { PlayerLoop.Frame(); Thread.Sleep(5); }
-        Assert.True(until());
-    }
+    public PanelJobsTests() => LogIn();
 
     static void Run(int ms) { var end = DateTime.Now.AddMilliseconds(ms); while (DateTime.Now < end) { PlayerLoop.Frame(); Thread.Sleep(5); } }
-
-    static mainasi2 Editor => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
 
     // A new project holding one component of the given .aco, added as the program adds library items.
     static void NewWith(string aco)
     {
         Play(() => Editor.myasi != null, "click newbutton");
         var num = new List<uint>();
-        Editor.addaso(null, Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$"), ref num);
+        Editor.addaso(null, Item(aco), ref num);
         Run(1200);
     }
 

@@ -9,44 +9,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // The jobs of the start (log in, language, log out) through the player's scenes and input, against the cloud stand-in.
-public class PlayerTests : IDisposable
+public class PlayerTests : PlayerSession
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "playertests" + Guid.NewGuid().ToString("N"));
-    readonly CloudServer server;
-    readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
-
-    public PlayerTests()
-    {
-        server = CloudServer.Start(0, dir);
-        cloud.endpoint = server.Endpoint;
-        PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
-        Player.Start();
-        PlayerLoop.Frame();
-    }
-
-    public void Dispose()
-    {
-        PlayerLoop.Reset();
-        SimpleFileBrowser.FileBrowser.answers.Clear();
-        cloud.endpoint = oldEndpoint;
-        PlayerPrefs.path = oldPrefs;
-        server.Dispose();
-        System.IO.Directory.Delete(dir, true);
-    }
-
-    // Runs the given input lines, then the loop in real time until the condition holds (at most 10 s).
-    static void Play(Func<bool> until, params string[] lines)
-    {
-        foreach (var l in lines) { Assert.True(Player.Do(l)); PlayerLoop.Frame(); }
-        for (int i = 0; i < 2000 && !until(); i++) { PlayerLoop.Frame(); Thread.Sleep(5); }
-        Assert.True(until());
-    }
-
-    static bool Shown(string name) => GameObject.Find(name) != null;
-
-    static void LogIn(params string[] more) =>
-        Play(() => Shown("loadbutton"), new[] { "type id bob", "type password secret" }.Concat(more).Append("click loginbutton").ToArray());
-
     [Fact]
     public void LogIn_GoodPassword_OpensTheEditor()
     {

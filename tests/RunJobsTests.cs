@@ -9,42 +9,9 @@ using Xunit;
 
 // Jobs 23-25 (run and stop, operate components while running, monitor and graph) through the player's editor scene and
 // input, against the cloud stand-in; the results are read as `show` prints them.
-public class RunJobsTests : IDisposable
+public class RunJobsTests : PlayerSession
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "runjobs" + Guid.NewGuid().ToString("N"));
-    readonly CloudServer server;
-    readonly string oldEndpoint = cloud.endpoint, oldPrefs = PlayerPrefs.path;
-    readonly float oldZoom = mainasi.zoom;
-    readonly Vector2 oldOrigin = mainasi.orgpos;
-
-    public RunJobsTests()
-    {
-        server = CloudServer.Start(0, dir);
-        cloud.endpoint = server.Endpoint;
-        PlayerPrefs.path = Path.Combine(dir, "prefs.txt");
-        Player.Start();
-        PlayerLoop.Frame();
-        Play(() => GameObject.Find("newbutton"), "type id bob", "type password secret", "click loginbutton");
-    }
-
-    public void Dispose()
-    {
-        PlayerLoop.Reset();
-        (mainasi.zoom, mainasi.orgpos) = (oldZoom, oldOrigin); // the example's best fit zooms, and the zoom is static
-        cloud.endpoint = oldEndpoint;
-        PlayerPrefs.path = oldPrefs;
-        server.Dispose();
-        System.IO.Directory.Delete(dir, true);
-    }
-
-    static void Play(Func<bool> until, params string[] lines)
-    {
-        foreach (var l in lines) { Assert.True(Player.Do(l)); PlayerLoop.Frame(); }
-        for (int i = 0; i < 2000 && !until(); i++) { PlayerLoop.Frame(); Thread.Sleep(5); }
-        Assert.True(until());
-    }
-
-    static mainasi2 Editor => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
+    public RunJobsTests() => LogIn();
 
     // What `show` prints for component k, and a value in it ("Voltage 24" or a drawn text "24.00").
     static string Line(int k) => Player.Show().Split('\n').First(l => l.StartsWith($"  {k} "));

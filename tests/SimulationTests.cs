@@ -35,8 +35,7 @@ public class SimulationTests : IDisposable
     internal static int Add(string aco, int x, int y, uint model = uint.MaxValue)
     {
         var nasi = new System.Collections.Generic.List<uint>();
-        byte[] b = Encoding.UTF8.GetBytes("//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$");
-        Assert.Equal(0, m.addaso(null, b, ref nasi, true, false));
+        Assert.Equal(0, m.addaso(null, PlayerSession.Item(aco), ref nasi, true, false));
         int k = (int)nasi[0];
         var o = a.asiobjs[k];
         o.setconf___(model, o.getconf___(out _, out _));
