@@ -15,11 +15,8 @@ namespace lorvenor
         private int initvaldalorelec(int reason)
         {
             int objectnum = GetObjectNumber();
-            List<int> objs = new List<int>();
-            List<uint> types = new List<uint>();
-            List<double[]> prms = new List<double[]>();
-            List<uint> ptss = new List<uint>();
-            List<int> firsts = new List<int>();
+            // per record: the object, its engine type, parameters, and its points (count, first)
+            List<(int obj, uint type, double[] p, uint npts, int first)> recs = new List<(int, uint, double[], uint, int)>();
             uint siz = 20;
             for (int pass = 0; pass < 2; pass++)
             {
@@ -79,7 +76,7 @@ namespace lorvenor
                             {
                                 if (getintproperty(i, 0x50000011 + d) == 12 && getintproperty(i, 0x50000026) == 0)
                                 {
-                                    siz += 48; objs.Add(i); types.Add(Y_EVALDRV); prms.Add(new double[] { d }); ptss.Add(2); firsts.Add(getintproperty(i, 0x50000021 + d));
+                                    siz += 48; recs.Add((i, Y_EVALDRV, new double[] { d }, 2, getintproperty(i, 0x50000021 + d)));
                                 }
                             }
                             continue;
@@ -89,14 +86,10 @@ namespace lorvenor
                             continue;
                     }
                     siz += 24 + 8 * npts + 8 * (uint)p.Length;
-                    objs.Add(i);
-                    ptss.Add(npts);
-                    firsts.Add(0);
-                    types.Add(ty);
-                    prms.Add(p);
+                    recs.Add((i, ty, p, npts, 0));
                 }
             }
-            if (objs.Count == 0)
+            if (recs.Count == 0)
             {
                 return 0;
             }
@@ -109,19 +102,18 @@ namespace lorvenor
             Array.Copy(BitConverter.GetBytes(siz), 0, gbbe, n, 4); n += 4;
             Array.Copy(BitConverter.GetBytes(1), 0, gbbe, n, 4); n += 4;
             Array.Copy(BitConverter.GetBytes(reason), 0, gbbe, n, 4); n += 4;
-            Array.Copy(BitConverter.GetBytes(objs.Count), 0, gbbe, n, 4); n += 4;
-            for (int k = 0; k < objs.Count; k++)
+            Array.Copy(BitConverter.GetBytes(recs.Count), 0, gbbe, n, 4); n += 4;
+            foreach (var (obj, type, p, npts, first) in recs)
             {
-                double[] p = prms[k];
-                if (types[k] == Y_ECONTACT && p[0] >= 0)
+                if (type == Y_ECONTACT && p[0] >= 0)
                 {
                     p[0] = unics_e[(int)p[0]];
                 }
-                uint npts = 0;
-                getmatrixconnexions((uint)objs[k], ref npts, ref connexionx, ref connexiony, ref technology);
-                Array.Copy(connexionx, firsts[k], connexionx, 0, ptss[k]);
-                Array.Copy(connexiony, firsts[k], connexiony, 0, ptss[k]);
-                addyo_e(reason, objs[k], ref gbbe, ref n, types[k], objs[k], ptss[k], connexionx, connexiony, (uint)p.Length);
+                uint all = 0; // the scratch point buffers hold the last object read: read this one's again
+                getmatrixconnexions((uint)obj, ref all, ref connexionx, ref connexiony, ref technology);
+                Array.Copy(connexionx, first, connexionx, 0, npts);
+                Array.Copy(connexiony, first, connexiony, 0, npts);
+                addyo_e(reason, obj, ref gbbe, ref n, type, obj, npts, connexionx, connexiony, (uint)p.Length);
                 foreach (double v in p)
                 {
                     Array.Copy(BitConverter.GetBytes(v), 0, gbbe, n, 8); n += 8;
