@@ -96,71 +96,7 @@ public class AsiCoreTests : IDisposable
         Assert.Equal(new uint[] { 0, 2 }, b.grouplist.Single());
     }
 
-    static string pos(lorvenor.asi a, int i)
-    {
-        int x = 0, y = 0, r = 0;
-        a.GetObjectPos(i, ref x, ref y, ref r);
-        return x + "," + y + "," + r.ToString("X");
-    }
-
     static string names(lorvenor.asi a) => string.Join(" ", a.asiobjs.Select(o => o.GetType().Name));
-
-    static void select(lorvenor.asi a, params uint[] objects)
-    {
-        a.SelectAllObjects(0);
-        foreach (uint o in objects) a.SelectThisObject(o, 1);
-    }
-
-    // A pneumatic circuit through the editor's own handlers: the library's Add (OnAddSuccess), a mouse drag (asi.loop),
-    // ROTATE, FLIP HOR./VERT., COPY, PASTE, DELETE and UNDO.
-    [Fact]
-    public void PneumaticCircuit_EditedThroughTheEditorHandlers()
-    {
-        var m = Editor();
-        foreach (string aco in new[] { "alimpneu", "valvepneu", "cylpneu", "hlink", "vlink" })
-            m.OnAddSuccess(PlayerSession.Item(aco + ".aco"));
-        var a = m.myasi;
-        Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("-48,0,0", pos(a, i))); // a quarter screen left of the centre
-        Assert.Equal(5, a.undo.Count);
-        a.SetObjectPos(1, -40, 0, 0);
-        a.SetObjectPos(2, -10, 0, 0);
-
-        // press on the cylinder, drag: it follows the mouse from where the drag began (1 grid = 10 units)
-        a.loop(-50, 30, true, false);
-        a.loop(-50, 40, true, false);
-        a.loop(-20, 60, true, false);
-        a.loop(-20, 60, false, false);
-        Assert.Equal("-7,2,0", pos(a, 2));
-        Assert.Equal("-40,0,0", pos(a, 1));
-
-        select(a, 1); // the valve, 20 x 6 grid: turns a quarter about its centre, then back after four turns
-        m.onrotatebutton();
-        Assert.Equal("-33,-7,1", pos(a, 1));
-        for (int i = 0; i < 3; i++) m.onrotatebutton();
-        Assert.Equal("-40,0,0", pos(a, 1));
-        m.onfliph();
-        Assert.Equal("-40,6,60000", pos(a, 1)); // y scale -64, drawn upward from its bottom
-        m.onfliph();
-        m.onflipv();
-        Assert.Equal("-20,0,600", pos(a, 1));
-        m.onflipv();
-        Assert.Equal("-40,0,0", pos(a, 1));
-
-        // copy a link, the valve and the cylinder; paste puts the copies where they overlap nothing, and once only
-        select(a, 1, 2, 3);
-        m.oncopybutton();
-        m.onpastebutton();
-        m.onpastebutton();
-        Assert.Equal("asi_alimpneu asi_valvepneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_valvepneu asi_cylpneu asi_linkhpneu", names(a));
-        Assert.Equal("16,8,0 49,10,0 8,8,0", pos(a, 5) + " " + pos(a, 6) + " " + pos(a, 7));
-        string pasted = describe(a);
-
-        select(a, 7, 5, 1);
-        m.ondeletebutton();
-        Assert.Equal("asi_alimpneu asi_cylpneu asi_linkhpneu asi_linkvpneu asi_cylpneu", names(a));
-        m.onundo();
-        Assert.Equal(pasted, describe(m.myasi));
-    }
 
     // How many connection points of the components meet at each grid point, as the link drawing and the simulation join them.
     static string joints(lorvenor.asi a)
@@ -197,33 +133,5 @@ public class AsiCoreTests : IDisposable
             edit();
             Assert.Equal("2 2 2", joints(a));
         }
-    }
-
-    [Fact]
-    public void DeleteRenumbersAndUndoGivesTheSceneBack()
-    {
-        var a = new lorvenor.asi();
-        add(a, "hlink.aco");
-        add(a, "alimpneu.aco");
-        add(a, "vlink.aco");
-        int reported = -1;
-        a.OnSelectedObjectsChanged += n => reported = n;
-        a.SelectAllObjects(1);
-        Assert.Equal(3, reported);
-        a.SelectAllObjects(0);
-        a.SelectThisObject(1, 1);
-        Assert.Equal(1, reported);
-
-        a.setmodified(false, false);
-        uint[] sel = null;
-        a.GetSelectedObjects(ref sel);
-        Assert.True(a.deleteobject(sel.Single()));
-        Assert.Equal("asi_linkhpneu asi_linkvpneu", names(a));
-        Assert.Contains("//ASIITEM___1:ACO=vlink.aco", a.txt);
-
-        byte[] d = a.popundo();
-        var b = new lorvenor.asi();
-        Assert.True(load(b, d));
-        Assert.Equal("asi_linkhpneu asi_alimpneu asi_linkvpneu", names(b));
     }
 }

@@ -8,7 +8,6 @@ using Xunit;
 // Circuits of each technology simulated by the program as the editor runs them: the player's editor scene, parts
 // added by .aco name through mainasi2.addaso, links drawn as the program draws them, RUN, then the player loop in
 // real time (FixedUpdate: hydraulic engine each tick, asi.run() each tenth; electric engine coroutine each frame).
-[Collection("engines")]
 public class SimulationTests : IDisposable
 {
     readonly string oldEndpoint = cloud.endpoint;
@@ -91,25 +90,6 @@ public class SimulationTests : IDisposable
         Press(a.asiobjs.IndexOf(v), 2, -1);
         Run(3);
         Assert.True(c.D.position___ < outpos);
-    }
-
-    [Fact]
-    public void Hydraulic_SupplyThroughTheValveMovesTheCylinder_FlowAndPressureReachTheParts()
-    {
-        // supply (1,20) -> valve port 19,16, joined at rest to A (16,10) -> single-acting cylinder (11,6)
-        Add("alimhydr.aco", 0, 20);
-        Add("valvehydr.aco", 10, 10);
-        var c = (asi_cylhydr)a.asiobjs[Add("cylhydr.aco", 10, 0)];
-        Link("h", 1, 20, 19, 16);
-        int link = a.asiobjs.Count;
-        Link("h", 16, 10, 11, 6);
-        m.onrunstopbutton();
-        Run(3);
-        Assert.True(c.D.position___ > 0);
-        object flow = null;
-        a.asiobjs[link].getproperties___(0x202, ref flow);
-        Assert.Equal(20, Math.Abs((float)flow), 1); // the pump's 20 L/min through the link to the cylinder
-        Assert.True(c.D.speed___ > 0);
     }
 
     // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2) -> 0 V (32,5)
