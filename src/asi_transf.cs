@@ -5,7 +5,7 @@ using lorvenor;
 // Pneumatic-hydraulic transformer: air chamber on the left (pneumatic port), oil chamber on the right
 // (hydraulic port). Models 2 and 5 carry the maximum air pressure, 3 the oil flow and maximum pressure,
 // 4 and 6 the oil flow (the fields src/asiproperties.cs edits for each model).
-class asi_transf : asi.asiobj
+public class asi_transf : lorvenor.asi.asiobj
 {
     nint acodata = 0;
     public datas D = new datas();

@@ -22,7 +22,7 @@ public class displayhelper : MonoBehaviour
 
         if (selrect.width != 0)
         {
-            d2d.addRect(orgpos.x + zoom * (selrect.xMin * screencoef.x), -orgpos.y + zoom * (selrect.yMin * screencoef.y), orgpos.x + zoom * (selrect.xMax * screencoef.x), -orgpos.y + zoom * (selrect.yMax * screencoef.y), new Color32(191, 32, 114, 128), Color.clear);
+            d2d.addRect(orgpos.x + zoom * (selrect.left * screencoef.x), -orgpos.y + zoom * (selrect.top * screencoef.y), orgpos.x + zoom * (selrect.right * screencoef.x), -orgpos.y + zoom * (selrect.bottom * screencoef.y), new Color32(191, 32, 114, 128), Color.clear);
         }
                 d2d.cook(7);
     }
@@ -36,7 +36,7 @@ public class displayhelper : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (d2d.needrefresh() || panorzoomchanged() || (oldselrect.xMin != selrect.xMin || oldselrect.yMin != selrect.yMin || oldselrect.xMax != selrect.xMax || oldselrect.yMax != selrect.yMax))
+        if (d2d.needrefresh() || panorzoomchanged() || (oldselrect.left != selrect.left || oldselrect.top != selrect.top || oldselrect.right != selrect.right || oldselrect.bottom != selrect.bottom))
         {
             oldselrect = new Rect(selrect.x, selrect.y, selrect.width, selrect.height);
             draw();

@@ -550,7 +550,7 @@ namespace lorvenor
                     gbbe = new byte[tbytes];
 
                 int currptr = 0;
-                System.Array.Copy(BitConverter.GetBytes((uint)0x1212AACC), 0, gbbe, currptr, 4); currptr += 4;
+                System.Array.Copy(BitConverter.GetBytes((uint)0x11A21A6C), 0, gbbe, currptr, 4); currptr += 4;
                 System.Array.Copy(BitConverter.GetBytes(tbytes), 0, gbbe, currptr, 4); currptr += 4;
                 System.Array.Copy(BitConverter.GetBytes(1), 0, gbbe, currptr, 4); currptr += 4;//Version Number
                 System.Array.Copy(BitConverter.GetBytes(reason), 0, gbbe, currptr, 4); currptr += 4;//Reason

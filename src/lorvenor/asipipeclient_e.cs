@@ -12,11 +12,22 @@ namespace lorvenor
 {
     public partial class asi
     {
+        /// <summary>
+        /// One create record: the object, its engine type, parameters, and its points (count, first).
+        /// </summary>
+        private class elecrecord
+        {
+            public int obj;
+            public uint type;
+            public double[] p;
+            public uint npts;
+            public int first;
+        }
+
         private int initvaldalorelec(int reason)
         {
             int objectnum = GetObjectNumber();
-            // per record: the object, its engine type, parameters, and its points (count, first)
-            List<(int obj, uint type, double[] p, uint npts, int first)> recs = new List<(int, uint, double[], uint, int)>();
+            List<elecrecord> recs = new List<elecrecord>();
             uint siz = 20;
             for (int pass = 0; pass < 2; pass++)
             {
@@ -76,7 +87,7 @@ namespace lorvenor
                             {
                                 if (getintproperty(i, 0x50000011 + d) == 12 && getintproperty(i, 0x50000026) == 0)
                                 {
-                                    siz += 48; recs.Add((i, Y_EVALDRV, new double[] { d }, 2, getintproperty(i, 0x50000021 + d)));
+                                    siz += 48; recs.Add(new elecrecord { obj = i, type = Y_EVALDRV, p = new double[] { d }, npts = 2, first = getintproperty(i, 0x50000021 + d) });
                                 }
                             }
                             continue;
@@ -86,7 +97,7 @@ namespace lorvenor
                             continue;
                     }
                     siz += 24 + 8 * npts + 8 * (uint)p.Length;
-                    recs.Add((i, ty, p, npts, 0));
+                    recs.Add(new elecrecord { obj = i, type = ty, p = p, npts = npts });
                 }
             }
             if (recs.Count == 0)
@@ -103,18 +114,18 @@ namespace lorvenor
             Array.Copy(BitConverter.GetBytes(1), 0, gbbe, n, 4); n += 4;
             Array.Copy(BitConverter.GetBytes(reason), 0, gbbe, n, 4); n += 4;
             Array.Copy(BitConverter.GetBytes(recs.Count), 0, gbbe, n, 4); n += 4;
-            foreach (var (obj, type, p, npts, first) in recs)
+            foreach (elecrecord r in recs)
             {
-                if (type == Y_ECONTACT && p[0] >= 0)
+                if (r.type == Y_ECONTACT && r.p[0] >= 0)
                 {
-                    p[0] = unics_e[(int)p[0]];
+                    r.p[0] = unics_e[(int)r.p[0]];
                 }
                 uint all = 0; // the scratch point buffers hold the last object read: read this one's again
-                getmatrixconnexions((uint)obj, ref all, ref connexionx, ref connexiony, ref technology);
-                Array.Copy(connexionx, first, connexionx, 0, npts);
-                Array.Copy(connexiony, first, connexiony, 0, npts);
-                addyo_e(reason, obj, ref gbbe, ref n, type, obj, npts, connexionx, connexiony, (uint)p.Length);
-                foreach (double v in p)
+                getmatrixconnexions((uint)r.obj, ref all, ref connexionx, ref connexiony, ref technology);
+                Array.Copy(connexionx, r.first, connexionx, 0, r.npts);
+                Array.Copy(connexiony, r.first, connexiony, 0, r.npts);
+                addyo_e(reason, r.obj, ref gbbe, ref n, r.type, r.obj, r.npts, connexionx, connexiony, (uint)r.p.Length);
+                foreach (double v in r.p)
                 {
                     Array.Copy(BitConverter.GetBytes(v), 0, gbbe, n, 8); n += 8;
                 }

@@ -141,6 +141,10 @@ namespace UnitvaldaLor
         public float yMin { get => y; set { height += y - value; y = value; } }
         public float xMax { get => x + width; set => width = value - x; }
         public float yMax { get => y + height; set => height = value - y; }
+        public float left => xMin; // the old names of xMin, yMin, xMax, yMax
+        public float top => yMin;
+        public float right => xMax;
+        public float bottom => yMax;
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => Contains((Vector2)p);
         public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
