@@ -32,12 +32,11 @@ namespace Battlehub.UIControls
     {
         public object[] OldItems { get; }
         public object[] NewItems { get; }
-        public object OldItem => OldItems.FirstOrDefault();
         public object NewItem => NewItems.FirstOrDefault();
         public SelectionChangedArgs(object[] oldItems, object[] newItems) { OldItems = oldItems; NewItems = newItems; }
     }
 
-    public class PopupWindowArgs { public bool Cancel; }
+    public class PopupWindowArgs { }
 
     // The presenter of one tree item. Stand-in: it also carries a Button (click selects the item) and a Toggle (on expands it),
     // and its object is named after the text the binding handler gave it, so the player can address it by name.

@@ -35,7 +35,7 @@ namespace SimpleFileBrowser
 
     public class FileBrowser
     {
-        public enum PickMode { Files = 0, Folders = 1, FilesAndFolders = 2 }
+        public enum PickMode { FilesAndFolders = 2 }
 
         public class Filter
         {

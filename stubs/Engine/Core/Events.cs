@@ -11,7 +11,6 @@ namespace UnitvaldaLor.Events
     public abstract class UnityEventBase
     {
         internal List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() { calls.Clear(); }
 
         // Copy for Instantiate: a listener bound to an object of the cloned subtree is bound to its clone.
         internal UnityEventBase CloneWith(Func<object, object> map)
@@ -25,14 +24,12 @@ namespace UnitvaldaLor.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
     }
 }

@@ -60,8 +60,8 @@ namespace UnitvaldaLor
         public static string GetString(string key, string defaultValue = "") => Values().TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     }
 
-    public enum KeyCode { None = 0, Tab = 9, Return = 13, Delete = 127, LeftShift = 304 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Tab = 9, Return = 13, Delete = 127, LeftShift = 304 }
+    public enum TouchPhase { Moved }
     public struct Touch
     {
         public Vector2 position { get; set; }
@@ -83,7 +83,6 @@ namespace UnitvaldaLor
         public static bool GetMouseButtonUp(int button) => !buttons.Contains(button) && buttonsBefore.Contains(button);
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !keysBefore.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && keysBefore.Contains(key);
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? scroll : 0;
         public static Touch[] touches => new Touch[0];
         public static int touchCount => 0;
@@ -125,7 +124,6 @@ namespace UnitvaldaLor
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -151,15 +149,9 @@ namespace UnitvaldaLor
             var c = transform.position;
             return new Vector3(c.x + (p.x / pixelWidth - 0.5f) * w, c.y + (p.y / pixelHeight - 0.5f) * h, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            float h = 2 * orthographicSize, w = h * pixelWidth / pixelHeight;
-            var c = transform.position;
-            return new Vector3(((p.x - c.x) / w + 0.5f) * pixelWidth, ((p.y - c.y) / h + 0.5f) * pixelHeight, p.z - c.z);
-        }
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
     public static class Cursor
     {
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
@@ -167,7 +159,7 @@ namespace UnitvaldaLor
 
     public static class Application { }
 
-    public enum SimulationMode { FixedUpdate, Update, Script }
+    public enum SimulationMode { Script }
     public static class Physics
     {
         public static SimulationMode simulationMode { get; set; }

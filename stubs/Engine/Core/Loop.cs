@@ -20,8 +20,6 @@ namespace UnitvaldaLor
         public static void Frame()
         {
             double now = Time.clock.Elapsed.TotalSeconds;
-            Time.frameDelta = (float)(now - Time.frameTime);
-            Time.frameTime = now;
             Time.frameCount++;
             Input.NextFrame();
 
@@ -36,13 +34,11 @@ namespace UnitvaldaLor
                 }
 
             if (now - Time.fixedTime > 1 / 3.0) Time.fixedTime = now - 1 / 3.0;
-            Time.inFixed = true;
             while (Time.fixedTime + Time.fixedDeltaTime <= now)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var b in behaviours.ToArray()) if (b.onEnabled && b.started && !b.destroyed) Call(b, "FixedUpdate");
             }
-            Time.inFixed = false;
 
             foreach (var b in behaviours.ToArray()) if (b.onEnabled && b.started && !b.destroyed) Call(b, "Update");
             foreach (var b in behaviours.ToArray()) if (b.onEnabled && b.started && !b.destroyed) Call(b, "OnGUI");
@@ -196,19 +192,12 @@ namespace UnitvaldaLor
                 switch (top.Current)
                 {
                     case IEnumerator nested: stack.Push(nested); continue;
-                    case WaitForSeconds w: double end = Time.clock.Elapsed.TotalSeconds + w.seconds; until = () => Time.clock.Elapsed.TotalSeconds >= end; return;
                     case AsyncOperation op: until = () => op.isDone; return;
                     case Coroutine other: until = () => other.Finished; return;
                     default: return;
                 }
             }
         }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -219,13 +208,8 @@ namespace UnitvaldaLor
     public static class Time
     {
         internal static readonly Stopwatch clock = Stopwatch.StartNew();
-        internal static double frameTime, fixedTime;
-        internal static float frameDelta;
-        internal static bool inFixed;
-        public static float time => (float)(inFixed ? fixedTime : frameTime);
-        public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
+        internal static double fixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
     }
 }

@@ -30,7 +30,7 @@ namespace UnitvaldaLor.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { Success, ConnectionError, ProtocolError }
         static readonly HttpClient client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
 
         public string url { get; set; }

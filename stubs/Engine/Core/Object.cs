@@ -22,9 +22,7 @@ namespace UnitvaldaLor
         public override string ToString() => $"{name} ({GetType().Name})";
 
         public static void Destroy(Object obj) { PlayerLoop.DestroyLater(obj); }
-        public static void Destroy(Object obj, float t) { PlayerLoop.DestroyLater(obj); }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
         internal Object CloneShallow() { var o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
 
@@ -68,7 +66,6 @@ namespace UnitvaldaLor
     {
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
     }
 
     public sealed class GameObject : Object
@@ -79,7 +76,6 @@ namespace UnitvaldaLor
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -94,7 +90,6 @@ namespace UnitvaldaLor
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {

@@ -37,13 +37,11 @@ namespace UnitvaldaLor
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class Renderer : Component
     {
         public Material material { get; set; } = new Material(null);
-        public Material sharedMaterial { get => material; set => material = value; }
         protected virtual Vector3[] LocalVertices() => GetComponent<MeshFilter>()?.mesh?.vertices ?? new Vector3[0];
 
         // World-space box around the vertices (an empty box at the position when there are none).
@@ -64,7 +62,6 @@ namespace UnitvaldaLor
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
         protected override Vector3[] LocalVertices() => sprite?.vertices.Select(v => (Vector3)v).ToArray() ?? new Vector3[0];
     }
 

@@ -14,16 +14,9 @@ namespace UnitvaldaLor.SceneManagement
 
 namespace UnitvaldaLor.EventSystems
 {
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
+    public class BaseEventData { }
 
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-    }
+    public class PointerEventData : BaseEventData { }
 
     public class EventSystem : Behaviour
     {
@@ -39,6 +32,7 @@ namespace UnitvaldaLor.EventSystems
     }
 }
 
+// Namespaces that src/ imports (dlgbox.cs, asi_logice.4.cs) and takes nothing from.
 namespace UnitvaldaLor.Video
 {
     public class VideoPlayer : Behaviour { }
@@ -46,5 +40,5 @@ namespace UnitvaldaLor.Video
 
 namespace UnitvaldaLor.Rendering
 {
-    public enum ShadowCastingMode { Off, On }
+    public enum ShadowCastingMode { }
 }

@@ -35,8 +35,6 @@ namespace UnitvaldaLor.UIElements
     public class Clickable
     {
         public event Action clicked;
-        // Stand-in only: a click on the owning element.
-        public void Click() { clicked?.Invoke(); }
     }
 
     public class Button : TextElement
@@ -114,15 +112,6 @@ namespace UnitvaldaLor.UIElements
             void Walk(ITreeViewItem i) { expanded.Add(i.id); foreach (var c in i.childItems) Walk(c); }
             foreach (var r in roots) Walk(r);
             Rebuild();
-        }
-        // Stand-in only: expand or collapse an item.
-        public void SetExpanded(int id, bool on) { if (on) expanded.Add(id); else expanded.Remove(id); Rebuild(); }
-        // Stand-in only: the player selects (or, chosen = true, double-clicks) the row at index.
-        public void SelectIndex(int index, bool chosen = false)
-        {
-            var sel = new object[] { rows[index].data };
-            onSelectionChange?.Invoke(sel);
-            if (chosen) onItemsChosen?.Invoke(sel);
         }
         void Rebuild()
         {

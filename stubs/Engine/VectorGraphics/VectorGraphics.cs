@@ -30,7 +30,7 @@ namespace Unity.VectorGraphics
 
     public class SolidFill : IFill { public Color Color; }
 
-    public enum GradientFillType { Linear, Radial }
+    public enum GradientFillType { Linear }
 
     public struct GradientStop
     {
@@ -73,7 +73,7 @@ namespace Unity.VectorGraphics
             public Color Color;
         }
 
-        public enum Alignment { Center, Custom, SVGOrigin }
+        public enum Alignment { Center, SVGOrigin }
 
         static Vector2 Lerp(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
         static Vector2 Polar(Vector2 c, float r, float a) => new Vector2(c.x + r * MathF.Cos(a), c.y + r * MathF.Sin(a));
