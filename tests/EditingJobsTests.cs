@@ -41,7 +41,7 @@ public class EditingJobsTests : PlayerSession
     {
         Play(() => Shown("valvepneu"), "click libbutton");
         Play(() => Shown("libadd") && m.cloud.loading != 1, "click valvepneu"); // Add once the preview is loaded
-        Play(() => Shown("previewobj") && GameObject.Find("previewobj").GetComponent<MeshFilter>().mesh.vertices.Length > 0); // job 12: the item's preview is drawn
+        Play(() => System.Text.RegularExpressions.Regex.IsMatch(Player.Show(), "previewobj: [1-9][0-9]* vertices")); // job 12: the item's preview is drawn
         Play(() => m.myasi.asiobjs.Count == 1, "click libadd");
         Assert.Equal("valvepneu", Names);
         Assert.Equal("-48,0,0", Pos(0));

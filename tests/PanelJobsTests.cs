@@ -118,6 +118,7 @@ public class PanelJobsTests : PlayerSession
         }
         finally { Console.SetOut(console); }
         Assert.DoesNotContain("Exception", log.ToString());
-        Assert.Equal(200, UnitvaldaLor.Object.FindObjectsOfType<testchart>()[0].LC.GetChartData().DataSets[0].Entries.Count);
+        Assert.Contains("testchart:\n  chart LC0: 200 points", Player.Show()); // what they make shows
+        Assert.Matches("testobj: [1-9][0-9]* vertices", Player.Show());
     }
 }

@@ -40,6 +40,7 @@ public static class Player
     {
         SceneManager.sceneBuilder = Build;
         PlayerLoop.Reset();
+        madeByAdd.Clear();
         Build(0);
     }
 
@@ -119,6 +120,7 @@ public static class Player
     public static GameObject Add(string cls, params string[] beside)
     {
         var g = new GameObject(cls, typeof(RectTransform));
+        madeByAdd.Add(g);
         var added = beside.Append(cls).Select(name => g.AddComponent(new[] { typeof(mainasi2), typeof(Component) }
             .Select(a => a.Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t))).First(t => t != null))).ToList();
         added.ForEach(Wire);
@@ -180,11 +182,15 @@ public static class Player
     static string TextOf(Component c) => c is Text t ? t.text : c is TMP_Text tm ? tm.text : null;
 
     // ---------------------------------------------------------------- show
+    // The objects made by add, walked after the canvases.
+    static readonly List<GameObject> madeByAdd = new List<GameObject>();
+
     public static string Show()
     {
         var o = new StringBuilder();
-        foreach (var g in UnitvaldaLor.Object.FindObjectsOfType<Canvas>().Select(c => c.gameObject)) ShowUI(o, g, 0);
         var m = UnitvaldaLor.Object.FindObjectsOfType<mainasi2>().FirstOrDefault();
+        var shown = UnitvaldaLor.Object.FindObjectsOfType<Canvas>().Select(c => c.gameObject).Concat(madeByAdd).Append(m?.LIB.previewobj);
+        foreach (var g in shown.Where(g => g && g.activeInHierarchy)) ShowUI(o, g, 0);
         var a = m?.myasi;
         if (a == null) return o.ToString();
         o.AppendLine($"drawing: {a.asiobjs.Count} components, {(a.runing ? "running" : "stopped")}, {(a.modified ? "modified" : "not modified")}, zoom {mainasi.zoom:0.##}");
@@ -225,6 +231,9 @@ public static class Player
         return true;
     }
 
+    // A tree's items, each before its own, with their depths.
+    static IEnumerable<(TreeViewItem item, int depth)> Items(List<TreeViewItem> items, int depth = 0) => items.SelectMany(i => Items(i.Items, depth + 1).Prepend((i, depth)));
+
     static void ShowUI(StringBuilder o, GameObject g, int depth)
     {
         string pad = new string(' ', 2 * depth), line = null;
@@ -248,9 +257,16 @@ public static class Player
         else if (g.GetComponent<AwesomeCharts.LineChart>() is AwesomeCharts.LineChart lc)
             line = $"chart {g.name}: " + string.Join(", ", lc.GetChartData().DataSets.Select(d => $"{d.Entries.Count} points" + (d.Entries.Count > 0 ? $", last {d.Entries[^1].Value:0.###}" : "")));
         else if (g.GetComponent<Graphic>() is Graphic gr && !string.IsNullOrEmpty(TextOf(gr))) line = $"text \"{TextOf(gr)}\"";
-        else if (g.GetComponent<Pointer>() || g.GetComponent<Canvas>() || g.GetComponent<MonoBehaviour>()?.GetType().Assembly == typeof(mainasi2).Assembly)
+        else if (g.GetComponent<AwesomeCharts.BarChart>() is AwesomeCharts.BarChart bc)
+            line = $"chart {g.name}: vertical axis \"{bc.CustomVerticalAxisValueFormatter?.FormatAxisValue(0, 100, 0, 100) ?? "100"}\"";
+        else if (g.GetComponent<Pointer>() || g.GetComponent<Canvas>() || madeByAdd.Contains(g) || g.GetComponent<MonoBehaviour>()?.GetType().Assembly == typeof(mainasi2).Assembly)
             line = g.name + ":" + at;
+        int? vertices = g.GetComponent<MeshFilter>()?.mesh?.vertices.Length ?? g.GetComponent<SpriteRenderer>()?.sprite?.vertices.Length;
+        if (vertices != null) line = (line ?? g.name + ":") + $" {vertices} vertices";
         if (line != null) o.AppendLine(pad + line);
+        if (g.GetComponent<TreeViewControl>() is TreeViewControl tv)
+            foreach (var (i, d) in Items(tv.Items, depth + 1))
+                o.AppendLine(new string(' ', 2 * d) + string.Join(" ", new[] { $"item \"{i.Header}\"", i.Date, i.Length, i == tv.SelectedItem ? "selected" : "" }.Where(s => s != "")));
         if (g.GetComponent<Button>() && !g.GetComponentsInChildren<Button>().Skip(1).Any()) return;
         foreach (var child in Enumerable.Range(0, g.transform.childCount).Select(k => g.transform.GetChild(k).gameObject).Where(c => c.activeSelf))
             ShowUI(o, child, line != null ? depth + 1 : depth);
