@@ -335,6 +335,7 @@ public class filebrowser2 : MonoBehaviour
     private void OnGetDirectorySuccess()
     {
         waitpanel.SetActive(false);
+        poupulated = false;
         cloud.OnGetDirectoryError -= OnGetDirectoryError;
         cloud.OnGetDirectorySuccess -= OnGetDirectorySuccess;
     }

@@ -145,6 +145,20 @@ public class FileJobsTests : PlayerSession
         Assert.Single(Editor.myasi.asiobjs);
     }
 
+    // Job 28: the older browser, put on an object after the browser has listed the examples, lists bob's files by depth;
+    // OK opens the selected one in the editor; Cancel closes it.
+    [Fact]
+    public void OlderBrowser_ListsBobsFiles_OkOpens_CancelCloses()
+    {
+        Put("1/work/a.aso", "alim24v.aco");
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Showing("filebrowser2:\n  item \"work\"\n    item \"a.aso\""), "click fbcancel", "add filebrowser2 TreeViewControl");
+        Assert.DoesNotContain("cylinder.aso", Player.Show());
+        Play(() => Showing("asi_alim24v") && !Shown("filebrowser2") && mainasi2.fullcurrentopenfile == "work/a.aso", "click a.aso", "click m_ok0");
+        Play(() => Shown("filebrowser2"), "add filebrowser2 TreeViewControl");
+        Play(() => !Shown("filebrowser2"), "click m_cancel0");
+    }
+
     [Fact]
     public void Delete_AFileThenAFolder()
     {

@@ -88,6 +88,8 @@ public static class Player
                 if (target is Button b) b.onClick.Invoke();
                 else if (target is Toggle t) t.isOn = !t.isOn;
                 else if (target is Pointer p) { p.down.Invoke(); p.up.Invoke(); }
+                else if (UnitvaldaLor.Object.FindObjectsOfType<TreeViewControl>().SelectMany(v => Items(v.Items)).FirstOrDefault(x => x.item.Header == w[1]).item is TreeViewItem item)
+                    item.ParentControl.Select(item);
                 else Missing(w[1]);
                 break;
             case "type":
@@ -135,13 +137,19 @@ public static class Player
             var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
             object One(int k)
             {
+                if (f.Name == "filebrowsercanvas") return c.gameObject; // a browser shows on its own object, beside the editor's canvas
+                if (f.Name == "maincanvas" && GameObject.Find("maincanvas") is GameObject editor) return editor;
                 var own = t.Assembly == typeof(mainasi2).Assembly ? UnitvaldaLor.Object.FindObjectsOfType<Component>(true).FirstOrDefault(t.IsInstanceOfType) : null;
                 if (own != null) return own;
                 if (t == typeof(GameObject)) return UI(f.Name + k, c.gameObject);
                 if (t == typeof(UnitvaldaLor.UIElements.VisualTreeAsset)) return Document(f.Name);
                 if (!typeof(Component).IsAssignableFrom(t)) return null;
+                var same = c.GetComponentsInChildren<Component>(true).FirstOrDefault(x => x.name == f.Name + k && t.IsInstanceOfType(x));
+                if (same != null) return same; // the behaviours of one object that name the same field share it (the tree view's saveif)
                 var made = UI(f.Name + k, c.gameObject).AddComponent(t);
                 if (made is AwesomeCharts.LineChart chart) chart.data.DataSets.Add(new AwesomeCharts.LineDataSet("")); // as the scene sets a chart up
+                if (made is Button button && c.GetType().GetMethod("on" + f.Name.Replace("m_", "")) is System.Reflection.MethodInfo click)
+                    button.onClick.AddListener(() => click.Invoke(c, null)); // m_ok calls onok, as the scene wires it
                 return made;
             }
             var first = One(0);
