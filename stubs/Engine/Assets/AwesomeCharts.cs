@@ -13,19 +13,9 @@ namespace AwesomeCharts
         public LineEntry(float position, float value) { Position = position; Value = value; }
     }
 
-    [Serializable]
-    public class BarEntry
-    {
-        public long Position;
-        public float Value;
-        public BarEntry(long position, float value) { Position = position; Value = value; }
-    }
+    public class BarEntry { }
 
-    public class AxisLabelRendererExtry
-    {
-        public float Position;
-        public string Text;
-    }
+    public class AxisLabelRendererExtry { }
 
     [Serializable]
     public class LineDataSet
@@ -62,7 +52,6 @@ namespace AwesomeCharts
     public class LineChartAxisConfig
     {
         public AxisConfig VerticalAxisConfig = new AxisConfig();
-        public AxisConfig HorizontalAxisConfig = new AxisConfig();
     }
 
     public class LineChart : MonoBehaviour
