@@ -135,6 +135,7 @@ public class library : MonoBehaviour
             camerapreview.SetActive(false);
             d2dpreview.clear();
             previewobj.SetActive(false);
+            addbutton.SetActive(false);
         }
         else
         {

@@ -39,12 +39,14 @@ public class EditingJobsTests : PlayerSession
     [Fact]
     public void AddComponent_FromTheLibrary()
     {
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "0", "LIBEN", "sub"));
         Play(() => Shown("valvepneu"), "click libbutton");
         Play(() => Shown("libadd") && m.cloud.loading != 1, "click valvepneu"); // Add once the preview is loaded
         Play(() => Shown("previewobj") && GameObject.Find("previewobj").GetComponent<MeshFilter>().mesh.vertices.Length > 0); // job 12: the item's preview is drawn
         Play(() => m.myasi.asiobjs.Count == 1, "click libadd");
         Assert.Equal("valvepneu", Names);
         Assert.Equal("-48,0,0", Pos(0));
+        Play(() => !Shown("libadd"), "click sub"); // a folder: no Add
         Play(() => Shown("playbutton") && Shown("undobutton") && Shown("bestfitbutton"), "click libclose");
     }
 
