@@ -160,8 +160,8 @@ public class mainasi : MonoBehaviour
                     zincenter.x -= orgpos.x;
                     zincenter.y -= orgpos.y;
                     
-                    orgpos.x += zincenter.x * (lastzoom - zoom) / zoom;
-                    orgpos.y += zincenter.y * (lastzoom - zoom) / zoom;
+                    orgpos.x += zincenter.x * (lastzoom - zoom) / lastzoom;
+                    orgpos.y += zincenter.y * (lastzoom - zoom) / lastzoom;
                 }
                 if (pleasesetorgpos)
                 {
@@ -185,8 +185,8 @@ public class mainasi : MonoBehaviour
                     zincenter.x -= orgpos.x;
                     zincenter.y -= orgpos.y;
                     
-                    orgpos.x += zincenter.x * (lastzoom - zoom) / zoom;
-                    orgpos.y += zincenter.y * (lastzoom - zoom) / zoom;
+                    orgpos.x += zincenter.x * (lastzoom - zoom) / lastzoom;
+                    orgpos.y += zincenter.y * (lastzoom - zoom) / lastzoom;
                 }
                 if (zoom != lastzoom || oursorg.x != orgpos.x || oursorg.y != orgpos.y)
                 {

@@ -126,6 +126,9 @@ public class EditingJobsTests : PlayerSession
         Put(("alimpneu", 0, 20), ("cylpneu", 10, 0));
         Func<Bounds> drawn = () => m.parentasiobjs.GetComponentsInChildren<Renderer>().Select(r => r.bounds).Aggregate((a, b) => { a.Encapsulate(b); return a; });
         Assert.True(Math.Abs(drawn().center.x) > 1);
+        string onthecylinder = At(120, 30).Trim();
+        Play(() => mainasi.zoom == 2, onthecylinder, "wheel 1");
+        Play(() => m.myasi.IsSelectedObject(1), onthecylinder + " left down", onthecylinder + " left up"); // still under the mouse
         Play(() => mainasi.zoom > 2 && Math.Abs(drawn().center.x) + Math.Abs(drawn().center.y) < 0.01, "click bestfitbutton");
         float zoom = mainasi.zoom;
         Play(() => mainasi.zoom == zoom + 1, "mouse 960 540", "wheel 1");
@@ -133,6 +136,7 @@ public class EditingJobsTests : PlayerSession
         Play(() => true, "mouse 960 540 middle down", "mouse 1060 590", "mouse 1060 590 middle up");
         Assert.Equal(100 * draw2d.screencoef.x, mainasi.orgpos.x - org.x, 3);
         Assert.Equal(50 * draw2d.screencoef.y, mainasi.orgpos.y - org.y, 3);
+        Play(() => Math.Abs(drawn().center.x) + Math.Abs(drawn().center.y) < 0.01, "click bestfitbutton");
     }
 
 }
