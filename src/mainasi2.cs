@@ -323,6 +323,20 @@ public class mainasi2 : MonoBehaviour
         }
     }
 
+    // The position a mirrored part would have unmirrored, as onrotatebutton's first loop takes it for the group's box.
+    static void unmirroredpos(int pflags, uint sizex, uint sizey, ref int px, ref int py)
+    {
+        int mx = lorvenor.asi.getscalex(pflags) < 0 ? (int)sizex : 0;
+        int my = lorvenor.asi.getscaley(pflags) < 0 ? (int)sizey : 0;
+        switch (pflags & 3)
+        {
+            case 0: px -= mx; py -= my; break;
+            case 1: py -= mx; px += my; break;
+            case 2: px += mx; py += my; break;
+            case 3: py += mx; px -= my; break;
+        }
+    }
+
     public void onfliph()
     {
         if (myasi == null)
@@ -345,6 +359,8 @@ public class mainasi2 : MonoBehaviour
                 myasi.GetObjectSize((int)i, ref sizex, ref sizey);
                 sizex /= 10;
                 sizey /= 10;
+                if (sel.Length > 1)
+                    unmirroredpos(pflags, sizex, sizey, ref px, ref py);
                 if ((pflags & 3) == 1 || (pflags & 3) == 3)
                 {
                     no = sizex;
@@ -545,6 +561,8 @@ public class mainasi2 : MonoBehaviour
                 myasi.GetObjectSize((int)i, ref sizex, ref sizey);
                 sizex /= 10;
                 sizey /= 10;
+                if (sel.Length > 1)
+                    unmirroredpos(pflags, sizex, sizey, ref px, ref py);
                 if ((pflags & 3) == 1 || (pflags & 3) == 3)
                 {
                     no = sizex;

@@ -72,6 +72,18 @@ public class EditingJobsTests : PlayerSession
         Play(() => Pos(0) == "11,13,60601", "click mirrorvbutton");
     }
 
+    // A group is mirrored within its box (here 20 x 8 grid): a second flip gives back the first positions.
+    [Fact]
+    public void MirrorAGroup_TwiceGivesItBack()
+    {
+        Put(("valvepneu", 10, 0), ("coil", 22, 1));
+        Play(() => m.myasi.nselectedobjects == 2 && Shown("mirrorhbutton"), At(-50, -50, "left down"), At(0, 0), At(400, 200), At(400, 200, "left up"));
+        Play(() => Pos(0) + " " + Pos(1) == "10,8,60000 22,7,60000", "click mirrorhbutton");
+        Play(() => Pos(0) + " " + Pos(1) == "10,0,0 22,1,0", "click mirrorhbutton");
+        Play(() => Pos(0) + " " + Pos(1) == "30,0,600 18,1,600", "click mirrorvbutton");
+        Play(() => Pos(0) + " " + Pos(1) == "10,0,0 22,1,0", "click mirrorvbutton");
+    }
+
     [Fact]
     public void CopyAndPaste()
     {
