@@ -2491,6 +2491,7 @@ public class asiproperties : MonoBehaviour
                         if (v1 > v2)
                         {
                             ifs1[0].text = ifs2[0].text;
+                            getfieldvalue(cf, myasi.asiobjs[objnum].getD(), FI, FI.GetValue(myasi.asiobjs[objnum].getD()), thefields[cf].type, posfield - 1, FIPD);
                         }
                     }
                 }

@@ -69,6 +69,19 @@ public class PanelJobsTests : PlayerSession
         Play(() => Player.Show().Contains("text \"Pressure (bar)\""));
     }
 
+    // A rod wider than the piston is clamped to the piston's diameter, in its field and in the part.
+    [Fact]
+    public void Properties_RodWiderThanThePiston_IsClamped()
+    {
+        NewWith("cylpneu.aco");
+        Click(980, 520);
+        Run(1100);
+        Click(980, 520);
+        Play(() => Player.Show().Contains("Rod diameter"));
+        Play(() => ((asi_cylpneu.datas)Editor.myasi.asiobjs[0].getD()).tidia___ == 80, "type \"Piston diameter (mm)\" 80", "type \"Rod diameter (mm)\" 200");
+        Assert.Contains("d 80(mm)", Player.Show());
+    }
+
     static float X(string name) => ((RectTransform)GameObject.Find(name).transform).anchoredPosition.x;
 
     // With a component selected the edit row is longer than the toolbar: its right arrow scrolls it left, the left arrow back.
