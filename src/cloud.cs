@@ -1064,6 +1064,7 @@ public class cloud : MonoBehaviour
                                 return;
                             }
 
+                            answer = ""; // else a failed _createfile leaves the listing, which case 8 takes for a created file
                             if (_createfile(pleasesavefile, curowner, pleasesavefilestat) == 0)
                                 lastiscreatefile = 100;
                             else

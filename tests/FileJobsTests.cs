@@ -102,6 +102,19 @@ public class FileJobsTests : PlayerSession
         Play(() => Stored("work/a.aso").Contains("alim24v") && mainasi2.fullcurrentopenfile == "work/A.aso", "click okcanceldlgok");
     }
 
+    // Save As into a folder that does not exist: the save error shows and the cloud answers the next call.
+    [Fact]
+    public void SaveAs_IntoAMissingFolder_ShowsTheError_AndTheCloudStaysUsable()
+    {
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "1", "work"));
+        NewProjectWithAComponent();
+        Play(() => Showing("\"work\""), "click saveasbutton");
+        Play(() => Shown("fbsave"), "click work", "type saveif sub/x.aso");
+        Play(() => Showing("Error while saving in OnSaveAsError"), "click fbsave");
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "1", "later"));
+        Play(() => Showing("\"later\"") && !Shown("errdlg"), "click errdlgok", "click loadbutton", "click yesnocanceldlgno");
+    }
+
     [Fact]
     public void Open_AFile_ThenAnExample_WhichIsNotSavedOverTheFile()
     {
