@@ -39,12 +39,14 @@ public class EditingJobsTests : PlayerSession
     [Fact]
     public void AddComponent_FromTheLibrary()
     {
+        System.IO.Directory.CreateDirectory(Path.Combine(dir, "0", "LIBEN", "sub"));
         Play(() => Shown("valvepneu"), "click libbutton");
         Play(() => Shown("libadd") && m.cloud.loading != 1, "click valvepneu"); // Add once the preview is loaded
         Play(() => System.Text.RegularExpressions.Regex.IsMatch(Player.Show(), "previewobj: [1-9][0-9]* vertices")); // job 12: the item's preview is drawn
         Play(() => m.myasi.asiobjs.Count == 1, "click libadd");
         Assert.Equal("valvepneu", Names);
         Assert.Equal("-48,0,0", Pos(0));
+        Play(() => !Shown("libadd"), "click sub"); // a folder: no Add
         Play(() => Shown("playbutton") && Shown("undobutton") && Shown("bestfitbutton"), "click libclose");
     }
 
@@ -68,6 +70,18 @@ public class EditingJobsTests : PlayerSession
         Play(() => Pos(0) == "17,-7,1", "click rotatebutton");
         Play(() => Pos(0) == "17,13,601", "click mirrorhbutton"); // turned a quarter: the x scale mirrors it top to bottom
         Play(() => Pos(0) == "11,13,60601", "click mirrorvbutton");
+    }
+
+    // A group is mirrored within its box (here 20 x 8 grid): a second flip gives back the first positions.
+    [Fact]
+    public void MirrorAGroup_TwiceGivesItBack()
+    {
+        Put(("valvepneu", 10, 0), ("coil", 22, 1));
+        Play(() => m.myasi.nselectedobjects == 2 && Shown("mirrorhbutton"), At(-50, -50, "left down"), At(0, 0), At(400, 200), At(400, 200, "left up"));
+        Play(() => Pos(0) + " " + Pos(1) == "10,8,60000 22,7,60000", "click mirrorhbutton");
+        Play(() => Pos(0) + " " + Pos(1) == "10,0,0 22,1,0", "click mirrorhbutton");
+        Play(() => Pos(0) + " " + Pos(1) == "30,0,600 18,1,600", "click mirrorvbutton");
+        Play(() => Pos(0) + " " + Pos(1) == "10,0,0 22,1,0", "click mirrorvbutton");
     }
 
     [Fact]
@@ -124,6 +138,9 @@ public class EditingJobsTests : PlayerSession
         Put(("alimpneu", 0, 20), ("cylpneu", 10, 0));
         Func<Bounds> drawn = () => m.parentasiobjs.GetComponentsInChildren<Renderer>().Select(r => r.bounds).Aggregate((a, b) => { a.Encapsulate(b); return a; });
         Assert.True(Math.Abs(drawn().center.x) > 1);
+        string onthecylinder = At(120, 30).Trim();
+        Play(() => mainasi.zoom == 2, onthecylinder, "wheel 1");
+        Play(() => m.myasi.IsSelectedObject(1), onthecylinder + " left down", onthecylinder + " left up"); // still under the mouse
         Play(() => mainasi.zoom > 2 && Math.Abs(drawn().center.x) + Math.Abs(drawn().center.y) < 0.01, "click bestfitbutton");
         float zoom = mainasi.zoom;
         Play(() => mainasi.zoom == zoom + 1, "mouse 960 540", "wheel 1");
@@ -131,6 +148,7 @@ public class EditingJobsTests : PlayerSession
         Play(() => true, "mouse 960 540 middle down", "mouse 1060 590", "mouse 1060 590 middle up");
         Assert.Equal(100 * draw2d.screencoef.x, mainasi.orgpos.x - org.x, 3);
         Assert.Equal(50 * draw2d.screencoef.y, mainasi.orgpos.y - org.y, 3);
+        Play(() => Math.Abs(drawn().center.x) + Math.Abs(drawn().center.y) < 0.01, "click bestfitbutton");
     }
 
 }
