@@ -130,6 +130,24 @@ public class RunJobsTests : PlayerSession
         Play(() => Value(cylinder, "Rod position") < 10);
     }
 
+    // A pneumatic 3/2 valve with a hand lever: at rest A-T; switched, P-A. Supply -> P (16,16), A (16,10) -> cylinder
+    // (11,6), T (19,16) -> exhaust (31,20).
+    [Fact]
+    public void Operate_PneumaticValveByHand_DrivesTheCylinderOutThenBack()
+    {
+        Play(() => Editor.myasi != null, "click newbutton");
+        SimulationTests.Add("alimpneu.aco", 0, 20);
+        SimulationTests.Add("alimechap.aco", 30, 20);
+        int valve = SimulationTests.Add("valvepneu.aco", 10, 10), cylinder = SimulationTests.Add("cylpneu.aco", 10, 0);
+        ((asi_valvepneu)Editor.myasi.asiobjs[valve]).D.drive1___ = 10;
+        SimulationTests.Link("", 1, 20, 16, 16); SimulationTests.Link("", 16, 10, 11, 6); SimulationTests.Link("", 19, 16, 31, 20);
+        ClickRun();
+        Click(valve);
+        Play(() => Value(cylinder, "Rod position") > 50);
+        Click(valve);
+        Play(() => Value(cylinder, "Rod position") < 10);
+    }
+
     // Selecting the running cylinder shows MONITOR; MONITOR opens the graph with the rod position the engine reports.
     [Fact]
     public void Monitor_TheSelectedComponent_InTheGraph()

@@ -79,16 +79,17 @@ public class SimulationTests : IDisposable
         var v = (asi_valvepneu)a.asiobjs[Add("valvepneu.aco", 10, 10, 3)];
         v.D.valve1___ = 5; // A-P, B-R
         v.D.valve2___ = 8; // A-R, B-P
+        v.D.drive1___ = 10; // hand lever (action zone 0)
         var c = (asi_cylpneu)a.asiobjs[Add("cylpneu.aco", 10, 0, 2)];
         Link("", 1, 20, 16, 16); Link("", 16, 10, 11, 6); Link("", 19, 10, 24, 6);
         m.onrunstopbutton();
         Run(1.5);
         Assert.Equal(0u, c.D.position___);
-        Press(a.asiobjs.IndexOf(v), 2, -1);
+        Press(a.asiobjs.IndexOf(v), 2, 0);
         Run(3);
         uint outpos = c.D.position___;
         Assert.True(outpos > 0);
-        Press(a.asiobjs.IndexOf(v), 2, -1);
+        Press(a.asiobjs.IndexOf(v), 2, 0);
         Run(3);
         Assert.True(c.D.position___ < outpos);
     }

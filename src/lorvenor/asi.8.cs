@@ -218,11 +218,12 @@ namespace lorvenor
         public enum connexion { FLOWCONNECTOR = 1, FLORCONNECTOR = 3 }
 
         /// <summary>
-        /// mouseevent___ codes as loop() sends them (2 down, 1 up); double click is 5.
+        /// mouseevent___ codes as loop() sends them (2 press, 1 release) and as the hydraulic twin reads them (0, 1, 2):
+        /// asi_valvepneu acts on its lever and push buttons under LBUTTONDBLCLK, its release code under LBUTTONUP.
         /// </summary>
         public static class events
         {
-            public enum mouse { LBUTTONUP = 1, LBUTTONDOWN = 2, LBUTTONDBLCLK = 5 }
+            public enum mouse { LBUTTONDOWN = 0, LBUTTONUP = 1, LBUTTONDBLCLK = 2 }
         }
 
         public const int PROPERTIE_LARGEUR = 0, PROPERTIE_HAUTEUR = 1, PROPERTIE_SELECTION = 2, PROPERTIE_CUSTOM = 3,
