@@ -78,6 +78,18 @@ public class RunJobsTests : PlayerSession
         Play(() => Player.Show().Contains("stopped") && Line(voltmeter).Contains("Voltage 0 V"), "click playbutton");
     }
 
+    // The pump still feeds the single-acting cylinder at its end: the rod stays out (2 s of engine time).
+    [Fact]
+    public void Run_APumpHoldsASingleActingCylinderAtItsEnd()
+    {
+        int cylinder = NewHydraulicCylinder();
+        ClickRun();
+        Play(() => Value(cylinder, "Rod position") == 100);
+        double end = SharpCircuit.Program.ges + 2;
+        Play(() => SharpCircuit.Program.ges > end || Value(cylinder, "Rod position") < 100);
+        Assert.Equal(100, Value(cylinder, "Rod position"));
+    }
+
     // 24 V -> push button -> voltmeter -> 0 V; 24 V -> switch (at rest closed) -> voltmeter -> 0 V; adjustable supply ->
     // voltmeter -> 0 V; a preset counter.
     [Fact]

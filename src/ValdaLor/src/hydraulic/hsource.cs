@@ -1,10 +1,13 @@
 /*
  * Represents a hydraulic pump: a current source delivering its flow (L/min) from the inlet to the
  * outlet, and a relief path that returns the surplus to the reservoir ground once the outlet
- * reaches the set pressure (bar). The relief is a one-way path to a pressure source, so the solver
- * settles it within each step and the pump keeps no state of its own between steps.
+ * reaches the set pressure (bar). The relief is a one-way path to a pressure source behind a
+ * valve that Process opens after a step whose outlet was above the setting and closes after one
+ * below it (its state is the pump's persistent data): a closed circuit takes the pump's flow for
+ * one step, as the cylinders read it to see that they are fed, before the relief opens.
  */
 using SharpCircuit;
+using SharpCircuit.src;
 
 namespace ValdaLor.src.hydraulic
 {
@@ -13,6 +16,7 @@ namespace ValdaLor.src.hydraulic
         public CurrentSource Q;
         public DCVoltageSource V;
         public DiodeElm D;
+        public Resistor R;
 
         /// <summary>
         /// gnd is the reservoir the relief path returns to.
@@ -28,7 +32,11 @@ namespace ValdaLor.src.hydraulic
             sim.Connect(V.leadPos, gnd.leadIn);
             D = sim.Create<DiodeElm>();
             D.setname("pump relief (" + userparam + ")");
-            sim.Connect(D.leadIn, Q.leadOut);
+            R = sim.Create<Resistor>();
+            R.setname("pump relief valve (" + userparam + ")");
+            R.resistance = hcste.RINF;
+            sim.Connect(R.leadIn, Q.leadOut);
+            sim.Connect(D.leadIn, R.leadOut);
             sim.Connect(D.leadOut, V.leadNeg);
         }
 
@@ -52,20 +60,19 @@ namespace ValdaLor.src.hydraulic
             return Q.lead_volt[1];
         }
 
-        /// <summary>
-        /// Nothing is left to do after a step: the relief has settled inside the solve.
-        /// </summary>
         public void Process(double ges)
         {
+            R.resistance = leadout_volt() > V.maxVoltage ? hcste.REPSILON : hcste.RINF;
         }
 
         public double[] getpersistentdata()
         {
-            return new double[0];
+            return R.getpersistentdata();
         }
 
         public void setpersistentdata(double[] P)
         {
+            R.setpersistentdata(P);
         }
     }
 }
