@@ -78,6 +78,18 @@ public class RunJobsTests : PlayerSession
         Play(() => Player.Show().Contains("stopped") && Line(voltmeter).Contains("Voltage 0 V"), "click playbutton");
     }
 
+    // The pump still feeds the single-acting cylinder at its end: the rod stays out (2 s of engine time).
+    [Fact]
+    public void Run_APumpHoldsASingleActingCylinderAtItsEnd()
+    {
+        int cylinder = NewHydraulicCylinder();
+        ClickRun();
+        Play(() => Value(cylinder, "Rod position") == 100);
+        double end = SharpCircuit.Program.ges + 2;
+        Play(() => SharpCircuit.Program.ges > end || Value(cylinder, "Rod position") < 100);
+        Assert.Equal(100, Value(cylinder, "Rod position"));
+    }
+
     // 24 V -> push button -> voltmeter -> 0 V; 24 V -> switch (at rest closed) -> voltmeter -> 0 V; adjustable supply ->
     // voltmeter -> 0 V; a preset counter.
     [Fact]
@@ -123,6 +135,24 @@ public class RunJobsTests : PlayerSession
         (v.D.valve1___, v.D.valve2___, v.D.drive1___) = (5, 8, 10);
         SimulationTests.Link("h", 1, 20, 16, 16); SimulationTests.Link("h", 16, 10, 11, 6);
         SimulationTests.Link("h", 19, 10, 24, 6); SimulationTests.Link("h", 19, 16, 31, 20);
+        ClickRun();
+        Click(valve);
+        Play(() => Value(cylinder, "Rod position") > 50);
+        Click(valve);
+        Play(() => Value(cylinder, "Rod position") < 10);
+    }
+
+    // A pneumatic 3/2 valve with a hand lever: at rest A-T; switched, P-A. Supply -> P (16,16), A (16,10) -> cylinder
+    // (11,6), T (19,16) -> exhaust (31,20).
+    [Fact]
+    public void Operate_PneumaticValveByHand_DrivesTheCylinderOutThenBack()
+    {
+        Play(() => Editor.myasi != null, "click newbutton");
+        SimulationTests.Add("alimpneu.aco", 0, 20);
+        SimulationTests.Add("alimechap.aco", 30, 20);
+        int valve = SimulationTests.Add("valvepneu.aco", 10, 10), cylinder = SimulationTests.Add("cylpneu.aco", 10, 0);
+        ((asi_valvepneu)Editor.myasi.asiobjs[valve]).D.drive1___ = 10;
+        SimulationTests.Link("", 1, 20, 16, 16); SimulationTests.Link("", 16, 10, 11, 6); SimulationTests.Link("", 19, 16, 31, 20);
         ClickRun();
         Click(valve);
         Play(() => Value(cylinder, "Rod position") > 50);
