@@ -151,4 +151,23 @@ public class EditingJobsTests : PlayerSession
         Play(() => Math.Abs(drawn().center.x) + Math.Abs(drawn().center.y) < 0.01, "click bestfitbutton");
     }
 
+    // Job 20 on a touch screen: two fingers spreading apart zoom in about the point between them, three moved together
+    // pan by their move; the touch markers follow the touches and hide when lifted.
+    [Fact]
+    public void Touch_PinchZoomsAboutTheFingers_ThreeFingersPan_MarkersFollow()
+    {
+        Put(("alimpneu", 0, 20), ("cylpneu", 10, 0));
+        string onthecylinder = At(120, 30).Trim();
+        var p = onthecylinder.Split(' ').Skip(1).Select(int.Parse).ToArray();
+        Play(() => mainasi.zoom == 3, $"touch {p[0] - 50} {p[1]} {p[0] + 50} {p[1]}", $"touch {p[0] - 100} {p[1]} {p[0] + 100} {p[1]}", "touch");
+        Assert.Equal(onthecylinder, At(120, 30).Trim());
+        Play(() => m.myasi.IsSelectedObject(1), onthecylinder + " left down", onthecylinder + " left up");
+        Vector2 org = mainasi.orgpos;
+        Play(() => true, "touch 100 100 200 100 300 100", "touch 140 70 240 70 340 70", "touch");
+        Assert.Equal(40 * draw2d.screencoef.x, mainasi.orgpos.x - org.x, 3);
+        Assert.Equal(-30 * draw2d.screencoef.y, mainasi.orgpos.y - org.y, 3);
+        Play(() => Player.Show().Contains("showtouchpositions:\n  touchpos0: at 100,200\n  touchpos1: at 300,400\n  touchpos2: hidden"),
+            "add showtouchpositions", "touch 100 200 300 400");
+        Play(() => Player.Show().Contains("touchpos0: hidden at 100,200\n  touchpos1: hidden at 300,400\n  touchpos2: hidden"), "touch");
+    }
 }

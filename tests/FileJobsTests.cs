@@ -172,6 +172,19 @@ public class FileJobsTests : PlayerSession
         Play(() => !Shown("filebrowser2"), "click m_cancel0");
     }
 
+    // Job 28: the first browser (a UI document) lists its sample directories; OK is enabled on a file only; OK and
+    // Cancel close it over the editor.
+    [Fact]
+    public void FirstBrowser_OkOnAFileOnly_OkAndCancelClose()
+    {
+        Play(() => Showing("    row \"Sample\"\n      row \"pneumatic\" \"23/05/2022 16:00:15\" \"12ko\"\n      row \"hydraulic\"") && Showing("button ok disabled"), "add filebrowser");
+        Assert.Matches("row \"electric\".*\n    row \"My files\"\n      row \"C'est", Player.Show());
+        Play(() => Showing("button ok\n"), "click pneumatic");
+        Play(() => Showing("button ok disabled"), "click Sample");
+        Play(() => !Shown("filebrowser") && Shown("maincanvas"), "click pneumatic", "click ok");
+        Play(() => !Shown("filebrowser") && Shown("maincanvas"), "add filebrowser", "click cancel");
+    }
+
     [Fact]
     public void Delete_AFileThenAFolder()
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnitvaldaLor;
 using Xunit;
@@ -112,6 +113,29 @@ public class PanelJobsTests : PlayerSession
         Play(() => GameObject.Find("playbutton"), "click fbcancel");
         Run(500);
         Assert.False(GameObject.Find("runbubble"));
+    }
+
+    // Job 28: the console's log counters count the engine's logs of their type from their start; its command status
+    // shows the last command, a success once the console runs it (clear, which also empties the counts).
+    [Fact]
+    public void Console_CountsLogsByType_ClearRuns_UnknownCommandFails()
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Play(() => true, "add LogTypeCounter", "set _type Log", "add LogTypeCounter", "set _type Error", "add CommandStatusText Text");
+        Console.SetOut(log);
+        try
+        {
+            Play(() => Shown("valvepneu"), "click newbutton", "click libbutton");
+            Play(() => Shown("libadd") && Editor.cloud.loading != 1, "click valvepneu");
+            Play(() => Editor.myasi.asiobjs.Count == 1, "click libadd");
+        }
+        finally { Console.SetOut(console); }
+        var logged = log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+        Assert.Contains(logged, l => l.StartsWith("setmodified (asi)"));
+        Assert.Contains($"LogTypeCounter:\n  text \"{logged.Count(l => !Regex.IsMatch(l, "^(Warning|Error): |^(GET|POST) .* -> "))}\"\nLogTypeCounter:\n  _countLabel0: at", Player.Show());
+        Play(() => Player.Show().Contains("LogTypeCounter:\n  text \"0\"\nLogTypeCounter:\n  text \"0\"\ntext \"Success: clear\""), "console clear");
+        Play(() => Player.Show().Contains("text \"Failed: nosuchcommand\""), "console nosuchcommand");
     }
 
     // The demo, test and older scripts, each put on an object of the editor scene with what it expects beside it, run some frames.

@@ -90,6 +90,10 @@ public static class Player
                 else if (target is Pointer p) { p.down.Invoke(); p.up.Invoke(); }
                 else if (UnitvaldaLor.Object.FindObjectsOfType<TreeViewControl>().SelectMany(v => Items(v.Items)).FirstOrDefault(x => x.item.Header == w[1]).item is TreeViewItem item)
                     item.ParentControl.Select(item);
+                else if (Elements().OfType<UnitvaldaLor.UIElements.Button>().FirstOrDefault(x => x.name == w[1]) is UnitvaldaLor.UIElements.Button db) db.clickable.Click();
+                else if (Elements().OfType<UnitvaldaLor.UIElements.TreeView>().SelectMany(v => v.children.Select((r, k) => (v, r, k)))
+                    .FirstOrDefault(x => x.r != null && Elements(x.r).OfType<UnitvaldaLor.UIElements.TextElement>().Any(t => t.text == w[1])) is var row && row.v != null)
+                    row.v.SetSelection(row.k);
                 else Missing(w[1]);
                 break;
             case "type":
@@ -111,6 +115,17 @@ public static class Player
                 if (Find<Slider>(w[1]) is Slider s) s.value = Num(arg); else Missing(w[1]);
                 break;
             case "add": Add(w[1], arg.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)); break;
+            case "set":
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+                var last = madeByAdd.LastOrDefault(); // the object the inspector shows: the one add made last
+                var set = last?.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == last).Select(c => (c, f: c.GetType().GetField(w[1], flags))).FirstOrDefault(x => x.f?.FieldType == typeof(string));
+                if (set?.f != null) set.Value.f.SetValue(set.Value.c, arg); else Missing(w[1]);
+                break;
+            case "touch":
+                var xy = line.Trim().Split(' ', System.StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(Num).ToArray();
+                Input.SetTouches(Enumerable.Range(0, xy.Length / 2).Select(k => new Vector2(xy[2 * k], xy[2 * k + 1])).ToArray());
+                break;
+            case "console": RTC.Core.RTConsole.Instance.Execute(line.Trim().Substring(7).Trim()); break;
             default: System.Console.Out.WriteLine("? " + line); break;
         }
         return true;
@@ -271,13 +286,36 @@ public static class Player
             line = g.name + ":" + at;
         int? vertices = g.GetComponent<MeshFilter>()?.mesh?.vertices.Length ?? g.GetComponent<SpriteRenderer>()?.sprite?.vertices.Length;
         if (vertices != null) line = (line ?? g.name + ":") + $" {vertices} vertices";
+        if (line == null && madeByAdd.Contains(g.transform.parent?.gameObject)) line = $"{g.name}: at {Where(g)}";
         if (line != null) o.AppendLine(pad + line);
+        if (g.GetComponent<UnitvaldaLor.UIElements.UIDocument>() is UnitvaldaLor.UIElements.UIDocument doc) ShowDocument(o, doc.rootVisualElement, depth + 1);
         if (g.GetComponent<TreeViewControl>() is TreeViewControl tv)
             foreach (var (i, d) in Items(tv.Items, depth + 1))
                 o.AppendLine(new string(' ', 2 * d) + string.Join(" ", new[] { $"item \"{i.Header}\"", i.Date, i.Length, i == tv.SelectedItem ? "selected" : "" }.Where(s => s != "")));
         if (g.GetComponent<Button>() && !g.GetComponentsInChildren<Button>().Skip(1).Any()) return;
-        foreach (var child in Enumerable.Range(0, g.transform.childCount).Select(k => g.transform.GetChild(k).gameObject).Where(c => c.activeSelf))
-            ShowUI(o, child, line != null ? depth + 1 : depth);
+        bool made = madeByAdd.Contains(g); // the hidden children of an object made by add show too
+        foreach (var child in Enumerable.Range(0, g.transform.childCount).Select(k => g.transform.GetChild(k).gameObject).Where(c => c.activeSelf || made))
+            if (child.activeSelf) ShowUI(o, child, line != null ? depth + 1 : depth);
+            else o.AppendLine($"{pad}  {child.name}: hidden at {Where(child)}");
+    }
+
+    static string Where(GameObject g) => $"{g.transform.position.x:0},{g.transform.position.y:0}";
+
+    // The elements of the active UI documents, or of one element, each before its own.
+    static IEnumerable<UnitvaldaLor.UIElements.VisualElement> Elements(UnitvaldaLor.UIElements.VisualElement e = null) => e == null
+        ? UnitvaldaLor.Object.FindObjectsOfType<UnitvaldaLor.UIElements.UIDocument>().SelectMany(d => Elements(d.rootVisualElement))
+        : e.children.SelectMany(c => Elements(c)).Prepend(e);
+
+    // A UI document: its tree's rows by depth with the texts bound to each, its buttons with whether they are enabled.
+    static void ShowDocument(StringBuilder o, UnitvaldaLor.UIElements.VisualElement e, int depth)
+    {
+        string pad = new string(' ', 2 * depth);
+        if (e is UnitvaldaLor.UIElements.TreeView tv)
+            for (int k = 0; k < tv.rows.Count; k++)
+                o.AppendLine(pad + new string(' ', 2 * tv.rows[k].depth) + "row " + string.Join(" ", Elements(tv.children[k]).OfType<UnitvaldaLor.UIElements.TextElement>()
+                    .Where(t => !string.IsNullOrEmpty(t.text)).Select(t => $"\"{t.text}\"")));
+        else if (e is UnitvaldaLor.UIElements.Button b) o.AppendLine($"{pad}button {b.name}{(b.enabledSelf ? "" : " disabled")}");
+        else foreach (var c in e.children) ShowDocument(o, c, depth);
     }
 
     // ---------------------------------------------------------------- scenes

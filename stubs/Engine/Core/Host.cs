@@ -7,11 +7,17 @@ namespace UnitvaldaLor
 {
     public static class Debug
     {
-        public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-        public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + Text(message)); }
-        public static void LogError(object message) { Console.Out.WriteLine("Error: " + Text(message)); }
+        public static void Log(object message) { Write("Log", Text(message)); }
+        public static void LogWarning(object message) { Write("Warning", "Warning: " + Text(message)); }
+        public static void LogError(object message) { Write("Error", "Error: " + Text(message)); }
         public static void LogException(Exception e) { Console.Out.WriteLine("Exception: " + e); }
         static string Text(object message) => message?.ToString() ?? "Null";
+        // Printed, and handed to the runtime console as one of its logs, typed by its kind.
+        static void Write(string type, string line)
+        {
+            Console.Out.WriteLine(line);
+            RTC.Core.RTConsole.Instance.Logger.Add(new RTC.Base.Log { Type = type });
+        }
     }
 
     public static class PlayerPrefs
@@ -61,7 +67,7 @@ namespace UnitvaldaLor
     }
 
     public enum KeyCode { Tab = 9, Return = 13, Delete = 127, LeftShift = 304 }
-    public enum TouchPhase { Moved }
+    public enum TouchPhase { Moved, Stationary }
     public struct Touch
     {
         public Vector2 position { get; set; }
@@ -84,14 +90,16 @@ namespace UnitvaldaLor
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !keysBefore.Contains(key);
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? scroll : 0;
-        public static Touch[] touches => new Touch[0];
-        public static int touchCount => 0;
+        public static Touch[] touches { get; private set; } = new Touch[0];
+        public static int touchCount => touches.Length;
+        static Vector2[] held = new Vector2[0];
 
         // Stand-in only: the player feeds these.
         public static void SetMousePosition(Vector3 px) { mousePosition = px; }
         public static void SetMouseButton(int button, bool down) { Enqueue(buttonQueue, button, down); }
         public static void PressKey(KeyCode key) { Enqueue(keyQueue, key, true); Enqueue(keyQueue, key, false); }
         public static void SetMouseScroll(float dy) { scrollNext += dy; }
+        public static void SetTouches(params Vector2[] positions) { held = positions; }
 
         static void Enqueue<T>(Dictionary<T, Queue<bool>> queues, T id, bool down)
         {
@@ -111,6 +119,8 @@ namespace UnitvaldaLor
             Apply(keyQueue, keys, keysBefore);
             scroll = scrollNext;
             scrollNext = 0;
+            var before = touches;
+            touches = held.Select((p, k) => new Touch { position = p, phase = k < before.Length && before[k].position != p ? TouchPhase.Moved : TouchPhase.Stationary }).ToArray();
         }
     }
 

@@ -35,6 +35,8 @@ namespace UnitvaldaLor.UIElements
     public class Clickable
     {
         public event Action clicked;
+        // Stand-in only: a click on the owning element.
+        public void Click() { clicked?.Invoke(); }
     }
 
     public class Button : TextElement
@@ -97,8 +99,8 @@ namespace UnitvaldaLor.UIElements
         public event Action<IEnumerable<object>> onItemsChosen;
         readonly List<ITreeViewItem> roots = new List<ITreeViewItem>();
         readonly HashSet<int> expanded = new HashSet<int>();
-        // Stand-in only: the visible items, row by row (children holds their elements).
-        public readonly List<ITreeViewItem> rows = new List<ITreeViewItem>();
+        // Stand-in only: the visible items with their depths, row by row (children holds their elements).
+        public readonly List<(ITreeViewItem item, int depth)> rows = new List<(ITreeViewItem, int)>();
 
         public void SetRootItems<T>(IList<TreeViewItemData<T>> items)
         {
@@ -106,18 +108,20 @@ namespace UnitvaldaLor.UIElements
             foreach (var i in items) roots.Add(i);
             Rebuild();
         }
-        public T GetItemDataForIndex<T>(int index) => (T)rows[index].data;
+        public T GetItemDataForIndex<T>(int index) => (T)rows[index].item.data;
         public void ExpandAll()
         {
             void Walk(ITreeViewItem i) { expanded.Add(i.id); foreach (var c in i.childItems) Walk(c); }
             foreach (var r in roots) Walk(r);
             Rebuild();
         }
+        // Stand-in only: a tap on the row at index selects its item.
+        public void SetSelection(int index) { onSelectionChange?.Invoke(new[] { rows[index].item.data }); }
         void Rebuild()
         {
             rows.Clear(); children.Clear();
-            void Walk(ITreeViewItem i) { rows.Add(i); if (expanded.Contains(i.id)) foreach (var c in i.childItems) Walk(c); }
-            foreach (var r in roots) Walk(r);
+            void Walk(ITreeViewItem i, int depth) { rows.Add((i, depth)); if (expanded.Contains(i.id)) foreach (var c in i.childItems) Walk(c, depth + 1); }
+            foreach (var r in roots) Walk(r, 0);
             for (int k = 0; k < rows.Count; k++)
             {
                 var e = makeItem != null ? makeItem() : new VisualElement();
