@@ -116,9 +116,8 @@ public static class Player
                 break;
             case "add": Add(w[1], arg.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)); break;
             case "set":
-                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
                 var last = madeByAdd.LastOrDefault(); // the object the inspector shows: the one add made last
-                var set = last?.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == last).Select(c => (c, f: c.GetType().GetField(w[1], flags))).FirstOrDefault(x => x.f?.FieldType == typeof(string));
+                var set = last?.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.gameObject == last).Select(c => (c, f: c.GetType().GetField(w[1], InstanceFields))).FirstOrDefault(x => x.f?.FieldType == typeof(string));
                 if (set?.f != null) set.Value.f.SetValue(set.Value.c, arg); else Missing(w[1]);
                 break;
             case "touch":
@@ -144,10 +143,11 @@ public static class Player
         return g;
     }
 
+    const System.Reflection.BindingFlags InstanceFields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+
     static void Wire(Component c)
     {
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-        foreach (var f in c.GetType().GetFields(flags).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null))
+        foreach (var f in c.GetType().GetFields(InstanceFields).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null))
         {
             var t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
             object One(int k)
