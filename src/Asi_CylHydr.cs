@@ -1344,7 +1344,7 @@ class asi_cylhydr : lorvenor.asi.asiobj
         ref int nconnexion,
         ref Rect[] rectconn)
     {
-        rectconn = new Rect[4];
+        rectconn = new Rect[5];
 
         int posx, posy, posx2, posy2, posdx, posdy;
         uint i = 0;
@@ -1454,6 +1454,7 @@ class asi_cylhydr : lorvenor.asi.asiobj
                 posdx = posx + 10;
                 posdy = posy;
 
+                rectconn[i] = new Rect();
                 rectconn[i].left = posdx - 2;
                 rectconn[i].top = posdy - 2;
                 rectconn[i].right = posdx + 2;
