@@ -768,7 +768,7 @@ namespace SharpCircuit
 											if (X.replacedby == i)
 											{
 												X.replacedby = B;
-												mainasi2.myasi.asiobjs[(int)A.userparam].valdalorref = B;
+												mainasi2.myasi.asiobjs[(int)X.userparam].valdalorref = B;
 												X.replacedbycon = 1;
 												X.replaceinverted = !X.replaceinverted;
 												yelms[j] = X;
@@ -795,7 +795,7 @@ namespace SharpCircuit
 											if (X.replacedby == i)
 											{
 												X.replacedby = B;
-												mainasi2.myasi.asiobjs[(int)A.userparam].valdalorref = B;
+												mainasi2.myasi.asiobjs[(int)X.userparam].valdalorref = B;
 												X.replacedbycon = 1;
 												yelms[j] = X;
 											}
@@ -826,7 +826,7 @@ namespace SharpCircuit
 											if (X.replacedby == i)
 											{
 												X.replacedby = C;
-												mainasi2.myasi.asiobjs[(int)A.userparam].valdalorref = C;
+												mainasi2.myasi.asiobjs[(int)X.userparam].valdalorref = C;
 												X.replacedbycon = 0;
 												yelms[j] = X;
 											}
@@ -849,8 +849,8 @@ namespace SharpCircuit
 											if (X.replacedby == i)
 											{
 												X.replacedby = C;
-												mainasi2.myasi.asiobjs[(int)A.userparam].valdalorref = C;
-												A.replacedbycon = 0;
+												mainasi2.myasi.asiobjs[(int)X.userparam].valdalorref = C;
+												X.replacedbycon = 0;
 												X.replaceinverted = !X.replaceinverted;
 												yelms[j] = X;
 											}
@@ -1285,9 +1285,17 @@ namespace SharpCircuit
 
 														// Deleted elements have no circuit object, so every
 														// read is guarded and they report 0.
-														pushdouble(yelms[i].deleted == true ? 0 : (((Resistor)yelms[i].elm).currentformeasure), ref index, ref B);
-														pushdouble(yelms[i].deleted == true ? 0 : (((Resistor)yelms[i].elm).lead_volt[0]), ref index, ref B);
-														pushdouble(yelms[i].deleted == true ? 0 : (((Resistor)yelms[i].elm).lead_volt[1]), ref index, ref B);
+														int ridx = i; int r0 = 0, r1 = 1; double rsg = 1;
+														if (yelms[i].replacedby != -1)
+														{
+															ridx = yelms[i].replacedby;
+															r0 = yelms[i].replaceinverted ? 1 - yelms[i].replacedbycon : yelms[i].replacedbycon;
+															r1 = r0;
+															if (yelms[i].replaceinverted) rsg = -1;
+														}
+														pushdouble(yelms[ridx].deleted == true ? 0 : (rsg * ((Resistor)yelms[ridx].elm).currentformeasure), ref index, ref B);
+														pushdouble(yelms[ridx].deleted == true ? 0 : (((Resistor)yelms[ridx].elm).lead_volt[r0]), ref index, ref B);
+														pushdouble(yelms[ridx].deleted == true ? 0 : (((Resistor)yelms[ridx].elm).lead_volt[r1]), ref index, ref B);
 
 													}
 													else if (yelms[i].type == 7)
@@ -1605,6 +1613,7 @@ namespace SharpCircuit
 												}
 												else if (elemtype == 6)//reducteur
 												{
+													if (numparams < 2) { answer(0x2222aacc, -4); return; }
 													// Accepted reducer models depend on the point count.
 													// Because && binds tighter than ||, model 8 passes
 													// with any number of points, model 9 needs 1, and
@@ -2213,7 +2222,7 @@ namespace SharpCircuit
 			if (futureyelms != null)
 			{
 				bool searchbyunic = false;
-				for (int i = 1; i < yelms.Count; i++)
+				for (int i = 1; yelms != null && i < yelms.Count; i++)
 				{
 					// Elements are paired by index while both lists agree at each index on a unic
 					// with the high bit clear. From the first mismatch onward every remaining
@@ -2336,15 +2345,15 @@ namespace SharpCircuit
 							// Program.ges sums the simulated time, which cylinders receive as a
 							// running total.
 							Program.ges += ges;
+							if (simmode == -1 && simdoastep > 0)
+							{
+								ges = 1;
+							}
 							// Each circuit is solved on its own in parallel, which is possible
 							// because groups share no nodes after postcreation.
 							Parallel.For(0, sim.Length, cs =>
 							{
 								sim[cs].timeStep = ges;
-								if (simmode == -1 && simdoastep > 0)
-								{
-									ges = 1;
-								}
 								// The matrix is rebuilt and one time step is solved with the step
 								// length just set.
 								sim[cs].analyze(true);
