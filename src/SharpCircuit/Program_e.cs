@@ -1461,7 +1461,7 @@ namespace SharpCircuit
 										case 1U:
 											if (field == 1U)
 											{
-												((ACVoltageSource)curyelms[i].elm).maxVoltage = -value;
+												((ACVoltageSource)curyelms[i].elm).maxVoltage = value;
 											}
 											else if (field == 2U && ((ACVoltageSource)curyelms[i].elm).shortcircuit == 0)
 											{
@@ -1553,8 +1553,8 @@ namespace SharpCircuit
 			length -= 8U;
 			if ((long)((ulong)length) > (long)Program_e.MAXYFRAMESIZE)
 			{
-				lorvenor.asi.tovaldalorfastpos_e = 0;
-				lorvenor.asi.tovaldalorfast_e = null;
+				lorvenor.asi.tovaldalorpos_e = 0;
+				lorvenor.asi.tovaldalor_e = null;
 				return;
 			}
 			if (Program_e.gb.Length < (long)((ulong)length))
@@ -2137,6 +2137,11 @@ namespace SharpCircuit
 						break;
 					case 4U:
 					{
+						if (paramcount != 3U)
+						{
+							Program_e.answer(555854540U, -10);
+							return;
+						}
 						int coilmodel = (int)prms[0];
 						if (!((coilmodel != 2 && coilmodel != 9 && concount == 2U) || ((coilmodel == 2 || coilmodel == 9 || coilmodel == 10) && concount == 4U)))
 						{
@@ -2168,6 +2173,11 @@ namespace SharpCircuit
 					}
 					case 5U:
 					{
+						if (paramcount != 5U)
+						{
+							Program_e.answer(555854540U, -14);
+							return;
+						}
 						bool consok = true;
 						switch ((uint)prms[2])
 						{
@@ -2251,6 +2261,11 @@ namespace SharpCircuit
 						break;
 					case 7U:
 					{
+						if (paramcount != 4U && paramcount != 6U)
+						{
+							Program_e.answer(555854540U, -16);
+							return;
+						}
 						bool consok = true;
 						switch ((uint)prms[1])
 						{
@@ -2321,7 +2336,7 @@ namespace SharpCircuit
 					}
 					case 8U:
 					{
-						int motmodel = (int)prms[0];
+						int motmodel = (paramcount > 0U) ? (int)prms[0] : -1;
 						switch (motmodel)
 						{
 						case 0:
@@ -2443,7 +2458,7 @@ namespace SharpCircuit
 						break;
 					case 11U:
 					{
-						int cptmodel = (int)prms[0];
+						int cptmodel = (paramcount > 0U) ? (int)prms[0] : -1;
 						if (cptmodel >= 0 && cptmodel <= 2)
 						{
 							if (!((cptmodel == 0 && concount == 6U) || (cptmodel != 0 && concount == 3U)))
@@ -2521,6 +2536,11 @@ namespace SharpCircuit
 						});
 						break;
 					case 13U:
+						if (paramcount != 1U)
+						{
+							Program_e.answer(555854540U, -34);
+							return;
+						}
 						if (!((concount == 2U && (int)prms[0] != 1) || (concount == 4U && (int)prms[0] == 1)))
 						{
 							Program_e.answer(555854540U, -35);
@@ -2662,6 +2682,11 @@ namespace SharpCircuit
 						break;
 					case 18U:
 					{
+						if (paramcount != 1U)
+						{
+							Program_e.answer(555854540U, -44);
+							return;
+						}
 						int wanted = 0;
 						switch ((int)prms[0])
 						{
@@ -2736,6 +2761,11 @@ namespace SharpCircuit
 						break;
 					case 20U:
 					{
+						if (paramcount != 2U)
+						{
+							Program_e.answer(555854540U, -46);
+							return;
+						}
 						int wanted;
 						switch ((int)prms[0])
 						{
@@ -2784,6 +2814,11 @@ namespace SharpCircuit
 						break;
 					}
 					case 21U:
+						if (paramcount != 1U)
+						{
+							Program_e.answer(555854540U, -48);
+							return;
+						}
 						if ((uint)prms[0] == 2U && concount != 3U)
 						{
 							Program_e.answer(555854540U, -49);
@@ -2993,7 +3028,7 @@ namespace SharpCircuit
 				if (futureyelms != null)
 				{
 					int i = 1;
-					for (; i < Program_e.yelms.Count; i++)
+					for (; Program_e.yelms != null && i < Program_e.yelms.Count; i++)
 					{
 						if ((Program_e.yelms[i].unic & 2147483648U) != 0U || i >= futureyelms.Count || Program_e.yelms[i].unic != futureyelms[i].unic)
 						{
@@ -3004,7 +3039,7 @@ namespace SharpCircuit
 							Program_e.copypersistentdata(Program_e.yelms[i].type, Program_e.yelms[i].elm, futureyelms[i].elm);
 						}
 					}
-					for (; i < Program_e.yelms.Count; i++)
+					for (; Program_e.yelms != null && i < Program_e.yelms.Count; i++)
 					{
 						if ((Program_e.yelms[i].unic & 2147483648U) == 0U)
 						{
@@ -3040,13 +3075,13 @@ namespace SharpCircuit
 						if (Program_e.simmode != -1 || Program_e.simdoastep > 0)
 						{
 							Program_e.ges += elapsed;
+							if (Program_e.simmode == -1 && Program_e.simdoastep > 0)
+							{
+								elapsed = 1.0;
+							}
 							Parallel.For(0, sim.Length, delegate(int cs)
 							{
 								sim[cs].timeStep = elapsed;
-								if (Program_e.simmode == -1 && Program_e.simdoastep > 0)
-								{
-									elapsed = 1.0;
-								}
 								sim[cs].analyze(false);
 								sim[cs].doTicks(false, 1);
 							});
