@@ -122,8 +122,8 @@ namespace ValdaLor.src.electric {
                     }
                     break;
                 default:
-                    if (stat == 0) { for (int i = 0; i < ncontacts; i++)S[i].setPosition(stat1); }
-                    else { for (int i = 0; i < ncontacts; i++) S[i].setPosition(stat2); }
+                    if (stat == 0) { for (int i = 0; i < S.Length; i++)S[i].setPosition(stat1); }
+                    else { for (int i = 0; i < S.Length; i++) S[i].setPosition(stat2); }
                     break;
             }
 
@@ -134,13 +134,13 @@ namespace ValdaLor.src.electric {
 
         //persistent data
         public int getpersistendaralength() {
-            return (3 + (int)ncontacts * S[0].getpersistendaralength());
+            return (3 + S.Length * S[0].getpersistendaralength());
         }
 
         public double[] getpersistentdata() {
             double[] a = new double[3]; a[0] = stat; a[1] = onduring;a[2] = offduring;
 
-            for (int i = 0; i < ncontacts; i++) {
+            for (int i = 0; i < S.Length; i++) {
                 double[] b = S[i].getpersistentdata();
                 a = a.Concat(b).ToArray();
               }
@@ -151,7 +151,7 @@ namespace ValdaLor.src.electric {
         public void setpersistentdata(double[] P) {
             stat = (int)P[0];  onduring = P[1]; offduring = P[2];            
             int index = 3;
-            for (int i = 0; i < ncontacts; i++) {
+            for (int i = 0; i < S.Length; i++) {
                 int length = S[0].getpersistendaralength ();
                 S[i].setpersistentdata(P.Skip(index).Take(length).ToArray());
                 index += length;
