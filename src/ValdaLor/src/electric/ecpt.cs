@@ -32,7 +32,9 @@ namespace ValdaLor.src.electric {
             pred = _pred;
             if (model == 0) {
                 r0 = new ein(ref sim);
+                sim.Connect(r0.R.leadOut, sim.Create<Ground>().leadIn);
                 clk = new ein(ref sim);
+                sim.Connect(clk.R.leadOut, sim.Create<Ground>().leadIn);
                 outA = sim.Create<DCVoltageSource>();
                 sim.Connect(outA.leadPos, sim.Create<Ground>().leadIn);
                 outA.maxVoltage = 0;
