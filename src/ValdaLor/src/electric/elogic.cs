@@ -241,7 +241,7 @@ namespace ValdaLor.src.electric
                                 rstat = true;
                             }
                         }
-                        _out[0].maxVoltage = rstat ? 24 : 0;
+                        _out[0].maxVoltage = rstat ? 0 : 24;
                     }
                     break;
             }
