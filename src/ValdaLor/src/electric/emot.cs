@@ -294,8 +294,8 @@ namespace ValdaLor.src.electric
                         if (speed > 1) speed = 1;
 
                         // If posrotor did not move this step, sens keeps its previous value.
-                        if (posrotor > lastposrotor) sens = 1;
-                        if (posrotor < lastposrotor) sens = -1;
+                        if ((posrotor - lastposrotor + 6) % 6 == 1) sens = 1;
+                        if ((posrotor - lastposrotor + 6) % 6 == 5) sens = -1;
 
                     }
                     else
@@ -417,8 +417,8 @@ namespace ValdaLor.src.electric
                         speed = (threshold - seuilmini) / seuil;
                         if (speed > 1) speed = 1;
 
-                        if (posrotor > lastposrotor) sens = 1;
-                        if (posrotor < lastposrotor) sens = -1;
+                        if ((posrotor - lastposrotor + 6) % 6 == 1) sens = 1;
+                        if ((posrotor - lastposrotor + 6) % 6 == 5) sens = -1;
 
                     }
                     else
@@ -497,6 +497,7 @@ namespace ValdaLor.src.electric
                     speed = 0;
                     sens = 0;
                 }
+                if (sens == 0) signedspeed = 0;
                 // Model 5 increases angle and models 1 and 4 decrease it, whatever the sign of
                 // sens.
                 if (model == 5)
