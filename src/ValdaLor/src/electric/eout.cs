@@ -145,7 +145,7 @@ namespace ValdaLor.src.electric
                     break;
                 case 6:
                     
-                    stat = R.getCurrent();
+                    stat = Math.Abs(R.getCurrent());
                     if (elapsed > 0.001)
                     {
                         measure.Add(stat);
