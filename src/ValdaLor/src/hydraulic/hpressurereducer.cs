@@ -392,6 +392,7 @@ namespace ValdaLor.src.hydraulic
                 case 11:  // pressurereducerpid
                 case 12:
                 case 18:
+                case 19:
                 case 20:
                     es = SharpCircuit.Program.ges - lasttime;
                     lasttime = SharpCircuit.Program.ges;
