@@ -135,6 +135,7 @@ namespace ValdaLor.src.hydraulic
                     else
                     {
                         R.resistance = 1;
+                        pid = new PidController.PidController(0.00000001, 0.00000010, 0.00000010, 1000000000, 0.000001);
                     }
                     R2 = sim.Create<Resistor>();
                     R2.resistance = hcste.RINF;
