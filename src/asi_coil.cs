@@ -115,10 +115,8 @@ public class asi_coil : asi.asiobj
 					}
 					else
 					{
-						rect.top -= 15;
-						rect.bottom -= 15;
-						MoveToEx_(rotation, 35, -sav - 13 - 15, null);
-						LineTo_(rotation, 35, -sav - 23 - 15);
+						MoveToEx_(rotation, 35, -sav - 13, null);
+						LineTo_(rotation, 35, -sav - 23);
 					}
 					DrawText_(rotation, tostr(D.symbol___), D.symbol___.Length, ref rect, 293u);
 					break;
@@ -634,7 +632,9 @@ public class asi_coil : asi.asiobj
 				{
 					SelectObject(falsepen);
 				}
-				if (D.etat1___ == 3)
+				MoveToEx_(rotation, 45, 20, null);
+				LineTo_(rotation, 70, 20);
+				if (D.etat3___ == 1)
 				{
 					SelectObject(truepen);
 				}
