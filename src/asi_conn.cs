@@ -442,10 +442,10 @@ public class asi_conn : asi.asiobj
           return 1;
         case 1177:
           this.D.symbolin___ = (char[]) value;
-          break;
+          return 1;
         case 1280:
           this.D.symbol___ = (char[]) value;
-          break;
+          return 1;
         case 1342177279:
           this.D.pleaseredraw___ = (int) value;
           return 1;
