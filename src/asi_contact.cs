@@ -1042,7 +1042,7 @@ class asi_contact : lorvenor.asi.asiobj
 									Arc_(rotation,26,17,43,30,43,23,26,23);
 								}
 								if (D.model___==9||D.model___==11) {
-									SetArcDirection_(rotation,1);
+									SetArcDirection_(rotation,0);
 									Arc_(rotation,26,5,43,18,26,11,43,11);
 								}
 							} else {
@@ -1519,7 +1519,7 @@ class asi_contact : lorvenor.asi.asiobj
     	}
         if ((D.model___ <= 11 ||
 			(D.model___ >= 14 && D.model___ <= 23) ||
-			(D.model___ >= 26)
+			(D.model___ >= 26 && D.model___ != 43)
 			)) {
 				switch (D.model___) {
 				case 1:
@@ -1623,7 +1623,7 @@ class asi_contact : lorvenor.asi.asiobj
 		    			if (d!=0) {
 		    				D.resistance___=0;
 					}
-		    			if (D.value___==1) {
+		    			if (D.value___==2) {
 		    				list[0]=1;
 					} else {
 		    				list[0]=2;
@@ -1841,12 +1841,12 @@ class asi_contact : lorvenor.asi.asiobj
 						int value___=0;
 						quickvarread(D.symbol___,ref value___);
 					}
+					D.value___=(int)value;
 					if (D.lastvalue___!=D.value___)
 					{
 						D.pleaseredraw___|=15;
 					}
 					D.lastvalue___=D.value___;
-					D.value___=(int)value;
 					return 1;
 				}
 		}
