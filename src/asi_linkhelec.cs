@@ -32,6 +32,10 @@ class asi_linkhelec : asi.asiobj
   }
   datas D = new datas();
   public Material visumaterial = null;
+  Renderer visurenderer = null;
+  Renderer visurenderer2 = null;
+  Material visuoriginal = null;
+  Material visuoriginal2 = null;
   public override void draw___(asi.gdiobj staticpen, asi.gdiobj mobilpen, asi.gdiobj connexionpen, int rotation)
   {
     D.pleaseredraw___ &= 254;
@@ -59,7 +63,10 @@ class asi_linkhelec : asi.asiobj
     possaved = false;
     D.lastangle___ = 0f;
     if(pleasereactivate != null) { pleasereactivate.SetActive(true); pleasereactivate = null; }
-    if(visumaterial != null) { visumaterial = null; }
+    if(visurenderer) { visurenderer.sharedMaterial = visuoriginal; }
+    if(visurenderer2) { visurenderer2.sharedMaterial = visuoriginal2; }
+    visurenderer = null; visurenderer2 = null; visuoriginal = null; visuoriginal2 = null;
+    if(visumaterial != null) { Material.Destroy(visumaterial); visumaterial = null; }
   }
   public override void visudrawdyn___(draw2d d2d, asi.gdiobj truepen, asi.gdiobj falsepen, asi.gdiobj unknowpen, int rotation)
   {
@@ -88,7 +95,11 @@ class asi_linkhelec : asi.asiobj
 
     if(visumaterial == null)
     {
-      visumaterial = new Material(d2d.GetComponent<Renderer>().material);
+      visurenderer = d2d.GetComponent<Renderer>();
+      visurenderer2 = d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>();
+      visuoriginal = visurenderer.sharedMaterial;
+      visuoriginal2 = visurenderer2.sharedMaterial;
+      visumaterial = new Material(visuoriginal);
       d2d.GetComponent<Renderer>().material = visumaterial;
       d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>().material = visumaterial;
       pleasereactivate = d2d.transform.parent.GetChild(0).gameObject;

@@ -42,6 +42,7 @@ namespace UnitvaldaLor
     public class Renderer : Component
     {
         public Material material { get; set; } = new Material(null);
+        public Material sharedMaterial { get => material; set => material = value; }
         protected virtual Vector3[] LocalVertices() => GetComponent<MeshFilter>()?.mesh?.vertices ?? new Vector3[0];
 
         // World-space box around the vertices (an empty box at the position when there are none).
