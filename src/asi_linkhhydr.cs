@@ -17,6 +17,14 @@ class asi_linkhhydr : asi.asiobj
 
     public Material visumaterial;
 
+    Renderer visurenderer;
+
+    Renderer visurenderer2;
+
+    Material visuoriginal;
+
+    Material visuoriginal2;
+
     draw2d pleaseclear;
 
     GameObject pleasereactivate;
@@ -336,6 +344,9 @@ class asi_linkhhydr : asi.asiobj
         }
         if (visumaterial != null)
         {
+            if (visurenderer != null) visurenderer.sharedMaterial = visuoriginal;
+            if (visurenderer2 != null) visurenderer2.sharedMaterial = visuoriginal2;
+            Material.Destroy(visumaterial);
             visumaterial = null;
         }
 
@@ -428,9 +439,13 @@ class asi_linkhhydr : asi.asiobj
         }
         if (this.visumaterial == null)
         {
-            this.visumaterial = new Material(d2d.GetComponent<Renderer>().material);
-            d2d.GetComponent<Renderer>().material = this.visumaterial;
-            d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>().material = this.visumaterial;
+            visurenderer = d2d.GetComponent<Renderer>();
+            visurenderer2 = d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>();
+            visuoriginal = visurenderer.sharedMaterial;
+            visuoriginal2 = visurenderer2.sharedMaterial;
+            this.visumaterial = new Material(visuoriginal);
+            visurenderer.material = this.visumaterial;
+            visurenderer2.material = this.visumaterial;
 
             pleasereactivate = d2d.transform.parent.GetChild(0).gameObject;
             pleasereactivate.SetActive(false);
