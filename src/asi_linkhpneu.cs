@@ -34,6 +34,7 @@ class asi_linkhpneu : asi.asiobj
 	private datas D = new datas ();
 
 	public Material visumaterial;
+	Material lastvisumaterial;
 	
 	draw2d pleaseclear;
 	GameObject pleasereactivate;
@@ -60,6 +61,7 @@ class asi_linkhpneu : asi.asiobj
 			pleasereactivate = null;
 		}
 		if (visumaterial != null) {
+			lastvisumaterial = visumaterial;
 			visumaterial = null;
 		}
 	}
@@ -120,9 +122,13 @@ class asi_linkhpneu : asi.asiobj
 		}
 
 		if (visumaterial == null) {
-			visumaterial = new Material (d2d.GetComponent<Renderer> ().material);
+			visumaterial = new Material (d2d.GetComponent<Renderer> ().sharedMaterial);
 			d2d.GetComponent<Renderer> ().material = visumaterial;
 			d2d.transform.parent.GetChild (2).gameObject.GetComponent<Renderer> ().material = visumaterial; // twin
+			if (lastvisumaterial != null) {
+				Material.Destroy (lastvisumaterial);
+				lastvisumaterial = null;
+			}
 			pleasereactivate = d2d.transform.parent.GetChild (0).gameObject;
 			pleasereactivate.SetActive (false);
 		}
