@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 class asi_linkvelec:asi.asiobj
 {
 	public UnitvaldaLor.Material visumaterial;
+	UnitvaldaLor.Material lastvisumaterial;
 	UnitvaldaLor.GameObject pleasereactivate;
 	draw2d pleaseclear;
 	UnitvaldaLor.Vector3 savedpos;
@@ -62,6 +63,7 @@ class asi_linkvelec:asi.asiobj
 		}
                 if(visumaterial!=null)
                 {
+                        lastvisumaterial=visumaterial;
                         visumaterial=null;
                 }
 	}
@@ -164,9 +166,14 @@ class asi_linkvelec:asi.asiobj
 		}
 		if(visumaterial==null)
 		{
-			visumaterial=new UnitvaldaLor.Material(d2d.GetComponent<UnitvaldaLor.Renderer>().material);
+			visumaterial=new UnitvaldaLor.Material(d2d.GetComponent<UnitvaldaLor.Renderer>().sharedMaterial);
 			d2d.GetComponent<UnitvaldaLor.Renderer>().material=visumaterial;
 			d2d.transform.parent.GetChild(2).gameObject.GetComponent<UnitvaldaLor.Renderer>().material=visumaterial;
+			if(lastvisumaterial!=null)
+			{
+				UnitvaldaLor.Object.Destroy(lastvisumaterial);
+				lastvisumaterial=null;
+			}
 			pleasereactivate=d2d.transform.parent.GetChild(0).gameObject;
 			pleasereactivate.SetActive(false);
 		}
