@@ -45,6 +45,7 @@ class asi_linkvpneu : lorvenor.asi.asiobj
     datas D = new datas();
 
     public Material visumaterial;
+    private Material lastvisumaterial;
 
     private draw2d pleaseclear = null;
     private GameObject pleasereactivate = null;
@@ -78,6 +79,7 @@ class asi_linkvpneu : lorvenor.asi.asiobj
 
         if (visumaterial!=null)
         {
+            lastvisumaterial = visumaterial;
             visumaterial = null;
         }
     }
@@ -152,9 +154,14 @@ class asi_linkvpneu : lorvenor.asi.asiobj
 
         if (visumaterial==null)
         {
-            visumaterial = new Material(d2d.GetComponent<Renderer>().material);
+            visumaterial = new Material(d2d.GetComponent<Renderer>().sharedMaterial);
             d2d.GetComponent<Renderer>().material = visumaterial;
             d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>().material = visumaterial;
+            if (lastvisumaterial != null)
+            {
+                Material.Destroy(lastvisumaterial);
+                lastvisumaterial = null;
+            }
 
             pleasereactivate = d2d.transform.parent.GetChild(0).gameObject;
             pleasereactivate.SetActive(false);
