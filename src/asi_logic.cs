@@ -237,7 +237,7 @@ public class asi_logic : lorvenor.asi.asiobj
 		        else
 		            SelectObject(truepen);
                     MoveToEx_(rotation, 0, 10, null);
-                    if (D.model___ == 7)
+                    if ((D.model___ == 7) || (D.model___ == 8))
                     {
                         LineTo_(rotation, 4, 10);
                         Ellipse_(rotation, 4, 7, 10, 13);
