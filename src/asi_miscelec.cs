@@ -618,8 +618,8 @@ public class asi_miscelec : asi.asiobj {
 			v1 += D.rmin___/100;
 			D.prc___ = v1*100;
 			if( v1 < 0 ){ // Inverse
-				matrixout[5] = matrixin[1] * (v1);
-				matrixout[6] = matrixin[0] * (v1);
+				matrixout[5] = matrixin[1] * (-v1);
+				matrixout[6] = matrixin[0] * (-v1);
 			}else{
 				matrixout[5] = matrixin[0] * (v1);
 				matrixout[6] = matrixin[1] * (v1);
