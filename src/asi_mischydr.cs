@@ -365,7 +365,7 @@ public class asi_mischydr : lorvenor.asi.asiobj
 				}
 				SelectObject(GetStockObject(NULL_PEN));
 				Ellipse_(rotation, 20, 5, 50, 35);
-				if(D.etat1___ == 0)
+				if(D.etat1___ > 0)
 					SelectObject(truepen);
 				else
 					SelectObject(falsepen);
@@ -517,8 +517,12 @@ public class asi_mischydr : lorvenor.asi.asiobj
 			case 11:
 				matrixwrite[0] = 2;
 				matrixout[0] = 1.0;
-				D.etat1___ = (matrixin[0] > D.seuilpression___ ? 1 : 0);
-				D.etat2___ = (matrixin[1] > D.seuilpression___ ? 1 : 0);
+				int newstate0a = (matrixin[0] > D.seuilpression___ ? 1 : 0);
+				int newstate0b = (matrixin[1] > D.seuilpression___ ? 1 : 0);
+				if(newstate0a != D.etat1___ || newstate0b != D.etat2___)
+					D.pleaseredraw___ |= 2;
+				D.etat1___ = newstate0a;
+				D.etat2___ = newstate0b;
 				break;
 			case 7:
 				int newstate7 = (matrixin[0] >= D.seuilpression___ ? 1 : 0);
@@ -538,8 +542,8 @@ public class asi_mischydr : lorvenor.asi.asiobj
 						D.lastvalues___[i] = D.lastvalues___[(i-1)];
 					}
 					D.lastvalues___[0] = matrixin[0];
-					D.fetat1___ = 0;
 				}
+				D.fetat1___ = 0;
 				for(int i = 0; i < 100; i ++)
 				{
 					D.fetat1___ += D.lastvalues___[i];
