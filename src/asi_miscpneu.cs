@@ -434,6 +434,7 @@ public class asi_miscpneu : lorvenor.asi.asiobj
               case 8:
               case 9:
               case 10:
+              case 16:
                    if (D.etat1___ == -1) SelectObject(unknowpen);
                       else if (D.etat1___ == 0) SelectObject(falsepen);
                       else SelectObject(truepen);
@@ -464,7 +465,7 @@ public class asi_miscpneu : lorvenor.asi.asiobj
                         }
                       SelectObject(GetStockObject(NULL_PEN));
                       Ellipse_(rotation, 20, 5, 50, 35);
-                      if (D.etat1___ == 0) SelectObject(truepen);
+                      if (D.etat1___ > 0) SelectObject(truepen);
                          else SelectObject(falsepen);
                       MoveToEx_(rotation, 0, 20, null);
                       LineTo_(rotation, 20, 20);
