@@ -56,7 +56,7 @@ public class asi_regulhydr : lorvenor.asi.asiobj
                     Rectangle_(rotation, 10, -10, 90, 50);
                     MoveToEx_(rotation, 0, 20, null);
                     LineTo_(rotation, (int)D.largeur___, 20);
-                    SetArcDirection_(rotation, 1);
+                    SetArcDirection_(rotation, 0);
                     Arc_(rotation, 30, 0, (int)(D.largeur___ - 30), 18, 10, 10, (int)(D.largeur___ - 10), 10);
                     SetArcDirection_(rotation, 1);
                     Arc_(rotation, 30, 24, (int)(D.largeur___ - 30), 40, (int)(D.largeur___ - 10), 30, 10, 30);
@@ -111,6 +111,7 @@ public class asi_regulhydr : lorvenor.asi.asiobj
                     array6[1, 1] = -10;
                     array6[2, 0] = 58;
                     array6[2, 1] = -20;
+                    Polygon_(rotation, array6, 3);
                     break;
                 }
             case 19u:
@@ -719,6 +720,7 @@ public class asi_regulhydr : lorvenor.asi.asiobj
             case 15u:
             case 18u:
             case 20u:
+            case 22u:
                 if (D.model___ != 8 && D.model___ != 9 && D.model___ != 10)
                 {
                     SelectObject(D.etat1___ != 0 ? truepen : falsepen);
