@@ -1123,7 +1123,7 @@ public class asi_regulpneu : lorvenor.asi.asiobj
 						D.etat___ = 0;
 					}
 					matrixwrite[1] = 1;
-					matrixout[1] = (matrixin[0] > 400.0 && matrixin[2] > 400.0) ? Math.Max(matrixin[1], matrixin[2]) : 0.0;
+					matrixout[1] = (matrixin[0] > 400.0 && matrixin[2] > 400.0) ? Math.Min(matrixin[0], matrixin[2]) : 0.0;
 				}
 				else
 				{
