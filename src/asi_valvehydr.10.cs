@@ -268,7 +268,7 @@
 				//     traitement cas où colonne joystick
 				// ---------------------------------------------
 				ms4vanne1_ordre = 0;
-				if( D.drive2___ == 14 )
+				if( ( D.drive2___ == 14 ) || ( D.drive2___ == 15 ) || ( D.drive2___ == 16 ) )
 				{
 					lorvenor.asi.Rect		rectmecparent = new lorvenor.asi.Rect( );	// position rectangulaire après wrap
 					int			x;
@@ -502,7 +502,7 @@
 				//     traitement cas où colonne
 				// ---------------------------------------------
 				ms4vanneb1_ordre = 0;
-				if( D.driveb1___ == 14 )
+				if( ( D.driveb1___ == 14 ) || ( D.driveb1___ == 15 ) || ( D.driveb1___ == 16 ) )
 				{
 					lorvenor.asi.Rect		rectmecparent = new lorvenor.asi.Rect( );	// position rectangulaire après wrap
 					int			x;
@@ -557,7 +557,7 @@
 					( D.driveb1___ == 8 ) || // 3h
 					( D.driveb1___ == 9 ) ) // 4r
 				{
-					D.quickread1___ = 0;
+					D.quickreadb1___ = 0;
 					if( D.driveb1elecmecsymbol___[0] != 0 )
 					{
 						int		ordrecode;
@@ -734,7 +734,7 @@
 				//     traitement cas où colonne joystick
 				// ---------------------------------------------
 				ms4vanneb1_ordre = 0;
-				if( D.driveb2___ == 14 )
+				if( ( D.driveb2___ == 14 ) || ( D.driveb2___ == 15 ) || ( D.driveb2___ == 16 ) )
 				{
 					lorvenor.asi.Rect		rectmecparent = new lorvenor.asi.Rect( );	// position rectangulaire après wrap
 					int			x;
