@@ -597,16 +597,16 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                 return 1;
             case 0x490: // symboles electriques
                 D.drive1elecmecsymbol___ = (char[])value;
-                break;
+                return 1;
             case 0x491:
                 D.drive2elecmecsymbol___ = (char[])value;
-                break;
+                return 1;
             case 0x492:
                 D.driveb1elecmecsymbol___ = (char[])value;
-                break;
+                return 1;
             case 0x493:
                 D.driveb2elecmecsymbol___ = (char[])value;
-                break;
+                return 1;
         }
         return 0;
     }
