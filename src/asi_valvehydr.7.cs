@@ -130,15 +130,15 @@ partial class asi_valvehydr : lorvenor.asi.asiobj
 
                     SelectObject(mobilpen);
                     SelectObject(GetStockObject(BLACK_BRUSH));
-                    MoveToEx_(rotation, beginpos + 140, 50, null);
-                    LineTo_(rotation, beginpos + 110, 50);
+                    MoveToEx_(rotation, beginpos + 140, 50 + yoffset, null);
+                    LineTo_(rotation, beginpos + 110, 50 + yoffset);
 
                     arrow[0, 0] = beginpos + 110;
-                    arrow[0, 1] = 50;
+                    arrow[0, 1] = 50 + yoffset;
                     arrow[1, 0] = beginpos + 115;
-                    arrow[1, 1] = 53;
+                    arrow[1, 1] = 53 + yoffset;
                     arrow[2, 0] = beginpos + 115;
-                    arrow[2, 1] = 47;
+                    arrow[2, 1] = 47 + yoffset;
                     Polygon_(rotation, arrow, 3);
                     SelectObject(GetStockObject(NULL_BRUSH));
 
@@ -336,7 +336,7 @@ partial class asi_valvehydr : lorvenor.asi.asiobj
                     break;
                 case (int)ValveHydraulique.HYDRVpnr:
 
-                    int largeur = 50;
+                    int largeur = 50 + 2 * yoffset;
 
                     SelectObject(mobilpen);
                     if (etat == 1) {
