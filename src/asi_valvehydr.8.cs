@@ -107,11 +107,11 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                     MoveToEx_(rotation, ((decimal)(xcoord)), 6
                          , ((asi.cs.Point32)(null)));
                     LineTo_(rotation,
-                    ((decimal)((xcoord + 180))), 6);
+                    ((decimal)((xcoord + 240))), 6);
                     MoveToEx_(rotation, ((decimal)(xcoord)), 54
                          , ((asi.cs.Point32)(null)));
                     LineTo_(rotation,
-                    ((decimal)((xcoord + 180))), 54);
+                    ((decimal)((xcoord + 240))), 54);
                 }
                 Rectangle_(rotation, ((decimal)(xcoord)), 10, ((decimal)((xcoord + 240))), 51);
                 MoveToEx_(rotation, ((decimal)((xcoord + 60))), 10, ((asi.cs.Point32)(null)));
@@ -510,14 +510,14 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                          ), (D.drive2elecmecsymbol___), D.etat___,
                 ref D.mec2apos2x___, ref D.mec2apos2y___, (int)(D.valve1___)
                      , (int)(D.valve2___), (int)(D.valve3___)
-                     , (int)(D.valve3___));
+                     , (int)(D.valve4___));
             drawdrive2(D.petat___, D.proportionnal___, (int)(D.model___
                         ), rotation, xcoord, (int)(D.driveb2___
                          ), 10, (mobilpen), staticpen, connexionpen,
                 (D.driveb2elecmecvalue___), (D.driveb2elecmecsymbol___
                          ), D.etat___, ref D.mec2bpos2x___, ref D.mec2bpos2y___, (int)(D.valve1___
                          ), (int)(D.valve2___), (int)(D.valve3___
-                         ), (int)(D.valve3___));
+                         ), (int)(D.valve4___));
         }
     }
     public override void animate___()
@@ -854,7 +854,7 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                     matrixwrite[0] = 3;
                     matrixwrite[1] = 3;
                     matrixwrite[2] = 3;
-                    matrixwrite[4] = 3;
+                    matrixwrite[3] = 3;
                     break;
                 case ((int)(asi_valvehydr.VALVEMODE.LV24A2AOB)):
                     matrixwrite[0] = 3;
