@@ -5,8 +5,8 @@ using System.Runtime.InteropServices;
 internal partial class asi_valvehydr : lorvenor.asi.asiobj
 {
     public asi_valvehydr.datas D = new asi_valvehydr.datas();
-    private decimal[,] group = new decimal[5, 5];
-    private uint[] lgroup = new uint[5];
+    private decimal[,] group = new decimal[8, 8];
+    private uint[] lgroup = new uint[8];
 
     public override void getconnexion___(ref int[] nconnexion, ref int[] connexiontype, ref decimal[] connexionsx, ref decimal[] connexionsy)
     {

@@ -218,8 +218,8 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
             {
                 if(f1!=0 && f2!=0)
                 {
-                    // same group ??
-                    if(p1==p2)
+                    // same group
+                    if(p1>=0 && p2>=0)
                         return;
                     // merge 2 group
                     for(int j=0;j<lgroup[p2];j++)
@@ -231,14 +231,14 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                 }
                 else if(f1==0)
                 {
-                    group[p2,lgroup[p2]]=m1;
-                    lgroup[p2]++;
+                    group[i,lgroup[i]]=m1;
+                    lgroup[i]++;
                 }
                 
                 else if(f2==0)
                 {
-                    group[p1,lgroup[p1]]=m2;
-                    lgroup[p1]++;
+                    group[i,lgroup[i]]=m2;
+                    lgroup[i]++;
                 }
                 return;
             }
@@ -560,6 +560,8 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                         v4=v1-v3;
                         D.petat___=(float)(v4/10f);
                     }
+                    if(nbp==2 && D.petat___<0)
+                        D.petat___=0;
                 }
             }
 
@@ -670,7 +672,6 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                     if(D.petat___>0)
                     {
                         D.petat___-=0.01f;
-                        return;
                     }
                 }
             }
@@ -714,14 +715,14 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
                     if(D.petat___>0)
                     {
                         D.petat___-=0.01f;
-                        return;
                     }
-                    D.petat___=0;
+                    else
+                        D.petat___=0;
                 }
             }
 
-            return;
         }
+        else
         
         // INIT TO STANDARD
         run( iEllapsed,     // in    - msec sim loop
