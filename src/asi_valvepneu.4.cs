@@ -387,10 +387,10 @@ internal partial class asi_valvepneu : lorvenor.asi.asiobj {
 		} else {
 			drawdrive2(D.petat___, D.proportionnal___, (int) D.model___, rotation, ref_dx, (int) D.drive2___, -10, mobilpen, staticpen,
 			           connexionpen, D.drive2elecmecvalue___, D.drive2elecmecsymbol___, D.etat___,
-			           ref D.mec2apos2x___, ref D.mec2apos2y___, (int) D.valve1___, (int) D.valve2___, (int) D.valve3___, (int) D.valve3___);
+			           ref D.mec2apos2x___, ref D.mec2apos2y___, (int) D.valve1___, (int) D.valve2___, (int) D.valve3___, (int) D.valve4___);
 			drawdrive2(D.petat___, D.proportionnal___, (int) D.model___, rotation, ref_dx, (int) D.driveb2___, 10, mobilpen, staticpen,
 			           connexionpen, D.driveb2elecmecvalue___, D.driveb2elecmecsymbol___, D.etat___,
-			           ref D.mec2bpos2x___, ref D.mec2bpos2y___, (int) D.valve1___, (int) D.valve2___, (int) D.valve3___, (int) D.valve3___);
+			           ref D.mec2bpos2x___, ref D.mec2bpos2y___, (int) D.valve1___, (int) D.valve2___, (int) D.valve3___, (int) D.valve4___);
 		}
 	}
 
@@ -633,7 +633,7 @@ internal partial class asi_valvepneu : lorvenor.asi.asiobj {
 					matrixwrite[0] = 3;
 					matrixwrite[1] = 3;
 					matrixwrite[2] = 3;
-					matrixwrite[4] = 3;
+					matrixwrite[3] = 3;
 					break;
 				case 1:
 					matrixwrite[0] = 3;
