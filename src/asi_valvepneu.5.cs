@@ -147,11 +147,11 @@ internal partial class asi_valvepneu : lorvenor.asi.asiobj {
             while (itemIndex < lgroup[(int)groupIndex]) {
                 if (group[(int)groupIndex, (int)itemIndex] == (decimal)(uint)m1) {
                     found1 = 1;
-                    pos1 = (int)itemIndex;
+                    pos1 = (int)groupIndex;
                 }
                 if (group[(int)groupIndex, (int)itemIndex] == (decimal)(uint)m2) {
                     found2 = 1;
-                    pos2 = (int)itemIndex;
+                    pos2 = (int)groupIndex;
                 }
                 itemIndex += 1u;
             }
@@ -439,6 +439,9 @@ internal partial class asi_valvepneu : lorvenor.asi.asiobj {
                     double state = diff / 10.0;
                     D.petat___ = (float)state;
                 }
+                if (npos() == 2u && D.petat___ < 0f) {
+                    D.petat___ = 0f;
+                }
             }
             if (npos() == 3u) {
                 if (D.petat___ > 0f && D.petat___ < 0.05) {
@@ -506,15 +509,15 @@ internal partial class asi_valvepneu : lorvenor.asi.asiobj {
             }
         } else {
             run(iEllapsed, ref matrixin, ref matrixout, ref matrixwrite);
-            if (D.etat___ != D.lastetat___) {
-                D.lastetat___ = D.etat___;
-                setydynmodified();
-            }
-            if (_lastetat != D.etat___ || _lastpetat != D.petat___) {
-                D.pleaseredraw___ |= 15;
-                _lastetat = D.etat___;
-                _lastpetat = D.petat___;
-            }
+        }
+        if (D.etat___ != D.lastetat___) {
+            D.lastetat___ = D.etat___;
+            setydynmodified();
+        }
+        if (_lastetat != D.etat___ || _lastpetat != D.petat___) {
+            D.pleaseredraw___ |= 15;
+            _lastetat = D.etat___;
+            _lastpetat = D.petat___;
         }
     }
 }

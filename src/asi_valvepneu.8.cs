@@ -99,8 +99,8 @@ public int pleaseredraw___;
 };
   public asi_valvepneu.datas D = (new asi_valvepneu.datas());
 
-  private decimal[,] group = new decimal[5, 5];
-  private uint[] lgroup = new uint[5];
+  private decimal[,] group = new decimal[8, 8];
+  private uint[] lgroup = new uint[8];
 
   private class properties {
   }
