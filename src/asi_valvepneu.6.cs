@@ -200,7 +200,7 @@ partial class asi_valvepneu : lorvenor.asi.asiobj
 					}
 				}
 				confpos = 0;
-				if ((D.drive2___ == 14))
+				if (((D.drive2___ == 14) || (D.drive2___ == 15) || (D.drive2___ == 16)))
 				{
 					var talture_22 = new lorvenor.asi.Rect();
 					int x_22 = D.mec2apos2x___;
@@ -368,7 +368,7 @@ partial class asi_valvepneu : lorvenor.asi.asiobj
 					}
 				}
 				confpos = 0;
-				if ((D.driveb1___ == 14))
+				if (((D.driveb1___ == 14) || (D.driveb1___ == 15) || (D.driveb1___ == 16)))
 				{
 					var talture_33 = new lorvenor.asi.Rect();
 					int x_33 = D.mec2bpos1x___;
@@ -536,7 +536,7 @@ partial class asi_valvepneu : lorvenor.asi.asiobj
 					}
 				}
 				confpos = 0;
-				if ((D.driveb2___ == 14))
+				if (((D.driveb2___ == 14) || (D.driveb2___ == 15) || (D.driveb2___ == 16)))
 				{
 					var talture_44 = new lorvenor.asi.Rect();
 					int x_44 = D.mec2bpos2x___;
