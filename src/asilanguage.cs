@@ -61,7 +61,7 @@ public class asilanguage : MonoBehaviour
         new asilanguage.langitem { _i=24,fr="Symbole A1",en="Symbol A1"},        
         new asilanguage.langitem { _i=25,fr="Symbole A2",en="Symbol A2"},        
         new asilanguage.langitem { _i=26,fr="Symbole B1",en="Symbol B1"},        
-        new asilanguage.langitem { _i=27,fr="Symbole B1",en="Symbol B2"},   
+        new asilanguage.langitem { _i=27,fr="Symbole B2",en="Symbol B2"},   
 
         // buttons
         new asilanguage.langitem { _i=28,fr="OUVRIR",en="LOAD"},   
