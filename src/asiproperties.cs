@@ -1587,6 +1587,10 @@ public class asiproperties : MonoBehaviour
         int posfield = 0;
         for (int cf = 0; cf < thefields.Length; cf++)
         {
+            if (!dontclearmodified)
+            {
+                thefields[cf].valuewhenstart = null;
+            }
 			if (thefields[cf].includeformodels!=null)
 			{
 				if (!thefields[cf].includeformodels.Contains((int)_model))
@@ -1596,7 +1600,7 @@ public class asiproperties : MonoBehaviour
 			}
             if (thefields[cf].excludeformodels != null)
             {
-                if (thefields[cf].excludeformodels.Contains((int)_model))
+                if (thefields[cf].excludeformodels.Contains((int)_model) && thefields[cf].valifexluded == null)
                 {
                     continue;
                 }
