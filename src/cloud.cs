@@ -105,7 +105,7 @@ public class cloud : MonoBehaviour
     {
         ushort crc = 0xFFFF;
 
-        for (var pos = (ushort)0; pos < len; pos++)
+        for (var pos = (uint)0; pos < len; pos++)
         {
             crc ^= (ushort)buff[pos];
             for (var i = (ushort)0; i < 8; i++)
@@ -462,9 +462,9 @@ public class cloud : MonoBehaviour
                 int l = webRequest.downloadHandler.text.Length;
                 string ans = webRequest.downloadHandler.text;
 
-                if (l > 2 && ans[0] == '!')
+                if (l > 2)
                 {
-                    if (ans[l - 1] == '?')
+                    if (ans[0] == '!' && ans[l - 1] == '?')
                     {
                         DecryptString2(ans.Substring(1, ans.Length - 2), ref answer);
                     }
@@ -492,6 +492,7 @@ public class cloud : MonoBehaviour
                 string ans = webRequest.downloadHandler.text;
 
                 bool sendded = false;
+                data = null;
 
                 if (l > 2)
                 {
@@ -1030,7 +1031,7 @@ public class cloud : MonoBehaviour
                     {
                         filldir(gowner, answer.Substring(5), gconcat);
 
-                        if ((pleasesavefilestat & 1) != 0) // if that a directory, then exit here
+                        if ((pleasesavefilestat & 1) != 0 && getidfromname(pleasesavefile) > 0) // if that a directory and it exists, then exit here
                         {
                             if (saving == 1)
                             {
@@ -1058,6 +1059,8 @@ public class cloud : MonoBehaviour
                                         saving = -2;
                                     }
                                     Debug.LogError("error #882575");
+                                    phase = 0;
+                                    pleasesavefile = null;
                                     return;
                                 }
                                 _getdirectory(curowner);
@@ -1092,6 +1095,13 @@ public class cloud : MonoBehaviour
                     else
                     {
                         Debug.LogError("error #892575");
+                        if (saving == 1)
+                        {
+                            if (OnSavingError != null)
+                                OnSavingError(-1);
+                            saving = -2;
+                        }
+                        pleasesavefile = null;
                         phase = 0;
                     }
                 }
@@ -1135,6 +1145,12 @@ public class cloud : MonoBehaviour
                     else
                     {
                         Debug.LogError("error #872475");
+                        if (loading == 1)
+                        {
+                            if (OnLoadingError != null)
+                                OnLoadingError(-1);
+                            loading = -2;
+                        }
                         phase = 0;
                     }
                     pleaseloadfile = null;
@@ -1173,6 +1189,13 @@ public class cloud : MonoBehaviour
                     }
                     else
                     {
+                        phase = 0;
+                        if (creating == 1)
+                        {
+                            creating = -2;
+                            if (OnCreatingError != null)
+                                OnCreatingError(-1);
+                        }
                         if (deleting == 1)
                         {
                             deleting = -2;

@@ -73,7 +73,7 @@ public sealed class CloudServer : IDisposable
     }
 
     // GET ?r=crypt(cmd) or a multipart POST (datas = crypt(cmd), bindata). GET answers are plain "*OKI..." (or the raw
-    // file for "l"); POST answers must be "!" + crypt + "?", the only form the program accepts there.
+    // file for "l"); POST answers are "!" + crypt + "?".
     byte[] Answer(HttpListenerRequest req)
     {
         bool post = req.HttpMethod == "POST";
