@@ -690,6 +690,8 @@ public class filebrowser3 : MonoBehaviour
     }
     public void onopen()
     {
+        if(cloud.getposfromid(curfile)<0)
+            return;
         mainasi2.fullcurrentopenfile=null;
         for(int i=0;i<cloud.dis.Count;i++)
         {
@@ -896,6 +898,8 @@ public class filebrowser3 : MonoBehaviour
         {
             cloud.OnSavingSuccess-=mainasi2.OnSaveAsSuccess;
             cloud.OnSavingError-=mainasi2.OnSaveAsError;
+            dlgbox.errbox("Error while saving in onnewmodifiedresult");
+            return;
         }
         mainasi2.pleaseupdatebuttons=2;
         maincanvas.SetActive(true);
