@@ -52,6 +52,7 @@ public class filemodelref : MonoBehaviour
         if (firstclickdone)
         {
             fb3.ondblclikfile(pos, id);
+            firstclickdone = false;
         }
         else
         {
