@@ -125,13 +125,12 @@ public class flexmenu
 		}
 		for (int j = 0; j < fmitems.Count; j++)
 		{
-			bool ok = true;
+			bool ok = !fmitems[j].isactive() || fmitems[j].col == 0;
 			for (int k = 0; k < fmitems.Count; k++)
 			{
 				if(fmitems[j].isactive() && fmitems[k].isactive())
 				{
-					ok = false;
-					if(fmitems[ j ] .col== fmitems[k].col-1)
+					if(fmitems[j].row == fmitems[k].row && fmitems[ j ] .col-1== fmitems[k].col)
 					{
 						ok = true;
 					}
