@@ -193,7 +193,7 @@ public class graph : MonoBehaviour
 							else
 							{
                                 int p = graphitems[i].yref;
-								if (Program.yelms.Count > p && p >= 0)
+								if (Program.yelms != null && Program.yelms.Count > p && p >= 0)
 								{
 									for (; Program.yelms[p].replacedby != -1;)
 									{
@@ -211,7 +211,7 @@ public class graph : MonoBehaviour
 							else
 							{
 								int p = graphitems[i].yref;
-								if (Program_e.yelms.Count > p && p >= 0)
+								if (Program_e.yelms != null && Program_e.yelms.Count > p && p >= 0)
 								{
 									for (; Program_e.yelms[p].replacedby != -1;)
 									{
