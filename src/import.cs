@@ -56,6 +56,13 @@ public class import : MonoBehaviour
 						filetocopy t = ftc[i];
 						ftc[i] = ftc[i + 1];
 						ftc[i+1] = t;
+						for (int k = 0; k < ftc.Count; k++)
+						{
+							filetocopy c = ftc[k];
+							if (c.clouddestpos == i) c.clouddestpos = i + 1;
+							else if (c.clouddestpos == i + 1) c.clouddestpos = i;
+							ftc[k] = c;
+						}
 						swapped = true;
 						break;
 					}
@@ -92,6 +99,7 @@ public class import : MonoBehaviour
 					}
 					catch (Exception e)
 					{
+						Debug.LogError("error listing " + FileBrowser.Result[i] + ": " + e.Message);
 					}
 					progress.gameObject.SetActive(true);
 					 for (int j = 0; j < ftc.Count; j++)
