@@ -145,7 +145,11 @@ public class library : MonoBehaviour
             addbutton.SetActive((di.stat & 1) == 0);
             cloud.OnLoadingError += this.onloadpreviewerror;
             cloud.OnLoadingSuccess += this.onloadpreviewsuccess;
-            cloud.load(0, di.id);
+            if (cloud.load(0, di.id) < 0)
+            {
+                cloud.OnLoadingError -= this.onloadpreviewerror;
+                cloud.OnLoadingSuccess -= this.onloadpreviewsuccess;
+            }
         }
     }
     private void onloadpreviewerror(int err)
