@@ -159,7 +159,7 @@ public class login : MonoBehaviour
                 id.Select();
             }
         }
-        if (Input.GetKeyDown(KeyCode.Return))
+        if (Input.GetKeyDown(KeyCode.Return) && !waitpanel.activeSelf)
         {
             onlogin();
         }
