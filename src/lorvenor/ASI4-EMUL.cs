@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnitvaldaLor;
 
 namespace lorvenor
@@ -424,12 +425,12 @@ namespace lorvenor
 
         public void pushundo(byte[] b)
         {
+            if (undo.Count > 0)
+                if (undo[undo.Count-1] == b || (b != null && undo[undo.Count-1] != null && undo[undo.Count-1].SequenceEqual(b)))
+                    return;
+
             if (undo.Count == maxundolevel)
                 undo.RemoveAt(0);
-
-            if (undo.Count > 0)
-                if (undo[undo.Count-1] == b)
-                    return;
 
 
             undo.Add(b);
