@@ -222,7 +222,12 @@ namespace lorvenor
                             alinesbyteend.Add(tbytes);
                             continue;
                         }
-                    case STY_ANAELEC_GENERATOR: break;
+                    case STY_ANAELEC_GENERATOR:
+                        tlines++;
+                        tbytes += 40;
+                        alinesbytestart.Add(tlines);
+                        alinesbyteend.Add(tbytes);
+                        continue;
                     case STY_ANAELEC_SOURCE:
                         int srcia = 0;
                         int srclevel = 0;
@@ -826,7 +831,7 @@ namespace lorvenor
                                                     if (wgoerefok != -1)
                                                     {
                                                         uint howmanygrounds = 0;
-                                                        getmatrixconnexions((uint)ii, ref howmanygrounds, ref connexionx2, ref connexiony2, ref technology2);
+                                                        getmatrixconnexions((uint)wgoerefok, ref howmanygrounds, ref connexionx2, ref connexiony2, ref technology2);
                                                         connexionx[1] = connexionx2[0];
                                                         connexiony[1] = connexiony2[0];
                                                         currptr += 8;
@@ -842,7 +847,7 @@ namespace lorvenor
                                             case ASI_DDRIVE_DIRECTEXTERNALMINUS:
                                                 {
                                                     addyo_e(reason, ii, ref gbbe, ref currptr, Y_ECON, ii, 1, connexionx, connexiony, 2, false);
-                                                    System.Array.Copy(BitConverter.GetBytes((double)swproperty), 0, gbbe, currptr, 4); currptr += 4;
+                                                    System.Array.Copy(BitConverter.GetBytes((double)swproperty), 0, gbbe, currptr, 8); currptr += 8;
                                                 }
                                                 break;
                                             default: UnitvaldaLor.Debug.LogError("Error #989"); break;
@@ -965,7 +970,7 @@ namespace lorvenor
                                                 }
                                             case unchecked((int)STY_ANAELEC_PROLONGEWIRE):
                                                 {
-                                                    System.Array.Copy(BitConverter.GetBytes((UInt32)5), 0, gbbe, currptr, 4); currptr += 4;
+                                                    System.Array.Copy(BitConverter.GetBytes((UInt32)3), 0, gbbe, currptr, 4); currptr += 4;
                                                     for (int ff = 0; ff < 3; ff++)
                                                     {
                                                         System.Array.Copy(BitConverter.GetBytes((Int32)connexionx[ff]), 0, gbbe, currptr, 4); currptr += 4;
@@ -1104,7 +1109,7 @@ namespace lorvenor
                                                 System.Array.Copy(BitConverter.GetBytes((Int32)connexionx[ff]), 0, gbbe, currptr, 4); currptr += 4;
                                                 System.Array.Copy(BitConverter.GetBytes((Int32)connexiony[ff]), 0, gbbe, currptr, 4); currptr += 4;
                                             }
-                                            System.Array.Copy(BitConverter.GetBytes((UInt32)5), 0, gbbe, currptr, 4); currptr += 4;
+                                            System.Array.Copy(BitConverter.GetBytes((UInt32)6), 0, gbbe, currptr, 4); currptr += 4;
                                             if (reason == 0)
                                             {
                                                 unic_e++;
@@ -1218,15 +1223,14 @@ namespace lorvenor
                                             }
                                             addyo_e(reason, ii, ref gbbe, ref currptr, Y_ECON, ii, 1, connexionx, connexiony, 2, false);
                                             System.Array.Copy(BitConverter.GetBytes((double)mode), 0, gbbe, currptr, 8); currptr += 8;
-                                            System.Array.Copy(BitConverter.GetBytes((double)handsprobenb), 0, gbbe, currptr, 8);
+                                            System.Array.Copy(BitConverter.GetBytes((double)handsprobenb), 0, gbbe, currptr, 8); currptr += 8;
                                             if (handsprobenb != -1)
                                             {
                                                 uint towhatg = 0;
-                                                getmatrixconnexions((uint)ii, ref towhatg, ref connexionx2, ref connexiony2, ref technology2);
+                                                getmatrixconnexions((uint)handsprobenb, ref towhatg, ref connexionx2, ref connexiony2, ref technology2);
                                                 connexionx[1] = connexionx2[0];
                                                 connexiony[1] = connexiony2[0];
                                                 addyo_e(reason, ii, ref gbbe, ref currptr, Y_ER, ii, 2, connexionx, connexiony, 1, false);
-                                                currptr += 8;
                                                 System.Array.Copy(BitConverter.GetBytes((double)100000000), 0, gbbe, currptr, 8); currptr += 8;
                                             }
                                             else
