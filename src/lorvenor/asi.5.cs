@@ -217,7 +217,7 @@ namespace lorvenor
 							while (pointremoved)
 							{
 								pointremoved = false;
-								for (int i = displayhelper2.createlinkpreview.Count - 3; i > 0; i--)
+								for (int i = displayhelper2.createlinkpreview.Count - 3; i >= 0; i--)
 								{
 									if (displayhelper2.createlinkpreview[i].x == displayhelper2.createlinkpreview[i + 1].x &&
 										displayhelper2.createlinkpreview[i].x == displayhelper2.createlinkpreview[i + 2].x)
