@@ -110,7 +110,7 @@ namespace lorvenor
             public gdiobj(int t, Color32 c, byte a)
             {
                 type = t;
-                value = (uint)((c.r << 24) | (c.g << 24) | (c.b << 8) | a);
+                value = (uint)((a << 24) | (c.r << 16) | (c.g << 8) | c.b);
             }
         }
 
