@@ -163,13 +163,13 @@ using static lorvenor.asi;
             offset_half_valve = 0;
             SelectObject(mobilpen);
             SelectObject(GetStockObject(BLACK_BRUSH));
-            MoveToEx_ (rotation,  beginpos+140, 50, null);
-            LineTo_   (rotation,    beginpos+110, 50);
+            MoveToEx_ (rotation,  beginpos+140, 50+yoffset, null);
+            LineTo_   (rotation,    beginpos+110, 50+yoffset);
 
             pf = new decimal[3,2];
-            pf[0,0] = beginpos + 110   ; pf[0,1] = 50;
-            pf[1,0] = beginpos + 115   ; pf[1,1] = 53;
-            pf[2,0] = beginpos + 115   ; pf[2,1] = 47;
+            pf[0,0] = beginpos + 110   ; pf[0,1] = 50 + yoffset;
+            pf[1,0] = beginpos + 115   ; pf[1,1] = 53 + yoffset;
+            pf[2,0] = beginpos + 115   ; pf[2,1] = 47 + yoffset;
 
             Polygon_(rotation, pf, 3);
 
@@ -377,7 +377,7 @@ using static lorvenor.asi;
     	case 10 : /* temporised sw on */
 		    int middle ;
 
-		    middle = 50;
+		    middle = 50 + 2 * yoffset;
 
 		    SelectObject(mobilpen);
 
