@@ -189,7 +189,7 @@ namespace lorvenor
 								asiobjs[i].run___(0,ref matrixin,ref matrixout,ref matrixwrite);
 								//for ad sur z connexion
 								for (int ii=0;ii<nconnexions[0];ii++) {
-									if (matrixwrite[ii]==2) {
+									if ((matrixwrite[ii]==2)&&(integ>=0)&&(integ<=7)&&(integ!=1)) {
 										siz+=56;
 										unic++;addys.Add(unic);sizs.Add(siz);
 									}
@@ -199,7 +199,7 @@ namespace lorvenor
 								asiobjs[i].run___(0,ref matrixin,ref matrixout,ref matrixwrite);
 								//for ad sur z connexion
 								for (int ii=0;ii<nconnexions[0];ii++) {
-									if (matrixwrite[ii]==2) {
+									if ((matrixwrite[ii]==2)&&(integ>=0)&&(integ<=7)&&(integ!=1)) {
 										siz+=56;
 										unic++;addys.Add(unic);sizs.Add(siz);
 									}
