@@ -129,7 +129,7 @@ public class mainasi : MonoBehaviour
                                 ratio = 10;
                             if (ratio < 0.1)
                                 ratio = 0.1f;
-                            zoom -= 2 * (1 - (dadist / dbdist));
+                            zoom -= 2 * (1 - ratio);
                             zincenter = new Vector2(Input.touches[0].position.x + (Input.touches[1].position.x - Input.touches[0].position.x) / 2, Input.touches[0].position.y + (Input.touches[1].position.y - Input.touches[0].position.y) / 2);
                         }
                     }
