@@ -103,14 +103,14 @@ partial class asi_valvepneu: lorvenor.asi.asiobj
                    
                     SelectObject(mobilpen);
                     SelectObject(GetStockObject(BLACK_BRUSH));
-                    MoveToEx_(rotation, (decimal)((int)beginpos - 40), (decimal)50, null);
-                    LineTo_(rotation, (decimal)((int)beginpos - 10), (decimal)50);
+                    MoveToEx_(rotation, (decimal)((int)beginpos - 40), (decimal)(50 + yoffset), null);
+                    LineTo_(rotation, (decimal)((int)beginpos - 10), (decimal)(50 + yoffset));
                     poly[0,0] = (decimal) ((int)beginpos - 10);
-                    poly[0,1] = (decimal) 50;
+                    poly[0,1] = (decimal) (50 + yoffset);
                     poly[1,0] = (decimal) ((int)beginpos - 15);
-                    poly[1,1] = (decimal) 53;
+                    poly[1,1] = (decimal) (53 + yoffset);
                     poly[2,0] = (decimal) ((int)beginpos - 15);
-                    poly[2, 1] = (decimal) 47;
+                    poly[2, 1] = (decimal) (47 + yoffset);
                     Polygon_(rotation, poly, 3);
 
                     SelectObject(GetStockObject(NULL_BRUSH));
@@ -240,7 +240,7 @@ partial class asi_valvepneu: lorvenor.asi.asiobj
 
 				break;
 			case 10:
-                decal = 50;
+                decal = 50 + 2 * yoffset;
                 SelectObject(mobilpen);
 
                 if (etat == 0)
