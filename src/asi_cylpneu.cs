@@ -942,6 +942,7 @@ public class asi_cylpneu : lorvenor.asi.asiobj
             if (D.btige___ == 1)
             {
                 posx1 = posx0 + 10;
+                rectconn[pos] = new Rect();
                 rectconn[pos].left = posx1 - 2;
                 rectconn[pos].top = posy0 - 2;
                 rectconn[pos].right = posx1 + 2;
