@@ -134,4 +134,25 @@ public class AsiCoreTests : IDisposable
             Assert.Equal("2 2 2", joints(a));
         }
     }
+
+    [Fact]
+    public void DoubleRodCylinderWithEndBlocks_OffersFiveMechanicalPoints()
+    {
+        // What a valve with a mechanical drive asks of each part: the piston and two points at each rod end.
+        var a = new lorvenor.asi();
+        Assert.True(add(a, "cylhydr.aco"));
+        Assert.True(add(a, "cylpneu.aco"));
+        ((asi_cylhydr)a.asiobjs[0]).D.tige___ = 1;
+        ((asi_cylhydr)a.asiobjs[0]).D.btige___ = 1;
+        ((asi_cylpneu)a.asiobjs[1]).D.tige___ = 1;
+        ((asi_cylpneu)a.asiobjs[1]).D.btige___ = 1;
+        foreach (var o in a.asiobjs)
+        {
+            int n = 0;
+            lorvenor.asi.Rect[] rects = null;
+            o.getmecconnexion___(ref n, ref rects);
+            Assert.Equal(5, n);
+            Assert.All(rects.Take(n), r => Assert.NotNull(r));
+        }
+    }
 }

@@ -126,6 +126,23 @@ public class FileJobsTests : PlayerSession
         Play(() => Showing("asi_cylpneu") && !Shown("savebutton"), "click \"cylinder.aso (read only)\"", "click \"cylinder.aso (read only)\"");
     }
 
+    // A file gone from the server since the listing: the load fails and says so, rather than handing on the bytes of
+    // the file loaded before.
+    [Fact]
+    public void Open_AFileGoneFromTheServer_ShowsTheError()
+    {
+        Put("1/work/a.aso", "alim24v.aco");
+        Put("1/work/b.aso", "cylpneu.aco");
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Play(() => Shown("fbdelete"), "click work", "click a.aso");
+        Play(() => Showing("asi_alim24v") && Shown("savebutton"), "click fbopen");
+        Play(() => Showing("\"work\""), "click loadbutton");
+        Settle();
+        Play(() => Shown("fbdelete"), "click work", "click b.aso");
+        System.IO.File.Delete(Path.Combine(dir, "1/work/b.aso"));
+        Play(() => Shown("errdlg"), "click fbopen");
+    }
+
     // Open on a modified, unnamed project: YES saves it (Save As) and then browses; logging out forgets the file.
     [Fact]
     public void Open_OnAModifiedUnnamedProject_SavesAsThenBrowses()

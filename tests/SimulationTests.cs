@@ -190,4 +190,29 @@ public class SimulationTests : IDisposable
         Run(0.5);
         Assert.Equal(angle, mot.D.moteurangle___);
     }
+
+    [Fact]
+    public void Hydraulic_AProportionalValveOfEveryModelReachesTheEngine()
+    {
+        // The client sizes the create message before writing it: a proportional valve whose model sends no
+        // resistors (1, 8) must not be counted as sending them, or nothing is sent and the run shows nothing.
+        Add("alimhydr.aco", 0, 0);
+        var v = (asi_valvehydr)a.asiobjs[Add("valvehydr.aco", 10, 10, 1)];
+        v.D.proportionnal___ = 1;
+        m.onrunstopbutton();
+        Run(0.5);
+        Assert.NotNull(SharpCircuit.Program.yelms);
+    }
+
+    [Fact]
+    public void Electric_CounterModel0CountsItsClockInput()
+    {
+        // 24 V (2,5) -> the clock input (0,33) of a counter of model 0; its reset input (0,31) open.
+        Add("alim24v.aco", 0, 0);
+        var cpt = (asi_compt)a.asiobjs[Add("compt.aco", 0, 30, 0)];
+        Link("e", 2, 5, 0, 33);
+        m.onrunstopbutton();
+        Run(1.5);
+        Assert.Equal(1, cpt.D.value);
+    }
 }
