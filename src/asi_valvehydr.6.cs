@@ -28,14 +28,14 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
 				decimal[,] arrow = new decimal[3, 2];
 				SelectObject(mobilpen);
 				SelectObject(GetStockObject(BLACK_BRUSH));
-				MoveToEx_(rotation, (int)(beginpos - 40), 50m, null);
-				LineTo_(rotation, (int)(beginpos - 10), 50m);
+				MoveToEx_(rotation, (int)(beginpos - 40), 50 + yoffset, null);
+				LineTo_(rotation, (int)(beginpos - 10), 50 + yoffset);
 				arrow[0, 0] = (int)(beginpos - 10);
-				arrow[0, 1] = 50m;
+				arrow[0, 1] = 50 + yoffset;
 				arrow[1, 0] = (int)(beginpos - 15);
-				arrow[1, 1] = 53m;
+				arrow[1, 1] = 53 + yoffset;
 				arrow[2, 0] = (int)(beginpos - 15);
-				arrow[2, 1] = 47m;
+				arrow[2, 1] = 47 + yoffset;
 				Polygon_(rotation, arrow, 3);
 				SelectObject(GetStockObject(NULL_BRUSH));
 				if (driveelecmecvalue == 1)
@@ -154,7 +154,7 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
 				break;
 			case 10:
 			{
-				int ybase = 50;
+				int ybase = 50 + 2 * yoffset;
 				SelectObject(mobilpen);
 				if (etat == 0)
 				{
