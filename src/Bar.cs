@@ -1,5 +1,5 @@
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 
 public class Bar : MonoBehaviour
 {

@@ -3,8 +3,8 @@
  * command and marks it failed first. A following CommandExecuted then relabels that same stored
  * command as a success, so the two events must arrive in that order.
  */
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 using RTC.Core;
 using System;
 

@@ -1,5 +1,5 @@
 using AwesomeCharts;
-using UnitvaldaLor;
+using UnityEngine;
 
 [ExecuteInEditMode]
 public class CustomAxisValueFormatterExample : MonoBehaviour

@@ -3,8 +3,8 @@
  * logger's add, remove and clear events. The handlers are attached in OnEnable and detached in
  * OnDisable, so only changes made while the component is enabled reach the count.
  */
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 using RTC.Core;
 using System;
 

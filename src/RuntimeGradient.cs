@@ -5,7 +5,7 @@
  * 16. Both methods fetch the SpriteRenderer with GetComponent, so one must be on the same object.
  */
 using System.Collections.Generic;
-using UnitvaldaLor;
+using UnityEngine;
 using Unity.VectorGraphics;
 
 public class RuntimeGradient : MonoBehaviour

@@ -5,7 +5,7 @@
  * destroyed in OnDisable, and both methods need a SpriteRenderer on the same object.
  */
 using System.Collections.Generic;
-using UnitvaldaLor;
+using UnityEngine;
 using Unity.VectorGraphics;
 using System.IO;
 

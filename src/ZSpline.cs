@@ -2,7 +2,7 @@
  * Holds spline control points and vector-graphics fields, also running in edit mode; Update calls
  * Start each frame while m_Scene is null.
  */
-using UnitvaldaLor;
+using UnityEngine;
 using Unity.VectorGraphics;
 
 [ExecuteInEditMode]

@@ -1,8 +1,8 @@
 using System.Globalization;
 using System.Runtime.InteropServices;
 using lorvenor;
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 
 internal class asi_alimv : asi.asiobj
 {

@@ -1830,7 +1830,7 @@ class asi_contact : lorvenor.asi.asiobj
 							D.quickread___=1;
 							D.value___=readvalue;
 							if (D.lastvalue___!=D.value___) {
-								UnitvaldaLor.Debug.Log("contact value <-"+D.value___);
+								UnityEngine.Debug.Log("contact value <-"+D.value___);
 								D.pleaseredraw___|=15;
 							}
 							D.lastvalue___=D.value___;
@@ -1936,7 +1936,7 @@ class asi_contact : lorvenor.asi.asiobj
 					D.value___=value;
 				}
    				if (D.lastvalue___!=D.value___) {
-UnitvaldaLor.Debug.Log("contact value <-"+D.value___);
+UnityEngine.Debug.Log("contact value <-"+D.value___);
 					D.lastvalue___=D.value___;D.pleaseredraw___|=15;return;
 				}
 			}
@@ -1952,7 +1952,7 @@ UnitvaldaLor.Debug.Log("contact value <-"+D.value___);
 				}
    				if (D.lastvalue___!=D.value___) {
 					D.lastvalue___=D.value___;
-					UnitvaldaLor.Debug.Log("contact value <-"+D.value___);
+					UnityEngine.Debug.Log("contact value <-"+D.value___);
 					D.pleaseredraw___|=15;
 					return;
 				}
@@ -1978,7 +1978,7 @@ UnitvaldaLor.Debug.Log("contact value <-"+D.value___);
    				if (D.lastvalue___!=D.value___) {
 					D.lastvalue___=D.value___;
 					D.pleaseredraw___|=15;
-					UnitvaldaLor.Debug.Log("contact value <-"+D.value___);
+					UnityEngine.Debug.Log("contact value <-"+D.value___);
 				}
 			}
 			break;

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using lorvenor;
 using static lorvenor.asi;
-using UnitvaldaLor;
+using UnityEngine;
 using Rect = lorvenor.asi.Rect;
 
 public partial class asi_light

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 using RuntimeInspectorNamespace;
 using TMPro;
 using SimpleFileBrowser;

@@ -1,6 +1,6 @@
 using System;
 using lorvenor;
-using UnitvaldaLor;
+using UnityEngine;
 using System.Runtime.InteropServices;
 class asi_linkhelec : asi.asiobj
 {

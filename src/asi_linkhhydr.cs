@@ -2,9 +2,9 @@ using System;
 
 using System.Runtime.InteropServices;
 
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
-using UnitvaldaLor.SceneManagement;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 using TMPro;
 

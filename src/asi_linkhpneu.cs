@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using UnitvaldaLor;
+using UnityEngine;
 using lorvenor;
 
 class asi_linkhpneu : asi.asiobj 

@@ -3,12 +3,12 @@ using System.Runtime.InteropServices;
 
 class asi_linkvelec:asi.asiobj
 {
-	public UnitvaldaLor.Material visumaterial;
-	UnitvaldaLor.Material lastvisumaterial;
-	UnitvaldaLor.GameObject pleasereactivate;
+	public UnityEngine.Material visumaterial;
+	UnityEngine.Material lastvisumaterial;
+	UnityEngine.GameObject pleasereactivate;
 	draw2d pleaseclear;
-	UnitvaldaLor.Vector3 savedpos;
-	UnitvaldaLor.Quaternion savedrot;
+	UnityEngine.Vector3 savedpos;
+	UnityEngine.Quaternion savedrot;
 	bool possaved;
 
 	[StructLayout(LayoutKind.Sequential,Pack=8)]
@@ -48,8 +48,8 @@ class asi_linkvelec:asi.asiobj
 		{
 			if(possaved)
 			{
-				pleaseclear.transform.localPosition=new UnitvaldaLor.Vector3(savedpos.x,savedpos.y,savedpos.z);
-				pleaseclear.transform.localRotation=new UnitvaldaLor.Quaternion(savedrot.x,savedrot.y,savedrot.z,savedrot.w);
+				pleaseclear.transform.localPosition=new UnityEngine.Vector3(savedpos.x,savedpos.y,savedpos.z);
+				pleaseclear.transform.localRotation=new UnityEngine.Quaternion(savedrot.x,savedrot.y,savedrot.z,savedrot.w);
 			}
 			pleaseclear.clear();
 			pleaseclear=null;
@@ -85,7 +85,7 @@ class asi_linkvelec:asi.asiobj
 		if(D.shortcircuit___>0)
 		{
 			D.shortcircuit___--;
-			blink=new asi.gdiobj(1,new UnitvaldaLor.Color(1,0.5f,0));
+			blink=new asi.gdiobj(1,new UnityEngine.Color(1,0.5f,0));
 			SelectObject(blink);
 			MoveToEx_(rotation,0,0,null);
 			LineTo_(rotation,0,(decimal)D.hauteur___);
@@ -134,8 +134,8 @@ class asi_linkvelec:asi.asiobj
 	{
 		if(!possaved)
 		{
-			savedpos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
-			savedrot=new UnitvaldaLor.Quaternion(d2d.transform.localRotation.x,d2d.transform.localRotation.y,d2d.transform.localRotation.z,d2d.transform.localRotation.w);
+			savedpos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+			savedrot=new UnityEngine.Quaternion(d2d.transform.localRotation.x,d2d.transform.localRotation.y,d2d.transform.localRotation.z,d2d.transform.localRotation.w);
 			possaved=true;
 		}
 		if((D.pleaseredraw___&8)!=0)
@@ -166,12 +166,12 @@ class asi_linkvelec:asi.asiobj
 		}
 		if(visumaterial==null)
 		{
-			visumaterial=new UnitvaldaLor.Material(d2d.GetComponent<UnitvaldaLor.Renderer>().sharedMaterial);
-			d2d.GetComponent<UnitvaldaLor.Renderer>().material=visumaterial;
-			d2d.transform.parent.GetChild(2).gameObject.GetComponent<UnitvaldaLor.Renderer>().material=visumaterial;
+			visumaterial=new UnityEngine.Material(d2d.GetComponent<UnityEngine.Renderer>().sharedMaterial);
+			d2d.GetComponent<UnityEngine.Renderer>().material=visumaterial;
+			d2d.transform.parent.GetChild(2).gameObject.GetComponent<UnityEngine.Renderer>().material=visumaterial;
 			if(lastvisumaterial!=null)
 			{
-				UnitvaldaLor.Object.Destroy(lastvisumaterial);
+				UnityEngine.Object.Destroy(lastvisumaterial);
 				lastvisumaterial=null;
 			}
 			pleasereactivate=d2d.transform.parent.GetChild(0).gameObject;
@@ -179,7 +179,7 @@ class asi_linkvelec:asi.asiobj
 		}
                 if(visumaterial!=null)
                 {
-                        visumaterial.SetColor("_Color",D.etat___==1?UnitvaldaLor.Color.red:UnitvaldaLor.Color.blue);
+                        visumaterial.SetColor("_Color",D.etat___==1?UnityEngine.Color.red:UnityEngine.Color.blue);
                 }
 
 		int i=System.Environment.TickCount;
@@ -191,48 +191,48 @@ class asi_linkvelec:asi.asiobj
 		{
 			if(D.lastangle___==180)
 			{
-				UnitvaldaLor.Vector3 pos=new UnitvaldaLor.Vector3(0,0,0);
+				UnityEngine.Vector3 pos=new UnityEngine.Vector3(0,0,0);
 				int facteur=asi.getscaley(rotation);
 				switch(rotation&3)
 				{
 				case 0:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					break;
 				case 1:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					break;
 				case 2:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					break;
 				case 3:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					break;
 				}
@@ -247,10 +247,10 @@ class asi_linkvelec:asi.asiobj
 				{
 					if(d2d.transform.rotation.eulerAngles.y<270)
 					{
-						d2d.transform.rotation=UnitvaldaLor.Quaternion.Euler(d2d.transform.rotation.eulerAngles.x,90,d2d.transform.rotation.eulerAngles.z);
+						d2d.transform.rotation=UnityEngine.Quaternion.Euler(d2d.transform.rotation.eulerAngles.x,90,d2d.transform.rotation.eulerAngles.z);
 					}
 				}
-				d2d.transform.Rotate(new UnitvaldaLor.Vector3(D.lastangle___==180?180:0,(D.lastangle___==180?180:0)+angle,0));
+				d2d.transform.Rotate(new UnityEngine.Vector3(D.lastangle___==180?180:0,(D.lastangle___==180?180:0)+angle,0));
 				break;
 			case 1:
 			case 3:
@@ -258,10 +258,10 @@ class asi_linkvelec:asi.asiobj
 				{
 					if(d2d.transform.rotation.eulerAngles.y<270)
 					{
-						d2d.transform.rotation=UnitvaldaLor.Quaternion.Euler(90,d2d.transform.rotation.eulerAngles.y,d2d.transform.rotation.eulerAngles.z);
+						d2d.transform.rotation=UnityEngine.Quaternion.Euler(90,d2d.transform.rotation.eulerAngles.y,d2d.transform.rotation.eulerAngles.z);
 					}
 				}
-				d2d.transform.Rotate(new UnitvaldaLor.Vector3((D.lastangle___==180?180:0)+angle,(D.lastangle___==180?180:0),0));
+				d2d.transform.Rotate(new UnityEngine.Vector3((D.lastangle___==180?180:0)+angle,(D.lastangle___==180?180:0),0));
 				break;
 			}
 			D.lastangle___=0;
@@ -271,48 +271,48 @@ class asi_linkvelec:asi.asiobj
 		{
 			if(D.lastangle___==0)
 			{
-				UnitvaldaLor.Vector3 pos=new UnitvaldaLor.Vector3(0,0,0);
+				UnityEngine.Vector3 pos=new UnityEngine.Vector3(0,0,0);
 				int facteur=asi.getscaley(rotation);
 				switch(rotation&3)
 				{
 				case 0:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					break;
 				case 1:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					break;
 				case 2:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y+(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x,d2d.transform.localPosition.y-(D.hauteur___)*draw2d.screencoef.y,d2d.transform.localPosition.z);
 					}
 					break;
 				case 3:
 					if(facteur==-64) // mini-debile
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x+(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					else
 					{
-						pos=new UnitvaldaLor.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
+						pos=new UnityEngine.Vector3(d2d.transform.localPosition.x-(D.hauteur___)*draw2d.screencoef.x,d2d.transform.localPosition.y,d2d.transform.localPosition.z);
 					}
 					break;
 				}
@@ -327,10 +327,10 @@ class asi_linkvelec:asi.asiobj
 				{
 					if(d2d.transform.rotation.eulerAngles.y<270)
 					{
-						d2d.transform.rotation=UnitvaldaLor.Quaternion.Euler(d2d.transform.rotation.eulerAngles.x,270,d2d.transform.rotation.eulerAngles.z);
+						d2d.transform.rotation=UnityEngine.Quaternion.Euler(d2d.transform.rotation.eulerAngles.x,270,d2d.transform.rotation.eulerAngles.z);
 					}
 				}
-				d2d.transform.Rotate(new UnitvaldaLor.Vector3(D.lastangle___==0?180:0,(D.lastangle___==0?180:0)+angle,0));
+				d2d.transform.Rotate(new UnityEngine.Vector3(D.lastangle___==0?180:0,(D.lastangle___==0?180:0)+angle,0));
 				break;
 			case 1:
 			case 3:
@@ -338,10 +338,10 @@ class asi_linkvelec:asi.asiobj
 				{
 					if(d2d.transform.rotation.eulerAngles.y<270)
 					{
-						d2d.transform.rotation=UnitvaldaLor.Quaternion.Euler(270,d2d.transform.rotation.eulerAngles.y,d2d.transform.rotation.eulerAngles.z);
+						d2d.transform.rotation=UnityEngine.Quaternion.Euler(270,d2d.transform.rotation.eulerAngles.y,d2d.transform.rotation.eulerAngles.z);
 					}
 				}
-				d2d.transform.Rotate(new UnitvaldaLor.Vector3((D.lastangle___==0?180:0)+angle,(D.lastangle___==0?180:0),0));
+				d2d.transform.Rotate(new UnityEngine.Vector3((D.lastangle___==0?180:0)+angle,(D.lastangle___==0?180:0),0));
 				break;
 			}
 			D.lastangle___=180;

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Diagnostics.CodeAnalysis;
 using lorvenor;
-using UnitvaldaLor;
+using UnityEngine;
 
 using static lorvenor.asi;
 

@@ -1,11 +1,11 @@
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 using System;
 using System.Runtime.InteropServices;
 
 using lorvenor;
 using static lorvenor.color;
-using static UnitvaldaLor.UI.Image;
+using static UnityEngine.UI.Image;
 using static lorvenor.draw;
 using static lorvenor.fonctions;
 using static lorvenor.list;

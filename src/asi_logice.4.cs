@@ -2,8 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 
-using UnitvaldaLor;
-using UnitvaldaLor.Rendering;
+using UnityEngine;
+using UnityEngine.Rendering;
 
 using lorvenor;
 

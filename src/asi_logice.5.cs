@@ -1,10 +1,10 @@
 using lorvenor;
-using KeyCode = UnitvaldaLor.KeyCode;
+using KeyCode = UnityEngine.KeyCode;
 using System.Runtime.InteropServices;
-using UnitvaldaLor;
-using UnitvaldaLor.Events;
-using UnitvaldaLor.UI;
-using Debug = UnitvaldaLor.Debug;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Debug = UnityEngine.Debug;
 using static lorvenor.asi;
 
 

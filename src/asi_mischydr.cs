@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using UnitvaldaLor;
+using UnityEngine;
 using lorvenor;
 
 public class asi_mischydr : lorvenor.asi.asiobj

@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 using lorvenor;
 using static lorvenor.asi;
-using UnitvaldaLor;
+using UnityEngine;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-using UnitvaldaLor;
+using UnityEngine;
 
 internal partial class asi_valvehydr : lorvenor.asi.asiobj
 {

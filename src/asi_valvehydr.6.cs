@@ -1,5 +1,5 @@
 using static lorvenor.asi;
-using UnitvaldaLor;
+using UnityEngine;
 using Rect = lorvenor.asi.Rect;
 
 internal partial class asi_valvehydr : lorvenor.asi.asiobj

@@ -1,5 +1,5 @@
 using System;
-using UnitvaldaLor;
+using UnityEngine;
 using static lorvenor.asi;
 partial class asi_valvehydr: lorvenor.asi.asiobj
 {

@@ -1,9 +1,9 @@
 using System;
 
 
-using UnitvaldaLor;
-using UnitvaldaLor.EventSystems;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 using static lorvenor.asi;
 

@@ -1,10 +1,10 @@
 using System;
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 using SimpleFileBrowser;
 using LivelyChatBubbles;
 using TMPro;
-using UnitvaldaLor.Networking;
+using UnityEngine.Networking;
 
 
 public class asilanguage : MonoBehaviour

@@ -1,12 +1,12 @@
-using UnitvaldaLor;
+using UnityEngine;
 using static lorvenor.asi;
 using static mainasi;
 using static draw2d;
-using UnitvaldaLor.Networking;
+using UnityEngine.Networking;
 using TMPro;
 using Unity.VectorGraphics;
-using UnitvaldaLor.UI;
-using UnitvaldaLor.UIElements;
+using UnityEngine.UI;
+using UnityEngine.UIElements;
 
 public class asiobj : MonoBehaviour
 {

@@ -1,14 +1,14 @@
 using System;
 using System.Reflection;
 
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 
 using System.Collections.Generic;
 
 using lorvenor;
 
-using UnitvaldaLor.EventSystems;
+using UnityEngine.EventSystems;
 
 public class asiproperties : MonoBehaviour
 {
@@ -1776,7 +1776,7 @@ public class asiproperties : MonoBehaviour
         Type T = asiobj.GetType();
         object val = GetFI(thefields[cf], T).GetValue(myasi.asiobjs[objnum].getD());
         u = (uint)val;
-        UnitvaldaLor.Color32 startcolor = new Color32((byte)(u), (byte)((u) >> 8), (byte)((u) >> 16), (byte)(255));
+        UnityEngine.Color32 startcolor = new Color32((byte)(u), (byte)((u) >> 8), (byte)((u) >> 16), (byte)(255));
         cp.Show(oncolorchange, oncolorchanged, startcolor, refcanvas);
     }
 

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
-using UnitvaldaLor.Networking;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Networking;
 
 using TMPro;
 
@@ -129,15 +129,15 @@ public class cloud : MonoBehaviour
         string crypt="";
 
         if (forcerandom == 0)
-            UnitvaldaLor.Random.InitState(System.Environment.TickCount);
+            UnityEngine.Random.InitState(System.Environment.TickCount);
         else
-            UnitvaldaLor.Random.InitState(forcerandom);
+            UnityEngine.Random.InitState(forcerandom);
 
         string rv = "";
         if (forcerandom == 0)
         {
-            rv += ((char)('A' + UnitvaldaLor.Random.Range(0, 25))).ToString();
-            rv += ((char)('A' + UnitvaldaLor.Random.Range(0, 25))).ToString();
+            rv += ((char)('A' + UnityEngine.Random.Range(0, 25))).ToString();
+            rv += ((char)('A' + UnityEngine.Random.Range(0, 25))).ToString();
         }
         else
         {

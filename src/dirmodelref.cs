@@ -1,8 +1,8 @@
 using TMPro;
-using UnitvaldaLor.SceneManagement;
-using UnitvaldaLor;
-using UnitvaldaLor.Networking;
-using UnitvaldaLor.UI;
+using UnityEngine.SceneManagement;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
 using Newtonsoft.Json;
 using static mainasi;
 

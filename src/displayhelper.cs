@@ -1,13 +1,13 @@
-using UnitvaldaLor;
+using UnityEngine;
 using static mainasi;
 using static draw2d;
 using System.Transactions;
-using UnitvaldaLor.UIElements;
+using UnityEngine.UIElements;
 using TMPro;
-using UnitvaldaLor.UI;
-using UnitvaldaLor.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Newtonsoft.Json.Linq;
-using Application = UnitvaldaLor.Application;
+using Application = UnityEngine.Application;
 
 public class displayhelper : MonoBehaviour
 {

@@ -1,8 +1,8 @@
 using Newtonsoft.Json.Linq;
-using UnitvaldaLor;
-using UnitvaldaLor.SceneManagement;
-using UnitvaldaLor.UI;
-using UnitvaldaLor.Video;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.Video;
 using static mainasi;
 
 public class dlgbox : MonoBehaviour

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using UnitvaldaLor;
+using UnityEngine;
 using Unity.VectorGraphics;
 using TMPro;
-using UnitvaldaLor.UI;
+using UnityEngine.UI;
 using static lorvenor.asi;
 using static mainasi;
 
@@ -298,7 +298,7 @@ public class draw2d : MonoBehaviour
             y2 = v;
         }
 
-        VectorUtils.MakeRectangleShape(m_Path, new UnitvaldaLor.Rect(x1, y1, x2-x1, y2-y1));
+        VectorUtils.MakeRectangleShape(m_Path, new UnityEngine.Rect(x1, y1, x2-x1, y2-y1));
            if(backcolor!=Color.clear)
             {
             m_Path.Fill = new SolidFill

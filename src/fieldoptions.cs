@@ -1,10 +1,10 @@
-using UnitvaldaLor;
+using UnityEngine;
 using static mainasi;
 using static draw2d;
 using System.Transactions;
 using TMPro;
-using UnitvaldaLor.UI;
-using UnitvaldaLor.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using static asiproperties;

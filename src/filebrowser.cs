@@ -1,5 +1,5 @@
-using UnitvaldaLor;
-using UnitvaldaLor.UIElements;
+using UnityEngine;
+using UnityEngine.UIElements;
 
 public class filebrowser : MonoBehaviour
 {

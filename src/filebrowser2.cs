@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 
 public class filebrowser2 : MonoBehaviour
 {

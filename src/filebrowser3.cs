@@ -1,11 +1,11 @@
 using System;
-using UnitvaldaLor;
-using UnitvaldaLor.SceneManagement;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using RuntimeInspectorNamespace;
 using TMPro;
-using UnitvaldaLor.EventSystems;
-using UnitvaldaLor.Networking;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
 
 public class filebrowser3 : MonoBehaviour
 {
@@ -64,7 +64,7 @@ public class filebrowser3 : MonoBehaviour
     {
         if((byte)name[0]==0xff)
             name = name.Substring(1);
-        GameObject directory = UnitvaldaLor.Object.Instantiate(directoriesmodel, directoriescontent.transform);
+        GameObject directory = UnityEngine.Object.Instantiate(directoriesmodel, directoriescontent.transform);
         directory.SetActive(true);
         directory.transform.localPosition = new Vector3(directory.transform.localPosition.x+level*20, -15-childpos*itemheight, directory.transform.localPosition.z);
         dirmodelref dirmodelref=directory.GetComponent<dirmodelref>();
@@ -93,7 +93,7 @@ public class filebrowser3 : MonoBehaviour
     }
     private GameObject addfile(int pos,string name,string dt,uint size,int status,int childpos,bool softmode=false)
     {
-        GameObject file = UnitvaldaLor.Object.Instantiate(filesmodel, filescontent.transform);
+        GameObject file = UnityEngine.Object.Instantiate(filesmodel, filescontent.transform);
         file.SetActive(true);
         file.transform.localPosition = new Vector3(file.transform.localPosition.x, -15-childpos*itemheight, file.transform.localPosition.z);
         filemodelref filemodelref=file.GetComponent<filemodelref>();
@@ -350,7 +350,7 @@ public class filebrowser3 : MonoBehaviour
         curfile=-1;
         for(int i=filescontent.transform.childCount-1;i>0;i--)
         {
-            UnitvaldaLor.Object.Destroy(filescontent.transform.GetChild(i).gameObject);
+            UnityEngine.Object.Destroy(filescontent.transform.GetChild(i).gameObject);
         }
     }
     private void cleardirectories()
@@ -358,7 +358,7 @@ public class filebrowser3 : MonoBehaviour
         curdirectory=-1;
         for(int i=directoriescontent.transform.childCount-1;i>0;i--)
         {
-            UnitvaldaLor.Object.Destroy(directoriescontent.transform.GetChild(i).gameObject);
+            UnityEngine.Object.Destroy(directoriescontent.transform.GetChild(i).gameObject);
         }
     }
     private void populatefiles(bool softmode=false)

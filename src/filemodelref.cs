@@ -1,6 +1,6 @@
 using TMPro;
-using UnitvaldaLor;
-using UnitvaldaLor.EventSystems;
+using UnityEngine;
+using UnityEngine.EventSystems;
 
 public class filemodelref : MonoBehaviour
 {

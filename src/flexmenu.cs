@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using UnitvaldaLor;
-using UnitvaldaLor.EventSystems;
+using UnityEngine;
+using UnityEngine.EventSystems;
 
 public class flexmenu
 {

@@ -2,8 +2,8 @@ using AwesomeCharts;
 using SharpCircuit;
 using System.Collections.Generic;
 using TMPro;
-using UnitvaldaLor;
-using UnitvaldaLor.UI.Extensions;
+using UnityEngine;
+using UnityEngine.UI.Extensions;
 using static lorvenor.asi;
 public class graph : MonoBehaviour
 {
@@ -28,7 +28,7 @@ public class graph : MonoBehaviour
 	public GameObject content;
 	public GameObject model;
 	public static bool pleaserefreshrefs;
-    public UnitvaldaLor.UI.Slider Scale;
+    public UnityEngine.UI.Slider Scale;
     public RectTransform panelrt;
     private void clear()
 	{

@@ -1,6 +1,6 @@
 using AwesomeCharts;
 using TMPro;
-using UnitvaldaLor;
+using UnityEngine;
 
 public class graphmodelref : MonoBehaviour
 {

@@ -1,8 +1,8 @@
 using Battlehub.UIControls;
 using System.Collections.Generic;
-using UnitvaldaLor;
-using UnitvaldaLor.SceneManagement;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public class library : MonoBehaviour
 {

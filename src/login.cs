@@ -1,7 +1,7 @@
 using System.Text;
-using UnitvaldaLor;
-using UnitvaldaLor.SceneManagement;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public class login : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using UnitvaldaLor;
+using UnityEngine;
 using Unity.VectorGraphics;
 using static lorvenor.asi;
 using static mainasi;

@@ -1,6 +1,6 @@
-using UnitvaldaLor;
-using UnitvaldaLor.SceneManagement;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public class mainasi : MonoBehaviour
 {

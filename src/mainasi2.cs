@@ -2,7 +2,7 @@ using SharpCircuit;
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using UnitvaldaLor;
+using UnityEngine;
 
 public class mainasi2 : MonoBehaviour
 {
@@ -15,14 +15,14 @@ public class mainasi2 : MonoBehaviour
     public lorvenor.asi myasi;
 
     public static string fullcurrentopenfile = null;
-    public UnitvaldaLor.UI.Text fullcurrentopenfiletext;
+    public UnityEngine.UI.Text fullcurrentopenfiletext;
     public GameObject parentasiobjs;
     public GameObject asiobjmodel;
 
     public GameObject maincanvas;
     public GameObject filebrowsercanvas;
 
-    public UnitvaldaLor.UI.Image playimage;
+    public UnityEngine.UI.Image playimage;
 
     public static int pleaseupdatebuttons = 0;
 
@@ -1123,7 +1123,7 @@ public class mainasi2 : MonoBehaviour
         if (usefixedupdateforvaldalor == 1 && myasi != null && myasi.runing == true)
             SharpCircuit.Program.fuloop();
 
-        float toto = (1f / UnitvaldaLor.Time.fixedDeltaTime) / 100f;
+        float toto = (1f / UnityEngine.Time.fixedDeltaTime) / 100f;
         notsooften++;
         if(notsooften < (int)toto)
             return;
@@ -1480,7 +1480,7 @@ public class mainasi2 : MonoBehaviour
     int pleasebestfit2;
     float setzoom;
     int notsooften=0;
-    public UnitvaldaLor.UI.Text TESTCOROUTCOUNT;
+    public UnityEngine.UI.Text TESTCOROUTCOUNT;
     int xm;
     int ym;
     bool rb;
@@ -1489,7 +1489,7 @@ public class mainasi2 : MonoBehaviour
     int G;
     bool pleasechecklbup;
     int lastupdatebuttontime;
-    public UnitvaldaLor.UI.Text debugtxt;
+    public UnityEngine.UI.Text debugtxt;
 
     void Update()
     {
@@ -1589,7 +1589,7 @@ public class mainasi2 : MonoBehaviour
     void ondologout()
     {
         fullcurrentopenfile = null;
-        UnitvaldaLor.SceneManagement.SceneManager.LoadScene(0);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(0);
     }
 
     public void onlogoutmodifiedresult(int r)
@@ -1654,7 +1654,7 @@ public class mainasi2 : MonoBehaviour
         setup.SetActive(true);
     }
 
-    public UnitvaldaLor.UI.ScrollRect srlib;
+    public UnityEngine.UI.ScrollRect srlib;
     public GameObject graph;
     private static int usethreadforvaldalor = 0;
     private static int usefixedupdateforvaldalor = 1;

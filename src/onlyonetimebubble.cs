@@ -2,7 +2,7 @@
  * Shows the bubble at most once: showbubble activates it only if it was never enabled, and a
  * second enable hides it again.
  */
-using UnitvaldaLor;
+using UnityEngine;
 
 
 public class onlyonetimebubble : MonoBehaviour

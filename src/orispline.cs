@@ -2,7 +2,7 @@
  * Holds spline control points and vector-graphics state, also in edit mode; Update calls Start
  * again each frame while m_Scene stays null.
  */
-using UnitvaldaLor;
+using UnityEngine;
 using Unity.VectorGraphics;
  
 [ExecuteInEditMode]

@@ -3,9 +3,9 @@
  * keeps checking until the parent Dropdown has at least five children, then applies the shift a
  * single time.
  */
-using UnitvaldaLor;
+using UnityEngine;
 
-using UnitvaldaLor.UI;
+using UnityEngine.UI;
 
 
 public class overddd : MonoBehaviour

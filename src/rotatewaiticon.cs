@@ -2,7 +2,7 @@
  * Turns the icon clockwise by one degree at a time, about 100 times a second, or on every physics
  * step when there are fewer than 100 steps a second.
  */
-using UnitvaldaLor;
+using UnityEngine;
 
 public class rotatewaiticon : MonoBehaviour
 {

@@ -3,7 +3,7 @@
  * slot 1 and ufhydr slot 3: each change is written as it happens, and the stored values are loaded
  * back into the dropdowns whenever the panel is enabled.
  */
-using UnitvaldaLor;
+using UnityEngine;
 using TMPro;
 
 using RTC.Core;

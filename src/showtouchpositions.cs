@@ -3,7 +3,7 @@
  * markers. Touches beyond the number of markers are ignored.
  */
 using System;
-using UnitvaldaLor;
+using UnityEngine;
 
 public class showtouchpositions : MonoBehaviour
 {

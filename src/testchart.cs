@@ -2,7 +2,7 @@
  * Fills the chart's first data set with 200 random points. Then, every 50 ms, it adds one point at
  * the next x and removes the oldest, so 200 points scroll past.
  */
-using UnitvaldaLor;
+using UnityEngine;
 using AwesomeCharts;
 using System;
 public class testchart : MonoBehaviour
@@ -20,7 +20,7 @@ public class testchart : MonoBehaviour
         for(int i=0;i<200;++i)
         {
             // The integer Range excludes its maximum, so values are whole numbers from -10 to 9.
-            val=UnitvaldaLor.Random.Range(-10,10);
+            val=UnityEngine.Random.Range(-10,10);
             LC.GetChartData().DataSets[0].AddEntry(new LineEntry(pos, val));
             pos++;
         }
@@ -33,7 +33,7 @@ public class testchart : MonoBehaviour
         if(System.Environment.TickCount>=t)
         {
             t=System.Environment.TickCount+50;
-        val=UnitvaldaLor.Random.Range(-10,10);
+        val=UnityEngine.Random.Range(-10,10);
         LC.GetChartData().DataSets[0].AddEntry(new LineEntry(pos, val));
         LC.GetChartData().DataSets[0].RemoveEntry(0);
 

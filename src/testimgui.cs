@@ -2,7 +2,7 @@
  * Draws an IMGUI scroll view 100 square with both bars forced on, over 10-by-10 content, holding a
  * text box larger than that content.
  */
-using UnitvaldaLor;
+using UnityEngine;
 
 public class testimgui : MonoBehaviour
 {

@@ -2,7 +2,7 @@
  * Draws an outlined square through draw2d at start and redraws it in Update whenever either
  * refresh flag is set, while FixedUpdate counts steps and resets the counter.
  */
-using UnitvaldaLor;
+using UnityEngine;
 
 [ExecuteInEditMode]
 public class testobj : MonoBehaviour

@@ -1,9 +1,9 @@
-using UnitvaldaLor;
+using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
-using UnitvaldaLor.UIElements;
+using UnityEngine.UIElements;
 using static filebrowser3;
 
 public class DirectoryOrFile

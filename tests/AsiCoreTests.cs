@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // The scene host as mainasi2 makes it (new lorvenor.asi()), fed with .aso text and containers; and the editor scene
@@ -17,9 +17,9 @@ public class AsiCoreTests : IDisposable
         mainasi.zoom = 1;
         mainasi.orgpos = Vector2.zero;
         Player.Start();
-        UnitvaldaLor.SceneManagement.SceneManager.LoadScene(1);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
         PlayerLoop.Frame();
-        var m = UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
+        var m = UnityEngine.Object.FindObjectsOfType<mainasi2>()[0];
         m.onnew();
         return m;
     }

@@ -1,5 +1,5 @@
 using System;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // The program's own encoding of cloud requests and answers (src/cloud.cs).
@@ -7,7 +7,7 @@ public class CloudTests : IDisposable
 {
     readonly cloud c = new GameObject("cloud").AddComponent<cloud>();
 
-    public void Dispose() => UnitvaldaLor.Object.Destroy(c.gameObject);
+    public void Dispose() => UnityEngine.Object.Destroy(c.gameObject);
 
     [Fact]
     public void Encoding_KnownVectors_RoundTrip_AndCrcCheck()

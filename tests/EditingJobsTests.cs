@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // The editing jobs (PLAN 13-20) through the player's editor scene and input, against the cloud stand-in.

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // The file jobs (new, open, save, save as, delete, rename, create folder, move, import) through the player's scenes

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // Jobs 21, 22, 26 and 28 (properties, units, toolbar and bubbles, other behaviours) through the player's editor scene.

@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // A start of the program through the player, against the cloud stand-in on a loopback port, with the preferences and
@@ -50,7 +50,7 @@ public abstract class PlayerSession : IDisposable
 
     protected static bool Shown(string name) => GameObject.Find(name) != null;
 
-    protected static mainasi2 Editor => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0];
+    protected static mainasi2 Editor => UnityEngine.Object.FindObjectsOfType<mainasi2>()[0];
 
     // One component as the program's text form of an .aco item (ACO names a file of the .aco table).
     internal static string Project(string aco) => "//ASIITEM:BEGINOBJECT___$\r\n//ASIITEM___$:ACO=" + aco + "\r\n//ASIITEM:ENDOBJECT___$";

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // The player loop and its objects are shared by the whole process: test classes run one at a time.
@@ -45,8 +45,8 @@ public class PlayerTests : PlayerSession
     public void LogOut_AsksToSaveAModifiedProject_ThenRemembersTheUser()
     {
         LogIn("toggle rememberme on");
-        Play(() => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0].myasi != null, "click newbutton");
-        UnitvaldaLor.Object.FindObjectsOfType<mainasi2>()[0].myasi.modified = true;
+        Play(() => UnityEngine.Object.FindObjectsOfType<mainasi2>()[0].myasi != null, "click newbutton");
+        UnityEngine.Object.FindObjectsOfType<mainasi2>()[0].myasi.modified = true;
         Play(() => Shown("yesnocanceldlg"), "click logoutbutton");
         Play(() => Shown("login"), "click yesnocanceldlgno");
         Play(() => Player.Show().Contains("input id = \"bob\""));

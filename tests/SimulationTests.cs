@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using UnitvaldaLor;
+using UnityEngine;
 using Xunit;
 
 // Circuits of each technology simulated by the program as the editor runs them: the player's editor scene, parts
@@ -11,7 +11,7 @@ using Xunit;
 public class SimulationTests : IDisposable
 {
     readonly string oldEndpoint = cloud.endpoint;
-    static mainasi2 m => UnitvaldaLor.Object.FindObjectsOfType<mainasi2>().First();
+    static mainasi2 m => UnityEngine.Object.FindObjectsOfType<mainasi2>().First();
     static lorvenor.asi a => m.myasi;
 
     public SimulationTests()

@@ -2,7 +2,7 @@
  * Serializable enum naming four sides, Bottom through Top, with values 0 to 3.
  */
 using System;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace LivelyChatBubbles
 {

@@ -20,7 +20,7 @@ using ValdaLor.src.hydraulique;
 using SharpCircuit;
 using SharpCircuit.src;
 using SharpCircuit.src.hydraulic;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace SharpCircuit
 {
@@ -1088,7 +1088,7 @@ namespace SharpCircuit
 						{
 							// Bodies over 1,000,000 bytes are logged and dropped before any
 							// allocation.
-							if (size > 1000000) { UnitvaldaLor.Debug.LogError("size>1000000: " + size); return; }
+							if (size > 1000000) { UnityEngine.Debug.LogError("size>1000000: " + size); return; }
 							gb = new byte[size];
 						}
 						if (leninpipeserver() >= size)
@@ -2088,7 +2088,7 @@ namespace SharpCircuit
 			while (true)
 			{
 				loop();
-				UnitvaldaLor.Debug.Log("*");
+				UnityEngine.Debug.Log("*");
 			}
 		}
 

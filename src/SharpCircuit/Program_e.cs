@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using SharpCircuit.src;
-using UnitvaldaLor;
+using UnityEngine;
 using ValdaLor.src.electric;
 
 namespace SharpCircuit
@@ -1425,7 +1425,7 @@ namespace SharpCircuit
 						{
 							if (size > 1000000U)
 							{
-								UnitvaldaLor.Debug.LogError("size(e)>1000000: " + size.ToString());
+								UnityEngine.Debug.LogError("size(e)>1000000: " + size.ToString());
 								return;
 							}
 							Program_e.gb = new byte[size];
@@ -1561,7 +1561,7 @@ namespace SharpCircuit
 			{
 				if (length > 1000000U)
 				{
-					UnitvaldaLor.Debug.LogError("size(e2)>1000000: " + length.ToString());
+					UnityEngine.Debug.LogError("size(e2)>1000000: " + length.ToString());
 					return;
 				}
 				Program_e.gb = new byte[length];
@@ -1980,7 +1980,7 @@ namespace SharpCircuit
 			}
 			case 303213260U:
 			{
-				UnitvaldaLor.Debug.Log("Creating valdalor_e simulation...");
+				UnityEngine.Debug.Log("Creating valdalor_e simulation...");
 				if (length < 12U)
 				{
 					return;
@@ -2859,7 +2859,7 @@ namespace SharpCircuit
 					futureylms = elms;
 				}
 				elms = null;
-				UnitvaldaLor.Debug.Log("Create valdalor_e simulation done");
+				UnityEngine.Debug.Log("Create valdalor_e simulation done");
 				Program_e.answer(555854540U, 0);
 				if (mode == 0U)
 				{
@@ -2868,7 +2868,7 @@ namespace SharpCircuit
 				return;
 			}
 			default:
-				UnitvaldaLor.Debug.LogError("bad cmd un program_e " + command.ToString("X"));
+				UnityEngine.Debug.LogError("bad cmd un program_e " + command.ToString("X"));
 				Program_e.answer(555854540U, -1);
 				return;
 			}

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace lorvenor
 {

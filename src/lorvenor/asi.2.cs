@@ -1,11 +1,11 @@
-using UnitvaldaLor;
+using UnityEngine;
 using System;
-using UnitvaldaLor.UI;
+using UnityEngine.UI;
 using TMPro;
 using RuntimeInspectorNamespace;
-using UnitvaldaLor.Networking;
-using UnitvaldaLor.EventSystems;
-using UnitvaldaLor.SceneManagement;
+using UnityEngine.Networking;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 
 
 namespace lorvenor

@@ -1,6 +1,6 @@
 using System;
 using TMPro;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace lorvenor {
     public partial class asi {

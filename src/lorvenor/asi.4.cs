@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using UnitvaldaLor;
+using UnityEngine;
 
 
 namespace lorvenor
@@ -584,7 +584,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)0.0), 0, gbbe, currptr, 8); currptr += 8;//Level
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("error#1");
+                                        UnityEngine.Debug.LogError("error#1");
                                         return -1;
                                     }
                                     break;
@@ -597,7 +597,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)24), 0, gbbe, currptr, 8); currptr += 8;//Level - 24 is non connected source type
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("error#2");
+                                        UnityEngine.Debug.LogError("error#2");
                                         return -1;
                                     }
                                     break;
@@ -610,7 +610,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(ii, ASI_ZOOM)), 0, gbbe, currptr, 8); currptr += 8;//Level - value
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("error#3");
+                                        UnityEngine.Debug.LogError("error#3");
                                         return -1;
                                     }
                                     break;
@@ -623,7 +623,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)0), 0, gbbe, currptr, 8); currptr += 8;//Level - value
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("error#4");
+                                        UnityEngine.Debug.LogError("error#4");
                                         return -1;
                                     }
                                     break;
@@ -638,7 +638,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)0), 0, gbbe, currptr, 8); currptr += 8;//phase
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("error#5");
+                                        UnityEngine.Debug.LogError("error#5");
                                         return -1;
                                     }
                                     break;
@@ -653,7 +653,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)120.0), 0, gbbe, currptr, 8); currptr += 8;//phase
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("error#6");
+                                        UnityEngine.Debug.LogError("error#6");
                                         return -1;
                                     }
                                     break;
@@ -668,7 +668,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)240.0), 0, gbbe, currptr, 8); currptr += 8;//phase
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("error#7");
+                                        UnityEngine.Debug.LogError("error#7");
                                         return -1;
                                     }
                                     break;
@@ -709,7 +709,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)_refaknb), 0, gbbe, currptr, 8); currptr += 8;//key
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #8");
+                                        UnityEngine.Debug.LogError("Error #8");
                                         return -1;
                                     }
                                     break;
@@ -721,7 +721,7 @@ namespace lorvenor
                                     addyo_e(reason, ii, ref gbbe, ref currptr, Y_EWIRE, ii, howmanys, connexionx, connexiony, 0, false);
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #10");
+                                        UnityEngine.Debug.LogError("Error #10");
                                         return -1;
                                     }
                                 }
@@ -734,7 +734,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)0), 0, gbbe, currptr, 8); currptr += 8;//ground type
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #10123");
+                                        UnityEngine.Debug.LogError("Error #10123");
                                         return -1;
                                     }
                                 }
@@ -747,7 +747,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)0), 0, gbbe, currptr, 8); currptr += 8;//ground type
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #441823");
+                                        UnityEngine.Debug.LogError("Error #441823");
                                         return -1;
                                     }
                                 }
@@ -760,7 +760,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)-1), 0, gbbe, currptr, 8); currptr += 8;//ground type
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #101823");
+                                        UnityEngine.Debug.LogError("Error #101823");
                                         return -1;
                                     }
                                 }
@@ -773,7 +773,7 @@ namespace lorvenor
                                     System.Array.Copy(BitConverter.GetBytes((double)getintproperty(ii, ASI_DDETECTOR_TYPE)), 0, gbbe, currptr, 8); currptr += 8;//detector type
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #9924");
+                                        UnityEngine.Debug.LogError("Error #9924");
                                         return -1;
                                     }
                                 }
@@ -850,11 +850,11 @@ namespace lorvenor
                                                     System.Array.Copy(BitConverter.GetBytes((double)swproperty), 0, gbbe, currptr, 8); currptr += 8;
                                                 }
                                                 break;
-                                            default: UnitvaldaLor.Debug.LogError("Error #989"); break;
+                                            default: UnityEngine.Debug.LogError("Error #989"); break;
                                         }
                                         if (currptr != alinesbyteend[aksp++])
                                         {
-                                            UnitvaldaLor.Debug.LogError("Error #9");
+                                            UnityEngine.Debug.LogError("Error #9");
                                             return -1;
                                         }
                                     }
@@ -999,7 +999,7 @@ namespace lorvenor
                                         }
                                         if (currptr != alinesbyteend[aksp++])
                                         {
-                                            UnitvaldaLor.Debug.LogError("Error #10");
+                                            UnityEngine.Debug.LogError("Error #10");
                                             return -1;
                                         }
                                     }
@@ -1163,7 +1163,7 @@ namespace lorvenor
                             }
                             if (currptr != alinesbyteend[aksp++])
                             {
-                                UnitvaldaLor.Debug.LogError("Error #9");
+                                UnityEngine.Debug.LogError("Error #9");
                                 return -1;
                             }
                         }
@@ -1249,7 +1249,7 @@ namespace lorvenor
 
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #9");
+                                        UnityEngine.Debug.LogError("Error #9");
                                         return -1;
                                     }
                                     break;
@@ -1329,7 +1329,7 @@ namespace lorvenor
                                     }
                                     if (currptr != alinesbyteend[aksp++])
                                     {
-                                        UnitvaldaLor.Debug.LogError("Error #987855");
+                                        UnityEngine.Debug.LogError("Error #987855");
                                         return -1;
                                     }
                                 }
@@ -1339,7 +1339,7 @@ namespace lorvenor
                 }
                 if (tbytes != currptr)
                 {
-                    UnitvaldaLor.Debug.LogError("initvaldalor-e error #100");
+                    UnityEngine.Debug.LogError("initvaldalor-e error #100");
                     return -100;
                 }
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 using static mainasi2;
 
 namespace lorvenor
@@ -128,7 +128,7 @@ namespace lorvenor
 						}
 						else
 						{
-							displayhelper.selrect = new UnitvaldaLor.Rect(MOUSEXLDOWN, MOUSEYLDOWN, MOUSEX - MOUSEXLDOWN, MOUSEY - MOUSEYLDOWN);
+							displayhelper.selrect = new UnityEngine.Rect(MOUSEXLDOWN, MOUSEYLDOWN, MOUSEX - MOUSEXLDOWN, MOUSEY - MOUSEYLDOWN);
 							Rect r = new Rect((int)(displayhelper.selrect.xMin * mainasi.zoom), (int)(displayhelper.selrect.yMin * mainasi.zoom),
 											  (int)(displayhelper.selrect.xMax * mainasi.zoom), (int)(displayhelper.selrect.yMax * mainasi.zoom));
 							if (!Input.GetKey(KeyCode.LeftShift)) SelectAllObjects(0);
@@ -144,7 +144,7 @@ namespace lorvenor
 										  (int)(displayhelper.selrect.xMax * mainasi.zoom), (int)(displayhelper.selrect.yMax * mainasi.zoom));
 						if (!Input.GetKey(KeyCode.LeftShift)) SelectAllObjects(0);
 						SelectObjects(r, mainasi.zoom, false);
-						displayhelper.selrect = new UnitvaldaLor.Rect(0, 0, 0, 0);
+						displayhelper.selrect = new UnityEngine.Rect(0, 0, 0, 0);
 						selecting = false;
 					}
 					if (moving)

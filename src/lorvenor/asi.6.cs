@@ -14,7 +14,7 @@ using System.IO.Pipes;
 using System.Collections.Generic;
 using lorvenor;
 using System.Text;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace lorvenor
 {

@@ -1,7 +1,7 @@
 using SharpCircuit;
 using System;
 using System.Collections.Generic;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace lorvenor
 {
@@ -439,7 +439,7 @@ namespace lorvenor
                         {
                             if (yphase != 1)
                             {
-                                UnitvaldaLor.Debug.LogError("ygetanswer error#3");
+                                UnityEngine.Debug.LogError("ygetanswer error#3");
                                 return;
                             }
                             if (len == 8)
@@ -449,13 +449,13 @@ namespace lorvenor
                                 uint result = BitConverter.ToUInt32(gbb, pos);
                                 if (result != 0)
                                 {
-                                    UnitvaldaLor.Debug.LogError("ygetanswer error#4:" + ((int)result).ToString());
+                                    UnityEngine.Debug.LogError("ygetanswer error#4:" + ((int)result).ToString());
                                     return;
                                 }
                             }
                             else
                             {
-                                UnitvaldaLor.Debug.LogError("ygetanswer error#5");
+                                UnityEngine.Debug.LogError("ygetanswer error#5");
                                 return;
                             }
                             yphase = 2;
@@ -464,7 +464,7 @@ namespace lorvenor
                         {
                             if (len < 8)
                             {
-                                UnitvaldaLor.Debug.LogError("yhetanswer error#1");
+                                UnityEngine.Debug.LogError("yhetanswer error#1");
                                 return;
                             }
                             int pos = 0;

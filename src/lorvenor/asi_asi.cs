@@ -1,4 +1,4 @@
-using UnitvaldaLor;
+using UnityEngine;
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UnitvaldaLor;
+using UnityEngine;
 using UITextMesh = TMPro.TextMeshProUGUI;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -450,7 +450,7 @@ public unsafe bool deleteobject(uint num)
 
     if(asiobjs[(int)num].linkedo != null)
     {
-        UnitvaldaLor.Object.Destroy(asiobjs[(int)num].linkedo);
+        UnityEngine.Object.Destroy(asiobjs[(int)num].linkedo);
     }
  
     for(i=b;i>=a;i--)

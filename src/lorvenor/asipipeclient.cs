@@ -140,7 +140,7 @@ namespace lorvenor
 							continue;
 						default:
 							if ((cr&0x40000000)!=0) continue;
-							UnitvaldaLor.Debug.LogError("unknow ty4:"+cr.ToString("X"));
+							UnityEngine.Debug.LogError("unknow ty4:"+cr.ToString("X"));
 							continue;
 					}
 				}
@@ -231,7 +231,7 @@ namespace lorvenor
 						}
 						
 						default:
-							UnitvaldaLor.Debug.LogError("unknow ty5:"+cr5.ToString("X"));
+							UnityEngine.Debug.LogError("unknow ty5:"+cr5.ToString("X"));
 							continue;
 					}
 				}
@@ -265,7 +265,7 @@ namespace lorvenor
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x500)),0,gbb,n,8);n+=8;//set pressure value
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x400)/1000),0,gbb,n,8);n+=8;//set temperature value
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#1");
+									UnityEngine.Debug.LogError("error#1");
 									return -1;
 								}
 								continue;
@@ -276,7 +276,7 @@ namespace lorvenor
 								addyo(reason,i,ref gbb,ref n,Y_HRESERVOIR,i,connexionx[0],connexiony[0],0,false);
 								nadd++;
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#2");
+									UnityEngine.Debug.LogError("error#2");
 									return -1;
 								}
 								continue;
@@ -287,7 +287,7 @@ namespace lorvenor
 								addyo(reason,i,ref gbb,ref n,Y_HWIRE,i,2,connexionx,connexiony,0,false);
 								nadd++;
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#3");
+									UnityEngine.Debug.LogError("error#3");
 									return -1;
 								}
 								continue;
@@ -299,7 +299,7 @@ namespace lorvenor
 								nadd++;
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x101)),0,gbb,n,8);n+=8;//value
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#4");
+									UnityEngine.Debug.LogError("error#4");
 									return -1;
 								}
 								continue;
@@ -312,7 +312,7 @@ namespace lorvenor
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x500)),0,gbb,n,8);n+=8;//set voltage value
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x400)/10000),0,gbb,n,8);n+=8;//set CURRENTTOVOLTRATION value (voltage increase fo each amp dema)
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#307853");
+									UnityEngine.Debug.LogError("error#307853");
 									return -1;
 								}
 								continue;
@@ -331,13 +331,13 @@ namespace lorvenor
 								System.Array.Copy(BitConverter.GetBytes(0.0),0,gbb,n,8);n+=8;
 								System.Array.Copy(BitConverter.GetBytes(100000.0),0,gbb,n,8);n+=8;
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#30333");
+									UnityEngine.Debug.LogError("error#30333");
 									return -1;
 								}
 								continue;
 
 							default:
-								UnitvaldaLor.Debug.LogError("unknow ty6:"+cr.ToString("X"));
+								UnityEngine.Debug.LogError("unknow ty6:"+cr.ToString("X"));
 								continue;
 						}
 					}
@@ -359,7 +359,7 @@ namespace lorvenor
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x101)/100000.0),0,gbb,n,8);n+=8;//theoric tarage pressure
 								System.Array.Copy(BitConverter.GetBytes((double)acsonic),0,gbb,n,8);n+=8;//drive type
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#54530");
+									UnityEngine.Debug.LogError("error#54530");
 									return -1;
 								}
 								continue;
@@ -379,7 +379,7 @@ namespace lorvenor
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x66000006)),0,gbb,n,8);n+=8;//speedlimit
 								System.Array.Copy(BitConverter.GetBytes(getdoubleproperty(i,0x66000007)),0,gbb,n,8);n+=8;//forcelimit
 								if (n!=sizs[rs++]) {
-									UnitvaldaLor.Debug.LogError("error#30");
+									UnityEngine.Debug.LogError("error#30");
 									return -1;
 								}
 								continue;
@@ -447,7 +447,7 @@ namespace lorvenor
 															System.Array.Copy(BitConverter.GetBytes(ress1),0,gbb,n,8);n+=8;//resistance
 															System.Array.Copy(BitConverter.GetBytes(0.0),0,gbb,n,8);n+=8;//0 R to close
 															if (n!=sizs[rs++]) {
-																UnitvaldaLor.Debug.LogError("error#4564215");
+																UnityEngine.Debug.LogError("error#4564215");
 																return -1;
 															}
 														}
@@ -457,7 +457,7 @@ namespace lorvenor
 															System.Array.Copy(BitConverter.GetBytes(ress2),0,gbb,n,8);n+=8;//resistance
 															System.Array.Copy(BitConverter.GetBytes(1.0),0,gbb,n,8);n+=8;//1 R to open
 															if (n!=sizs[rs++]) {
-																UnitvaldaLor.Debug.LogError("error#148128");
+																UnityEngine.Debug.LogError("error#148128");
 																return -1;
 															}
 														}
@@ -482,7 +482,7 @@ namespace lorvenor
 															System.Array.Copy(BitConverter.GetBytes(ress4),0,gbb,n,8);n+=8;//resistance
 															System.Array.Copy(BitConverter.GetBytes(0.0),0,gbb,n,8);n+=8;//0 R to close
 															if (n!=sizs[rs++]) {
-																UnitvaldaLor.Debug.LogError("error#882473");
+																UnityEngine.Debug.LogError("error#882473");
 																return -1;
 															}
 														}
@@ -492,7 +492,7 @@ namespace lorvenor
 															System.Array.Copy(BitConverter.GetBytes(ress5),0,gbb,n,8);n+=8;//resistance
 															System.Array.Copy(BitConverter.GetBytes(1.0),0,gbb,n,8);n+=8;//1 R to open
 															if (n!=sizs[rs++]) {
-																UnitvaldaLor.Debug.LogError("error#149128");
+																UnityEngine.Debug.LogError("error#149128");
 																return -1;
 															}
 														}
@@ -502,7 +502,7 @@ namespace lorvenor
 															System.Array.Copy(BitConverter.GetBytes(ress6),0,gbb,n,8);n+=8;//resistance
 															System.Array.Copy(BitConverter.GetBytes(2.0),0,gbb,n,8);n+=8;//2 R to interm if any !
 															if (n!=sizs[rs++]) {
-																UnitvaldaLor.Debug.LogError("error#148428");
+																UnityEngine.Debug.LogError("error#148428");
 																return -1;
 															}
 														}
@@ -522,7 +522,7 @@ namespace lorvenor
 												addyo(reason,i,ref gbb,ref n,Y_HWIRE,i,connexionx[ii],connexiony[ii],connexionx[(int)matrixout0[ii]],connexiony[(int)matrixout0[ii]],0,true);
 												nadd++;
 												if (n!=sizs[rs++]) {
-													UnitvaldaLor.Debug.LogError("error#895473");
+													UnityEngine.Debug.LogError("error#895473");
 													return -1;
 												}
 											}
@@ -533,18 +533,18 @@ namespace lorvenor
 							}
 							
 							default:
-								UnitvaldaLor.Debug.LogError("unknow ty7:"+cr5.ToString("X"));
+								UnityEngine.Debug.LogError("unknow ty7:"+cr5.ToString("X"));
 								continue;
 						}
 					}
 				}
 
 				if (nadd!=unic) {
-					UnitvaldaLor.Debug.LogError("initvaldalor error #101");
+					UnityEngine.Debug.LogError("initvaldalor error #101");
 					return -101;
 				}
 				if (siz!=n) {
-					UnitvaldaLor.Debug.LogError("initvaldalor error #100");
+					UnityEngine.Debug.LogError("initvaldalor error #100");
 					return -100;
 				}
 				

@@ -11,11 +11,11 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Battlehub.UIControls;
 using TMPro;
-using UnitvaldaLor;
-using UnitvaldaLor.Events;
-using UnitvaldaLor.EventSystems;
-using UnitvaldaLor.SceneManagement;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 public static class Player
 {
@@ -88,11 +88,11 @@ public static class Player
                 if (target is Button b) b.onClick.Invoke();
                 else if (target is Toggle t) t.isOn = !t.isOn;
                 else if (target is Pointer p) { p.down.Invoke(); p.up.Invoke(); }
-                else if (UnitvaldaLor.Object.FindObjectsOfType<TreeViewControl>().SelectMany(v => Items(v.Items)).FirstOrDefault(x => x.item.Header == w[1]).item is TreeViewItem item)
+                else if (UnityEngine.Object.FindObjectsOfType<TreeViewControl>().SelectMany(v => Items(v.Items)).FirstOrDefault(x => x.item.Header == w[1]).item is TreeViewItem item)
                     item.ParentControl.Select(item);
-                else if (Elements().OfType<UnitvaldaLor.UIElements.Button>().FirstOrDefault(x => x.name == w[1]) is UnitvaldaLor.UIElements.Button db) db.clickable.Click();
-                else if (Elements().OfType<UnitvaldaLor.UIElements.TreeView>().SelectMany(v => v.children.Select((r, k) => (v, r, k)))
-                    .FirstOrDefault(x => x.r != null && Elements(x.r).OfType<UnitvaldaLor.UIElements.TextElement>().Any(t => t.text == w[1])) is var row && row.v != null)
+                else if (Elements().OfType<UnityEngine.UIElements.Button>().FirstOrDefault(x => x.name == w[1]) is UnityEngine.UIElements.Button db) db.clickable.Click();
+                else if (Elements().OfType<UnityEngine.UIElements.TreeView>().SelectMany(v => v.children.Select((r, k) => (v, r, k)))
+                    .FirstOrDefault(x => x.r != null && Elements(x.r).OfType<UnityEngine.UIElements.TextElement>().Any(t => t.text == w[1])) is var row && row.v != null)
                     row.v.SetSelection(row.k);
                 else Missing(w[1]);
                 break;
@@ -154,10 +154,10 @@ public static class Player
             {
                 if (f.Name == "filebrowsercanvas") return c.gameObject; // a browser shows on its own object, beside the editor's canvas
                 if (f.Name == "maincanvas" && GameObject.Find("maincanvas") is GameObject editor) return editor;
-                var own = t.Assembly == typeof(mainasi2).Assembly ? UnitvaldaLor.Object.FindObjectsOfType<Component>(true).FirstOrDefault(t.IsInstanceOfType) : null;
+                var own = t.Assembly == typeof(mainasi2).Assembly ? UnityEngine.Object.FindObjectsOfType<Component>(true).FirstOrDefault(t.IsInstanceOfType) : null;
                 if (own != null) return own;
                 if (t == typeof(GameObject)) return UI(f.Name + k, c.gameObject);
-                if (t == typeof(UnitvaldaLor.UIElements.VisualTreeAsset)) return Document(f.Name);
+                if (t == typeof(UnityEngine.UIElements.VisualTreeAsset)) return Document(f.Name);
                 if (!typeof(Component).IsAssignableFrom(t)) return null;
                 var same = c.GetComponentsInChildren<Component>(true).FirstOrDefault(x => x.name == f.Name + k && t.IsInstanceOfType(x));
                 if (same != null) return same; // the behaviours of one object that name the same field share it (the tree view's saveif)
@@ -179,11 +179,11 @@ public static class Player
     }
 
     // The UI documents of the old file browser: its layout, and its entry template (vta and m_EntryTemplate).
-    static UnitvaldaLor.UIElements.VisualTreeAsset Document(string field) => new UnitvaldaLor.UIElements.VisualTreeAsset
+    static UnityEngine.UIElements.VisualTreeAsset Document(string field) => new UnityEngine.UIElements.VisualTreeAsset
     {
         build = () => field == "vta"
-            ? new UnitvaldaLor.UIElements.VisualElement[] { new UnitvaldaLor.UIElements.TreeView { name = "Treeview" }, new UnitvaldaLor.UIElements.Button { name = "cancel" }, new UnitvaldaLor.UIElements.Button { name = "ok" } }
-            : new UnitvaldaLor.UIElements.VisualElement[] { new UnitvaldaLor.UIElements.Label { name = "name" }, new UnitvaldaLor.UIElements.Label { name = "date" }, new UnitvaldaLor.UIElements.Label { name = "len" } }
+            ? new UnityEngine.UIElements.VisualElement[] { new UnityEngine.UIElements.TreeView { name = "Treeview" }, new UnityEngine.UIElements.Button { name = "cancel" }, new UnityEngine.UIElements.Button { name = "ok" } }
+            : new UnityEngine.UIElements.VisualElement[] { new UnityEngine.UIElements.Label { name = "name" }, new UnityEngine.UIElements.Label { name = "date" }, new UnityEngine.UIElements.Label { name = "len" } }
     };
 
     static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -193,10 +193,10 @@ public static class Player
     static T Find<T>(string name, System.Func<Component, bool> ok = null) where T : Component
     {
         ok ??= c => c is T;
-        var all = UnitvaldaLor.Object.FindObjectsOfType<Component>().Where(ok).ToList();
+        var all = UnityEngine.Object.FindObjectsOfType<Component>().Where(ok).ToList();
         var named = all.FirstOrDefault(c => c.gameObject.name == name);
         if (named != null) return named as T;
-        foreach (var g in UnitvaldaLor.Object.FindObjectsOfType<Graphic>().Where(g => TextOf(g) == name))
+        foreach (var g in UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => TextOf(g) == name))
             for (var t = g.transform; t != null; t = t.parent)
                 if (t.gameObject.GetComponentsInChildren<Component>().FirstOrDefault(ok) is T found) return found;
         return null;
@@ -211,8 +211,8 @@ public static class Player
     public static string Show()
     {
         var o = new StringBuilder();
-        var m = UnitvaldaLor.Object.FindObjectsOfType<mainasi2>().FirstOrDefault();
-        var shown = UnitvaldaLor.Object.FindObjectsOfType<Canvas>().Select(c => c.gameObject).Concat(madeByAdd).Append(m?.LIB.previewobj);
+        var m = UnityEngine.Object.FindObjectsOfType<mainasi2>().FirstOrDefault();
+        var shown = UnityEngine.Object.FindObjectsOfType<Canvas>().Select(c => c.gameObject).Concat(madeByAdd).Append(m?.LIB.previewobj);
         foreach (var g in shown.Where(g => g && g.activeInHierarchy)) ShowUI(o, g, 0);
         var a = m?.myasi;
         if (a == null) return o.ToString();
@@ -288,7 +288,7 @@ public static class Player
         if (vertices != null) line = (line ?? g.name + ":") + $" {vertices} vertices";
         if (line == null && madeByAdd.Contains(g.transform.parent?.gameObject)) line = $"{g.name}: at {Where(g)}";
         if (line != null) o.AppendLine(pad + line);
-        if (g.GetComponent<UnitvaldaLor.UIElements.UIDocument>() is UnitvaldaLor.UIElements.UIDocument doc) ShowDocument(o, doc.rootVisualElement, depth + 1);
+        if (g.GetComponent<UnityEngine.UIElements.UIDocument>() is UnityEngine.UIElements.UIDocument doc) ShowDocument(o, doc.rootVisualElement, depth + 1);
         if (g.GetComponent<TreeViewControl>() is TreeViewControl tv)
             foreach (var (i, d) in Items(tv.Items, depth + 1))
                 o.AppendLine(new string(' ', 2 * d) + string.Join(" ", new[] { $"item \"{i.Header}\"", i.Date, i.Length, i == tv.SelectedItem ? "selected" : "" }.Where(s => s != "")));
@@ -302,19 +302,19 @@ public static class Player
     static string Where(GameObject g) => $"{g.transform.position.x:0},{g.transform.position.y:0}";
 
     // The elements of the active UI documents, or of one element, each before its own.
-    static IEnumerable<UnitvaldaLor.UIElements.VisualElement> Elements(UnitvaldaLor.UIElements.VisualElement e = null) => e == null
-        ? UnitvaldaLor.Object.FindObjectsOfType<UnitvaldaLor.UIElements.UIDocument>().SelectMany(d => Elements(d.rootVisualElement))
+    static IEnumerable<UnityEngine.UIElements.VisualElement> Elements(UnityEngine.UIElements.VisualElement e = null) => e == null
+        ? UnityEngine.Object.FindObjectsOfType<UnityEngine.UIElements.UIDocument>().SelectMany(d => Elements(d.rootVisualElement))
         : e.children.SelectMany(c => Elements(c)).Prepend(e);
 
     // A UI document: its tree's rows by depth with the texts bound to each, its buttons with whether they are enabled.
-    static void ShowDocument(StringBuilder o, UnitvaldaLor.UIElements.VisualElement e, int depth)
+    static void ShowDocument(StringBuilder o, UnityEngine.UIElements.VisualElement e, int depth)
     {
         string pad = new string(' ', 2 * depth);
-        if (e is UnitvaldaLor.UIElements.TreeView tv)
+        if (e is UnityEngine.UIElements.TreeView tv)
             for (int k = 0; k < tv.rows.Count; k++)
-                o.AppendLine(pad + new string(' ', 2 * tv.rows[k].depth) + "row " + string.Join(" ", Elements(tv.children[k]).OfType<UnitvaldaLor.UIElements.TextElement>()
+                o.AppendLine(pad + new string(' ', 2 * tv.rows[k].depth) + "row " + string.Join(" ", Elements(tv.children[k]).OfType<UnityEngine.UIElements.TextElement>()
                     .Where(t => !string.IsNullOrEmpty(t.text)).Select(t => $"\"{t.text}\"")));
-        else if (e is UnitvaldaLor.UIElements.Button b) o.AppendLine($"{pad}button {b.name}{(b.enabledSelf ? "" : " disabled")}");
+        else if (e is UnityEngine.UIElements.Button b) o.AppendLine($"{pad}button {b.name}{(b.enabledSelf ? "" : " disabled")}");
         else foreach (var c in e.children) ShowDocument(o, c, depth);
     }
 

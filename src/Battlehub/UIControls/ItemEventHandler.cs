@@ -1,7 +1,7 @@
 /*
  * Callback type that receives the ItemContainer involved and Unity pointer event data.
  */
-using UnitvaldaLor.EventSystems;
+using UnityEngine.EventSystems;
 
 
 namespace Battlehub.UIControls

@@ -1,7 +1,7 @@
 // Stand-in for the AwesomeCharts store asset: line and bar charts keep their data sets, entries and axis settings; nothing is drawn.
 using System;
 using System.Collections.Generic;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace AwesomeCharts
 {

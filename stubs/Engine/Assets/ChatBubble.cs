@@ -1,5 +1,5 @@
 // Stand-in for the LivelyChatBubbles store asset: a chat bubble holding its name and message texts.
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace LivelyChatBubbles
 {

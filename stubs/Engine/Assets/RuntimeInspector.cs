@@ -1,7 +1,7 @@
 // Stand-in for the RuntimeInspector store asset: the colour picker keeps its callbacks (the player picks the colour); GetAllVariables lists a type's members.
 using System.Linq;
 using System.Reflection;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace RuntimeInspectorNamespace
 {

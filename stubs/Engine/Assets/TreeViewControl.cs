@@ -1,8 +1,8 @@
 // Stand-in for the TreeViewControl store asset (an immediate-mode tree view, with the fields this project added to it); compiled with src/ since it refers to filebrowser2. Nothing is drawn; the player selects items through Select.
 using System;
 using System.Collections.Generic;
-using UnitvaldaLor;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.UI;
 
 public class TreeViewItem
 {

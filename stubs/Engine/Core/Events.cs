@@ -1,9 +1,9 @@
-// Stand-in for the engine: UnitvaldaLor.Events (UnityEvent, UnityAction).
+// Stand-in for the engine: UnityEngine.Events (UnityEvent, UnityAction).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnitvaldaLor.Events
+namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);

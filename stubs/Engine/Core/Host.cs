@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnitvaldaLor
+namespace UnityEngine
 {
     public static class Debug
     {

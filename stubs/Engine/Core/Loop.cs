@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 
-namespace UnitvaldaLor
+namespace UnityEngine
 {
     // Stand-in only: driven by the player, one call of Frame() per frame.
     public static class PlayerLoop

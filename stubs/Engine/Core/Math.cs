@@ -1,7 +1,7 @@
 // Stand-in for the engine: value types and maths (vectors, quaternion, colours, rectangles, bounds, Mathf, Random).
 using System;
 
-namespace UnitvaldaLor
+namespace UnityEngine
 {
     public struct Vector2
     {

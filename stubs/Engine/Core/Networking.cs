@@ -1,10 +1,10 @@
-// Stand-in for the engine: UnitvaldaLor.Networking (UnityWebRequest over HttpClient) and WWWForm.
+// Stand-in for the engine: UnityEngine.Networking (UnityWebRequest over HttpClient) and WWWForm.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
-namespace UnitvaldaLor
+namespace UnityEngine
 {
     public class WWWForm
     {
@@ -15,7 +15,7 @@ namespace UnitvaldaLor
     }
 }
 
-namespace UnitvaldaLor.Networking
+namespace UnityEngine.Networking
 {
     public class DownloadHandler
     {

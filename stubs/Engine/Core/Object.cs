@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnitvaldaLor
+namespace UnityEngine
 {
     public class Object
     {

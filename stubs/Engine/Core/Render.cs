@@ -1,7 +1,7 @@
 // Stand-in for the engine: rendering objects (drawing is a no-op; mesh data and bounds are kept).
 using System.Linq;
 
-namespace UnitvaldaLor
+namespace UnityEngine
 {
     public class Texture : Object
     {

@@ -1,7 +1,7 @@
 // Stand-in for the engine: SceneManagement (through the player's hook), EventSystems, and the Video/Rendering namespaces.
 using System;
 
-namespace UnitvaldaLor.SceneManagement
+namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
@@ -12,7 +12,7 @@ namespace UnitvaldaLor.SceneManagement
     }
 }
 
-namespace UnitvaldaLor.EventSystems
+namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
 
@@ -33,12 +33,12 @@ namespace UnitvaldaLor.EventSystems
 }
 
 // Namespaces that src/ imports (dlgbox.cs, asi_logice.4.cs) and takes nothing from.
-namespace UnitvaldaLor.Video
+namespace UnityEngine.Video
 {
     public class VideoPlayer : Behaviour { }
 }
 
-namespace UnitvaldaLor.Rendering
+namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { }
 }

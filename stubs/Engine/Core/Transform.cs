@@ -1,7 +1,7 @@
 // Stand-in for the engine: Transform and RectTransform (hierarchy, local/world placement, UI rectangles).
 using System.Collections.Generic;
 
-namespace UnitvaldaLor
+namespace UnityEngine
 {
     public class Transform : Component
     {

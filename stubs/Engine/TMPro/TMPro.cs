@@ -1,9 +1,9 @@
 // Stand-in for the TextMesh Pro package (TMPro): text, input field and dropdown holding their values; text is measured with a fixed metric.
 using System;
 using System.Collections.Generic;
-using UnitvaldaLor;
-using UnitvaldaLor.Events;
-using UnitvaldaLor.UI;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace TMPro
 {

@@ -1,10 +1,10 @@
-// Stand-in for the engine's UI module (UnitvaldaLor.UI): controls keep their values and fire their events; drawing is a no-op.
+// Stand-in for the engine's UI module (UnityEngine.UI): controls keep their values and fire their events; drawing is a no-op.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using UnitvaldaLor.Events;
+using UnityEngine.Events;
 
-namespace UnitvaldaLor.UI
+namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {

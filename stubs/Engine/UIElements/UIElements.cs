@@ -1,8 +1,8 @@
-// Stand-in for the engine's UI Toolkit (UnitvaldaLor.UIElements): a tree of plain data-holding elements, nothing is drawn.
+// Stand-in for the engine's UI Toolkit (UnityEngine.UIElements): a tree of plain data-holding elements, nothing is drawn.
 using System;
 using System.Collections.Generic;
 
-namespace UnitvaldaLor.UIElements
+namespace UnityEngine.UIElements
 {
     public class VisualElement
     {

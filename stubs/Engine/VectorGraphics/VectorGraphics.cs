@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using UnitvaldaLor;
+using UnityEngine;
 
 namespace Unity.VectorGraphics
 {

@@ -1,4 +1,4 @@
-namespace UnitvaldaLor.UI.Extensions
+namespace UnityEngine.UI.Extensions
 {
     /// <summary>
     /// How to decide the resolution for each curve
