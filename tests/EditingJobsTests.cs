@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The editing jobs (PLAN 13-20) through the player's editor scene and input, against the cloud stand-in.
+// The editing jobs through the player's editor scene and input, against the cloud stand-in.
 public class EditingJobsTests : PlayerSession
 {
     readonly mainasi2 m;
@@ -42,7 +42,7 @@ public class EditingJobsTests : PlayerSession
         System.IO.Directory.CreateDirectory(Path.Combine(dir, "0", "LIBEN", "sub"));
         Play(() => Shown("valvepneu"), "click libbutton");
         Play(() => Shown("libadd") && m.cloud.loading != 1, "click valvepneu"); // Add once the preview is loaded
-        Play(() => System.Text.RegularExpressions.Regex.IsMatch(Player.Show(), "previewobj: [1-9][0-9]* vertices")); // job 12: the item's preview is drawn
+        Play(() => System.Text.RegularExpressions.Regex.IsMatch(Player.Show(), "previewobj: [1-9][0-9]* vertices")); // the item's preview is drawn
         Play(() => m.myasi.asiobjs.Count == 1, "click libadd");
         Assert.Equal("valvepneu", Names);
         Assert.Equal("-48,0,0", Pos(0));
