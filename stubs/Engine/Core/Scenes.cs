@@ -32,7 +32,7 @@ namespace UnityEngine.EventSystems
     }
 }
 
-// Namespaces that src/ imports (dlgbox.cs, asi_logice.4.cs) and takes nothing from.
+// Namespaces that src/ imports (dlgbox.cs, asi_logice.InitConnectionsProperties.cs) and takes nothing from.
 namespace UnityEngine.Video
 {
     public class VideoPlayer : Behaviour { }
