@@ -1,5 +1,5 @@
 // Model, valve-position and drive codes of the hydraulic valve. The values are those that its pneumatic
-// twin (asi_valvepneu) and this valve's literal cases (asi_valvehydr.6.cs, .12.cs, asiproperties) use.
+// twin (asi_valvepneu) and this valve's literal cases (asi_valvehydr.DrawDrive1.cs, .ConnexionsPropertiesMouseData.cs, asiproperties) use.
 internal partial class asi_valvehydr : lorvenor.asi.asiobj
 {
     public enum TYPE { lv31 = 0, lv32 = 1, lv12 = 2, lv34 = 3, lv35 = 4, lv221 = 5, lv222 = 6, lv241 = 7, lv223 = 8 }
@@ -23,6 +23,6 @@ internal partial class asi_valvehydr : lorvenor.asi.asiobj
         HYDRVtt31 = 16, HYDRVpr = 17, HYDRVv11m = 18, HYDRVt11m = 19
     }
 
-    // the POINT argument of MoveToEx_ in asi_valvehydr.8.cs (always null, ignored)
+    // the POINT argument of MoveToEx_ in asi_valvehydr.DrawAnimateRunValve2Con3Con4Con.cs (always null, ignored)
     static class asi { public static class cs { public class Point32 { } } }
 }
