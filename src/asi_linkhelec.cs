@@ -32,10 +32,7 @@ class asi_linkhelec : asi.asiobj
   }
   datas D = new datas();
   public Material visumaterial = null;
-  Renderer visurenderer = null;
-  Renderer visurenderer2 = null;
-  Material visuoriginal = null;
-  Material visuoriginal2 = null;
+  Material lastvisumaterial = null;
   public override void draw___(asi.gdiobj staticpen, asi.gdiobj mobilpen, asi.gdiobj connexionpen, int rotation)
   {
     D.pleaseredraw___ &= 254;
@@ -63,10 +60,7 @@ class asi_linkhelec : asi.asiobj
     possaved = false;
     D.lastangle___ = 0f;
     if(pleasereactivate != null) { pleasereactivate.SetActive(true); pleasereactivate = null; }
-    if(visurenderer) { visurenderer.sharedMaterial = visuoriginal; }
-    if(visurenderer2) { visurenderer2.sharedMaterial = visuoriginal2; }
-    visurenderer = null; visurenderer2 = null; visuoriginal = null; visuoriginal2 = null;
-    if(visumaterial != null) { Material.Destroy(visumaterial); visumaterial = null; }
+    if(visumaterial != null) { lastvisumaterial = visumaterial; visumaterial = null; }
   }
   public override void visudrawdyn___(draw2d d2d, asi.gdiobj truepen, asi.gdiobj falsepen, asi.gdiobj unknowpen, int rotation)
   {
@@ -95,13 +89,10 @@ class asi_linkhelec : asi.asiobj
 
     if(visumaterial == null)
     {
-      visurenderer = d2d.GetComponent<Renderer>();
-      visurenderer2 = d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>();
-      visuoriginal = visurenderer.sharedMaterial;
-      visuoriginal2 = visurenderer2.sharedMaterial;
-      visumaterial = new Material(visuoriginal);
+      visumaterial = new Material(d2d.GetComponent<Renderer>().sharedMaterial);
       d2d.GetComponent<Renderer>().material = visumaterial;
       d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>().material = visumaterial;
+      if(lastvisumaterial != null) { Material.Destroy(lastvisumaterial); lastvisumaterial = null; }
       pleasereactivate = d2d.transform.parent.GetChild(0).gameObject;
       pleasereactivate.SetActive(false);
     }

@@ -17,13 +17,7 @@ class asi_linkhhydr : asi.asiobj
 
     public Material visumaterial;
 
-    Renderer visurenderer;
-
-    Renderer visurenderer2;
-
-    Material visuoriginal;
-
-    Material visuoriginal2;
+    Material lastvisumaterial;
 
     draw2d pleaseclear;
 
@@ -344,9 +338,7 @@ class asi_linkhhydr : asi.asiobj
         }
         if (visumaterial != null)
         {
-            if (visurenderer != null) visurenderer.sharedMaterial = visuoriginal;
-            if (visurenderer2 != null) visurenderer2.sharedMaterial = visuoriginal2;
-            Material.Destroy(visumaterial);
+            lastvisumaterial = visumaterial;
             visumaterial = null;
         }
 
@@ -439,13 +431,14 @@ class asi_linkhhydr : asi.asiobj
         }
         if (this.visumaterial == null)
         {
-            visurenderer = d2d.GetComponent<Renderer>();
-            visurenderer2 = d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>();
-            visuoriginal = visurenderer.sharedMaterial;
-            visuoriginal2 = visurenderer2.sharedMaterial;
-            this.visumaterial = new Material(visuoriginal);
-            visurenderer.material = this.visumaterial;
-            visurenderer2.material = this.visumaterial;
+            this.visumaterial = new Material(d2d.GetComponent<Renderer>().sharedMaterial);
+            d2d.GetComponent<Renderer>().material = this.visumaterial;
+            d2d.transform.parent.GetChild(2).gameObject.GetComponent<Renderer>().material = this.visumaterial;
+            if (lastvisumaterial != null)
+            {
+                Material.Destroy(lastvisumaterial);
+                lastvisumaterial = null;
+            }
 
             pleasereactivate = d2d.transform.parent.GetChild(0).gameObject;
             pleasereactivate.SetActive(false);
