@@ -101,6 +101,7 @@ class asi_linkvelec:asi.asiobj
 				if((D.usecustomcolor___!=0)&&(D.c_false___!=0))
 				{
 					SetBkMode(0);
+					D.p_false___=new asi.gdiobj(1,D.c_false___);
 					SelectObject(D.p_false___);
 				}
 				else
@@ -113,6 +114,7 @@ class asi_linkvelec:asi.asiobj
 				if((D.usecustomcolor___!=0)&&(D.c_true___!=0))
 				{
 					SetBkMode(0);
+					D.p_true___=new asi.gdiobj(1,D.c_true___);
 					SelectObject(D.p_true___);
 				}
 				else

@@ -642,9 +642,9 @@ public class cloud : MonoBehaviour
         }
 
         curowner = owner;
-        phase = 11;
+        phase = 9;
 
-        string cmd = "D*" + owner.ToString() + "*" + fileid.ToString();
+        string cmd = "r*" + owner.ToString() + "*" + fileid.ToString() + "*" + parent + "*" + statu;
         string crypted = "";
         CryptString(cmd, ref crypted);
 
@@ -652,8 +652,8 @@ public class cloud : MonoBehaviour
 
         if (inGR != 0)
             Debug.LogError("inGR!");
-        deleting = 1;
-        StartCoroutine(GetRequest(endpoint + "?r=" + crypted));
+        renaming = 1;
+        StartCoroutine(GetRequest(endpoint, crypted, System.Text.Encoding.BigEndianUnicode.GetBytes(dis.Find(d => d.id == fileid).shortname)));
 
         return 0;
     }

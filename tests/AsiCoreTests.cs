@@ -96,6 +96,22 @@ public class AsiCoreTests : IDisposable
         Assert.Equal(new uint[] { 0, 2 }, b.grouplist.Single());
     }
 
+    [Fact]
+    public void ALineWithTwoMarkers_IsKeptOnce_WithBothNumbered()
+    {
+        var a = new lorvenor.asi();
+        add(a, "alimpneu.aco");
+        Assert.True(load(a, Encoding.UTF8.GetBytes(PlayerSession.Project("alimpneu.aco") + "\r\n//ASIITEM___$:NOTE=___$")));
+        Assert.Equal(new[] { "//ASIITEM___1:NOTE=___1" }, a.txt.Where(l => l.Contains("NOTE")));
+    }
+
+    [Fact]
+    public void ScaleCodesBelow64_DivideTheCoordinate()
+    {
+        var a = new lorvenor.asi();
+        Assert.Equal(new[] { 5, -5, 20 }, new[] { 1, 128 | 1, 65 }.Select(c => a.scale(10, c))); // 128 | 1: minus one
+    }
+
     static string names(lorvenor.asi a) => string.Join(" ", a.asiobjs.Select(o => o.GetType().Name));
 
     // How many connection points of the components meet at each grid point, as the link drawing and the simulation join them.

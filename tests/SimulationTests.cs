@@ -114,9 +114,16 @@ public class SimulationTests : IDisposable
     public void Electric_PushButtonDrivesACoilWhoseContactLightsTheLamp()
     {
         var (pb, l) = Relay();
+        var wires = a.asiobjs.OfType<asi_linkvelec>().ToList();
+        foreach (var w in wires) // the wires in a colour of their own, shown once the editor redraws them
+            foreach (var (p, v) in new[] { (10, 1), (12, (int)lorvenor.asi.RGB(0, 255, 0)), (13, (int)lorvenor.asi.RGB(0, 255, 0)) })
+                w.setproperties___(p, v);
         m.onrunstopbutton();
         Run(1);
         Assert.Equal(0, l.D.lightstate___);
+        wires.ForEach(w => w.setproperties___(0x4FFFFFFF, 2));
+        PlayerLoop.Frame();
+        Assert.All(wires, w => Assert.Contains(new Color(0, 1, 0, 1), w.d2dvisudrawstatic.GetComponent<MeshFilter>().mesh.colors));
         Press(pb, 2);
         Run(1);
         Assert.Equal(1, l.D.lightstate___);

@@ -345,7 +345,7 @@ namespace lorvenor
 															if (stat == 1) writeintensity(asionum, Math.Abs(res));
 															break;
 														case 6:
-															setmatrixfuturevalue((int)connexionx[1], (int)connexiony[1], res, technology[0]);
+															setmatrixfuturevalue((int)connexionx[2], (int)connexiony[2], res, technology[0]);
 															setintproperty((int)asionum, 0x50000003, Math.Abs(res) > 0.1f ? 1 : 0);
 															break;
 													}
@@ -386,7 +386,7 @@ namespace lorvenor
 													else
 														switch ((i - 1) % 3) {
 															case 0:
-																if (ncontacts == 1) writeintensity(asionum, res);
+																if (static_ncontacts == 1) writeintensity(asionum, res);
 																else setdoubleproperty(asionum, 0x102, Double.NaN);
 																break;
 															case 1:
@@ -408,7 +408,7 @@ namespace lorvenor
 													else
 														switch ((i - 2) % 3) {
 															case 0:
-																if (ncontacts == 1) writeintensity(asionum, res);
+																if (static_ncontacts == 1) writeintensity(asionum, res);
 																else setdoubleproperty(asionum, 0x102, Double.NaN);
 																break;
 															case 1:

@@ -99,7 +99,7 @@ namespace lorvenor
             {
                 return false;
             }
-            dwLastRun += (uint)MSLeft * 50;
+            dwLastRun += speed == -10 ? (uint)MSLeft * 5 : (uint)(MSLeft * 50 * Math.Max(speed, 1));
             uint tour;
 
             int l = asiobjs.Count;

@@ -190,7 +190,7 @@ public partial class asi
                     while(s4.Length>0 && (s4[0] >='0' && s4[0]<='9')) s4=s4.Substring(1);
                     s=s2+s3+s4;
                     v=s.IndexOf("___$");
-                    txt.Add(s);
+                    if(v==-1) txt.Add(s);
                 }
             }
             
@@ -524,8 +524,10 @@ void freeallaco()
 
 int loadallaco()
 {
-	int asiobjs_count = GetObjectNumber();
+	int asiobjs_count = 0;
+	getintvalue("//ASIHEADER:NOBJECTS=", ref asiobjs_count);
 	freeallaco();
+	asiobjs.Clear(); acodata.Clear(); acodatasize.Clear();
 
 	for(int i=0;i<asiobjs_count;i++)
     {
@@ -557,7 +559,7 @@ unsafe bool loadasifile(string name)
     if(loadallaco()<0) return false;
 
     string binname=name;
-    int points=binname.IndexOf('.');
+    int points=binname.IndexOf('.', binname.Length - Path.GetFileName(binname).Length);
     if(points>=0) binname=binname.Substring(0,points);
     binname+=".bin";
     try
@@ -822,7 +824,7 @@ int scale(int val, char scale)
 		}
 		else
 		{
-			d = d / (sc+ 1);
+			return val / (sc + 1);
 		}
 	}
 	else // sc<0
@@ -833,7 +835,7 @@ int scale(int val, char scale)
 		}
 		else
 		{
-			d = d / (sc- 1);
+			return val / (sc - 1);
 		}
 	}
 
@@ -857,7 +859,7 @@ public int scale(int val, int scale)
         }
         else
         {
-            d = d / (sc+ 1);
+            return val / (sc + 1);
         }
     }
     else // sc<0
@@ -868,7 +870,7 @@ public int scale(int val, int scale)
         }
         else
         {
-            d = d / (sc- 1);
+            return val / (sc - 1);
         }
     }
 

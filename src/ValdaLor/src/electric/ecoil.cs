@@ -135,21 +135,22 @@ namespace ValdaLor.src.electric {
 
         //persistent data
         public int getpersistendaralength() {
-            return (6 + R.getpersistendaralength());
+            return (7 + R.getpersistendaralength() + (R2 == null ? 0 : R2.getpersistendaralength()));
         }
 
         public double[] getpersistentdata() {
-            double[] a = { stat, onduring, offduring, electricstat, logicstat, lastlogicstat };
+            double[] a = { stat, onduring, offduring, electricstat, logicstat, lastlogicstat, dyncounter };
             double[] b = R.getpersistentdata();
 
-            return a.Concat(b).ToArray();
+            return a.Concat(b).Concat(R2 == null ? new double[0] : R2.getpersistentdata()).ToArray();
 
         }
         private double settime;
         public void setpersistentdata(double[] P) {
-            stat = (int)P[0]; onduring = P[1]; offduring = P[2]; electricstat = (int)P[3]; logicstat = (int)P[4]; lastlogicstat = (int)P[5];
-            int index = 6;
+            stat = (int)P[0]; onduring = P[1]; offduring = P[2]; electricstat = (int)P[3]; logicstat = (int)P[4]; lastlogicstat = (int)P[5]; dyncounter = (uint)P[6];
+            int index = 7;
             int length = R.getpersistendaralength(); R.setpersistentdata(P.Skip(index).Take(length).ToArray());
+            if (R2 != null) R2.setpersistentdata(P.Skip(index + length).Take(R2.getpersistendaralength()).ToArray());
    //fuer kontaktdebounce
             settime = SharpCircuit.Program_e.ges;
 

@@ -248,7 +248,7 @@ namespace ValdaLor.src.electric
         }
         public int getpersistendaralength()
         {
-            int length = 2;
+            int length = 0;
             for(int i=0;i<nin;i++)
             {
                 length = length + _in[i].getpersistendaralength();
