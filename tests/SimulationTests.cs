@@ -93,19 +93,19 @@ public class SimulationTests : IDisposable
         Assert.True(c.D.position___ < outpos);
     }
 
-    // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2) -> 0 V (32,5)
-    // 24 V (port 2,5) -> contact K1 (10,13)-(17,13) -> lamp (20,12)-(27,12) -> 0 V (32,5)
-    (int pb, asi_light lamp) Relay()
+    // 24 V (port 2,5) -> push button (10,3)-(17,3) -> coil K1 (20,2)-(27,2), or (20,4)-(27,4) for a counting one,
+    // -> 0 V (32,5); 24 V (port 2,5) -> contact K1 (10,13)-(17,13) -> lamp (20,12)-(27,12) -> 0 V (32,5)
+    (int pb, asi_light lamp) Relay(uint coilmodel = 0)
     {
         Add("alim24v.aco", 0, 0);
         Add("alim0v.aco", 30, 0);
         int pb = Add("contact.aco", 10, 0, 4);
-        int coil = Add("coil.aco", 20, 0, 0);
+        int coil = Add("coil.aco", 20, 0, coilmodel), y = coilmodel == 10 ? 4 : 2;
         int k1 = Add("contact.aco", 10, 10, 0);
         int lamp = Add("light.aco", 20, 10, 0);
         a.asiobjs[coil].setproperties___(0x500, "K1".PadRight(512, '\0').ToCharArray());
         a.asiobjs[k1].setproperties___(0x500, "K1".PadRight(512, '\0').ToCharArray());
-        Link("e", 2, 5, 10, 3); Link("e", 17, 3, 20, 2); Link("e", 27, 2, 32, 5);
+        Link("e", 2, 5, 10, 3); Link("e", 17, 3, 20, y); Link("e", 27, y, 32, 5);
         Link("e", 2, 5, 10, 13); Link("e", 17, 13, 20, 12); Link("e", 27, 12, 32, 5);
         return (pb, (asi_light)a.asiobjs[lamp]);
     }
@@ -150,6 +150,23 @@ public class SimulationTests : IDisposable
         Assert.Equal(0, l.D.lightstate___);
         Press(pb, 2);
         Run(1);
+        Assert.Equal(1, l.D.lightstate___);
+    }
+
+    [Fact]
+    public void Electric_ACountingRelayStaysPickedUp_WhenAPropertyChangesDuringTheRun()
+    {
+        var (pb, l) = Relay(10);
+        a.asiobjs.OfType<asi_coil>().Single().D.counter___ = 1;
+        m.onrunstopbutton();
+        Run(1);
+        Press(pb, 2);
+        Run(1);
+        Press(pb, 1);
+        Run(1);
+        Assert.Equal(1, l.D.lightstate___); // one pulse counted: picked up until reset
+        a.ydynmodifrequired_e = 1; // as a property validated during the run asks
+        Run(1.5);
         Assert.Equal(1, l.D.lightstate___);
     }
 

@@ -139,7 +139,7 @@ namespace ValdaLor.src.electric {
         }
 
         public double[] getpersistentdata() {
-            double[] a = { stat, onduring, offduring, electricstat, logicstat, lastlogicstat, dyncounter };
+            double[] a = { stat, onduring, offduring, electricstat, logicstat, lastlogicstat, counter - dyncounter }; // [6]: the pulses counted so far
             double[] b = R.getpersistentdata();
 
             return a.Concat(b).Concat(R2 == null ? new double[0] : R2.getpersistentdata()).ToArray();
@@ -147,10 +147,10 @@ namespace ValdaLor.src.electric {
         }
         private double settime;
         public void setpersistentdata(double[] P) {
-            stat = (int)P[0]; onduring = P[1]; offduring = P[2]; electricstat = (int)P[3]; logicstat = (int)P[4]; lastlogicstat = (int)P[5]; dyncounter = (uint)P[6];
+            stat = (int)P[0]; onduring = P[1]; offduring = P[2]; electricstat = (int)P[3]; logicstat = (int)P[4]; lastlogicstat = (int)P[5]; dyncounter = counter - (uint)System.Math.Min(counter, P[6]);
             int index = 7;
             int length = R.getpersistendaralength(); R.setpersistentdata(P.Skip(index).Take(length).ToArray());
-            if (R2 != null) R2.setpersistentdata(P.Skip(index + length).Take(R2.getpersistendaralength()).ToArray());
+            if (R2 != null && P.Length > index + length) R2.setpersistentdata(P.Skip(index + length).Take(R2.getpersistendaralength()).ToArray());
    //fuer kontaktdebounce
             settime = SharpCircuit.Program_e.ges;
 
