@@ -635,27 +635,7 @@ public class cloud : MonoBehaviour
 
     public int setparentandstatus(int owner, int fileid, int parent, int statu)
     {
-        if (getingdirectory==1 || saving==1 || renaming == 1 || deleting == 1 || creating == 1 || loading == 1 || logingin==1)
-        {
-            Debug.LogError("reentering cloud function");
-            return -1;
-        }
-
-        curowner = owner;
-        phase = 9;
-
-        string cmd = "r*" + owner.ToString() + "*" + fileid.ToString() + "*" + parent + "*" + statu;
-        string crypted = "";
-        CryptString(cmd, ref crypted);
-
-        answer = "";
-
-        if (inGR != 0)
-            Debug.LogError("inGR!");
-        renaming = 1;
-        StartCoroutine(GetRequest(endpoint, crypted, System.Text.Encoding.BigEndianUnicode.GetBytes(dis.Find(d => d.id == fileid).shortname)));
-
-        return 0;
+        return rename(owner, fileid, dis.Find(d => d.id == fileid).shortname, parent, statu);
     }
 
     public int delete(int owner, int fileid)
